@@ -1,0 +1,34 @@
+using DG.Tweening;
+using UnityEngine;
+
+namespace NorsaRia.Scripts.View.HomeBox
+{
+	public class ClickUnlockHolder : MonoBehaviour
+	{
+		public UISprite Bg1;
+		public UISprite Bg2;
+		public UISprite Bg3;
+		public GameObject TopRec;
+
+		private void OnDisable()
+		{
+			TopRec.transform.DOPause();
+		}
+
+		void OnEnable()
+		{
+			doAnim();
+		}
+		
+		/// <summary>
+		/// Bobs between y 155 and 165 forever; OnDisable only pauses it, so enabling again adds
+		/// another sequence.
+		/// </summary>
+		void doAnim()
+		{
+			Sequence seq = DOTween.Sequence();
+			seq.Append(TopRec.transform.DOLocalMoveY(155, 1))
+				.Append(TopRec.transform.DOLocalMoveY(165, 1)).SetLoops(-1);
+		}
+	}
+}
