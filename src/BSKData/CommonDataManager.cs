@@ -1,0 +1,60 @@
+using UnityEngine;
+
+namespace BSKData
+{
+    /// <summary>
+    /// The player's records and one-time flags, kept in PlayerPrefs under their own names.
+    /// </summary>
+    public class CommonDataManager : Singleton<CommonDataManager>
+    {
+        private static int GetInt(string key, int defaultValue = 0)
+        {
+            return PlayerPrefs.GetInt(key, defaultValue);
+        }
+
+        private static void SetInt(string key, int value)
+        {
+            PlayerPrefs.SetInt(key, value);
+            PlayerPrefs.Save();
+        }
+
+        private static bool GetBool(string key, bool defaultValue)
+        {
+            return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
+        }
+
+        private static void SetBool(string key, bool value)
+        {
+            SetInt(key, value ? 1 : 0);
+        }
+
+        public int BestScore { get { return GetInt("BestScore"); } set { SetInt("BestScore", value); } }
+        public int WorldHighestScore { get { return GetInt("WorldHighestScore"); } set { SetInt("WorldHighestScore", value); } }
+        public int MaxCombo { get { return GetInt("MaxCombo"); } set { SetInt("MaxCombo", value); } }
+        public int GoalsNum { get { return GetInt("GoalsNum"); } set { SetInt("GoalsNum", value); } }
+        public int PlaySessions { get { return GetInt("PlaySessions"); } set { SetInt("PlaySessions", value); } }
+        public bool HadShowGuide { get { return GetBool("HadShowGuide", false); } set { SetBool("HadShowGuide", value); } }
+        public bool HasNewSkin { get { return GetBool("HasNewSkin", false); } set { SetBool("HasNewSkin", value); } }
+        public bool IsNoAdBought { get { return GetBool("IsNoAdBought", false); } set { SetBool("IsNoAdBought", value); } }
+        public bool NeedSyncLocalScore { get { return GetBool("NeedSyncLocalScore", false); } set { SetBool("NeedSyncLocalScore", value); } }
+        public bool FirstChooseMode { get { return GetBool("FirstChooseMode", true); } set { SetBool("FirstChooseMode", value); } }
+        public bool FirstChooseAfterUnlock { get { return GetBool("FirstChooseAfterUnlock", true); } set { SetBool("FirstChooseAfterUnlock", value); } }
+        public bool EveryFirstClick { get { return GetBool("EveryFirstClick", true); } set { SetBool("EveryFirstClick", value); } }
+        public bool EveryEnterStart { get { return GetBool("EveryEnterStart", true); } set { SetBool("EveryEnterStart", value); } }
+
+        /// <summary>
+        /// The login streak as LoginTimeModel JSON; empty before the first login.
+        /// </summary>
+        public string ContinuousGameDays
+        {
+            get { return PlayerPrefs.GetString("ContinuousGameDays", ""); }
+            set { PlayerPrefs.SetString("ContinuousGameDays", value); PlayerPrefs.Save(); }
+        }
+
+        public string CurrentTeamName
+        {
+            get { return PlayerPrefs.GetString("CurrentTeamName", ""); }
+            set { PlayerPrefs.SetString("CurrentTeamName", value); PlayerPrefs.Save(); }
+        }
+    }
+}

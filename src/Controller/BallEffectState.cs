@@ -1,0 +1,12 @@
+namespace Controller
+{
+    /// <summary>
+    /// The ball's look after clean shots: normal, bonus (lightning) or ultimate.
+    /// </summary>
+    public enum BallEffectState
+    {
+        Normal,
+        Bonus,
+        Utilmate
+    }
+}

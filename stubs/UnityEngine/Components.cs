@@ -1,0 +1,295 @@
+// Stand-in for the Unity engine's built-in components and assets in the headless build: nothing renders or
+// plays; they keep their state (animator parameters, audio clip and isPlaying) and 2D physics moves bodies.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Sprite : Object
+    {
+        public Texture2D texture { get { return null; } }
+        public Rect rect { get { return new Rect(0, 0, 100, 100); } }
+    }
+    public class Texture : Object { public int width { get { return 100; } } public int height { get { return 100; } } }
+    public class Texture2D : Texture { }
+    public class Material : Object { public Color color { get; set; } = Color.white; }
+    public class Font : Object { }
+    public class AudioClip : Object { public float length { get { return 1f; } } }
+    public class TextAsset : Object
+    {
+        public TextAsset() { }
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; private set; } = "";
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+        public Material material { get; set; } = new Material();
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        protected internal override string ScreenText() { return sprite != null ? "sprite " + sprite.name : null; }
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get { return Engine.AllSceneObjects().Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera")); }
+        }
+        public float orthographicSize { get; set; } = 6.4f;
+        public Color backgroundColor { get; set; }
+        /// <summary>An orthographic camera at the transform's place: the screen spans 2*orthographicSize units high.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            float unit = 2 * orthographicSize / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, p.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            float unit = 2 * orthographicSize / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / unit + Screen.width / 2f, (p.y - c.y) / unit + Screen.height / 2f, p.z);
+        }
+    }
+
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder { get; set; }
+        public bool overrideSorting { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public Camera worldCamera { get; set; }
+    }
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+
+    /// <summary>Keeps its parameters and the state it was asked to play; no clip runs.</summary>
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public readonly List<string> Triggers = new List<string>();
+        public float speed { get; set; } = 1f;
+        public string CurrentState { get; private set; }
+        public void SetTrigger(string name) { Triggers.Add(name); parameters[name] = true; }
+        public void ResetTrigger(string name) { parameters.Remove(name); }
+        public void SetBool(string name, bool v) { parameters[name] = v; }
+        public void SetInteger(string name, int v) { parameters[name] = v; }
+        public void SetFloat(string name, float v) { parameters[name] = v; }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0; }
+        public void Play(string state) { CurrentState = state; }
+        public void Play(string state, int layer) { CurrentState = state; }
+        public void Play(string state, int layer, float time) { CurrentState = state; }
+    }
+
+    public class Animation : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
+        public bool Play(string name) { isPlaying = true; return true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    /// <summary>Plays nothing; keeps clip, volume and whether it is playing.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; }
+        public bool isPlaying { get; private set; }
+        public float time { get; set; }
+        public void Play() { isPlaying = clip != null; }
+        public void Play(ulong delay) { Play(); }
+        public void PlayDelayed(float delay) { Play(); }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = clip != null; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool isStopped { get { return !isPlaying; } }
+        public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Clear() { }
+        public void Emit(int count) { }
+        public MainModule main { get { return new MainModule(this); } }
+        public struct MainModule
+        {
+            readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem ps) { this.ps = ps; }
+            public MinMaxGradient startColor { get { return ps.startColorValue; } set { ps.startColorValue = value; } }
+            public bool loop { get { return ps.loopValue; } set { ps.loopValue = value; } }
+            public float duration { get { return 1f; } }
+        }
+        internal MinMaxGradient startColorValue = new MinMaxGradient(Color.white);
+        internal bool loopValue;
+        public struct MinMaxGradient
+        {
+            public Color color;
+            public MinMaxGradient(Color c) { color = c; }
+            public static implicit operator MinMaxGradient(Color c) { return new MinMaxGradient(c); }
+        }
+    }
+
+    // ---- 2D physics: bodies move by velocity, gravity and drag; the host says when triggers and collisions happen.
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum ForceMode2D { Force, Impulse }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public float gravityScale { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public float mass { get; set; } = 1f;
+        public bool simulated { get; set; } = true;
+        public RigidbodyType2D bodyType { get; set; }
+        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
+        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
+        public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0, 0, value); } }
+        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (bodyType != RigidbodyType2D.Dynamic) return;
+            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+        }
+        public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
+        public void AddTorque(float torque, ForceMode2D mode)
+        {
+            if (bodyType != RigidbodyType2D.Dynamic) return;
+            angularVelocity += mode == ForceMode2D.Impulse ? torque / mass : torque / mass * Time.fixedDeltaTime;
+        }
+        public void MovePosition(Vector2 p) { position = p; }
+        public void Sleep() { velocity = Vector2.zero; angularVelocity = 0; }
+        public void WakeUp() { }
+
+        internal void Step(float dt)
+        {
+            if (!simulated || !gameObject.activeInHierarchy) return;
+            if (bodyType == RigidbodyType2D.Dynamic)
+            {
+                velocity += Physics2D.gravity * gravityScale * dt;
+                velocity *= 1f / (1f + drag * dt);
+                angularVelocity *= 1f / (1f + angularDrag * dt);
+            }
+            if (bodyType == RigidbodyType2D.Static) return;
+            transform.position = transform.position + (Vector3)(velocity * dt);
+            if (angularVelocity != 0) transform.Rotate(new Vector3(0, 0, angularVelocity * dt));
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+    }
+    public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
+    public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
+    public class PolygonCollider2D : Collider2D { }
+    public class EdgeCollider2D : Collider2D { }
+
+    public class SphereCollider : Behaviour { public float radius { get; set; } = 0.5f; }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
+        public Vector2 relativeVelocity { get; internal set; }
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+        internal static void Step(float dt)
+        {
+            foreach (GameObject go in Engine.AllSceneObjects().ToList())
+                foreach (Rigidbody2D rb in go.components.OfType<Rigidbody2D>().ToList())
+                    if (!rb.destroyed) rb.Step(dt);
+        }
+
+        static Collider2D ColliderOf(GameObject go)
+        {
+            return go.GetComponent<Collider2D>() ?? go.AddComponent<CircleCollider2D>();
+        }
+
+        /// <summary>The host's `trigger`: the object's collider enters (or exits) the named collider.</summary>
+        public static void Trigger(GameObject obj, GameObject other, bool exit)
+        {
+            string message = exit ? "OnTriggerExit2D" : "OnTriggerEnter2D";
+            Collider2D a = ColliderOf(obj), b = ColliderOf(other);
+            obj.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
+            if (other != obj) other.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>The host's `collide`: the object hits a body with the given tag.</summary>
+        public static void Collide(GameObject obj, GameObject other)
+        {
+            Rigidbody2D rb = obj.GetComponent<Rigidbody2D>();
+            Collider2D a = ColliderOf(obj), b = ColliderOf(other);
+            Vector2 v = rb != null ? rb.velocity : Vector2.zero;
+            obj.SendMessage("OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a, relativeVelocity = v }, SendMessageOptions.DontRequireReceiver);
+            other.SendMessage("OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b, relativeVelocity = v }, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    /// <summary>Android's Java bridge: nothing to call here, so it only logs the intent it is given.</summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        readonly string className;
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+            Debug.Log("AndroidJavaObject " + className + (args.Length > 0 ? " " + string.Join(", ", args) : ""));
+        }
+        public void Call(string method, params object[] args)
+        {
+            Debug.Log("AndroidJava " + className + "." + method + "(" + string.Join(", ", args.Select(a => a is AndroidJavaObject j ? j.className : a)) + ")");
+        }
+        public T Call<T>(string method, params object[] args) { Call(method, args); return default(T); }
+        public T Get<T>(string field) { return default(T); }
+        public T GetStatic<T>(string field)
+        {
+            Debug.Log("AndroidJava " + className + "." + field);
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + field) : default(T);
+        }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+        public T CallStatic<T>(string method, params object[] args) { Call(method, args); return default(T); }
+        public void CallStatic(string method, params object[] args) { Call(method, args); }
+    }
+}

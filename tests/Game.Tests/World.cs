@@ -1,0 +1,61 @@
+// Test fixture: a fresh world as the host makes it, on a new data folder, with every singleton of
+// the game forgotten, and helpers that run the host's commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public class World : IDisposable
+    {
+        public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Log = new List<string>();
+
+        public World(bool start = true)
+        {
+            ForgetSingletons();
+            Debug.Sink = Log.Add;
+            if (start) Start();
+        }
+
+        public void Start()
+        {
+            Host.Launch.MakeFirstScene(DataFolder);
+            Engine.Frames(60);
+        }
+
+        /// <summary>A restart of the app on the same data folder.</summary>
+        public void Restart()
+        {
+            ForgetSingletons();
+            Start();
+        }
+
+        static void ForgetSingletons()
+        {
+            foreach (Type t in typeof(GameController).Assembly.GetTypes())
+                for (Type b = t.BaseType; b != null; b = b.BaseType)
+                    if (b.IsGenericType && !b.ContainsGenericParameters && b.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic) is FieldInfo f)
+                        f.SetValue(null, null);
+        }
+
+        public void Run(string command) { Host.Program.Run(command.Split(' ')); }
+
+        public GameObject Find(string nameOrPath) { return ScreenDump.FindActive(nameOrPath); }
+
+        public string Screen() { return ScreenDump.Describe(); }
+
+        public void Dispose()
+        {
+            Debug.Sink = Console.WriteLine;
+            Assert.Empty(Engine.Exceptions);
+            try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+        }
+    }
+}
