@@ -5,11 +5,13 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     /// <summary>One argument handed to the named method.</summary>
+    [Serializable]
     public class Parameter
     {
         public object value;
@@ -22,8 +24,10 @@ public class EventDelegate
     public Parameter[] mParameters;
 
     private readonly Callback mCallback;
-    private readonly MonoBehaviour mTarget;
-    private readonly string mMethodName;
+    [SerializeField] private MonoBehaviour mTarget;
+    [SerializeField] private string mMethodName;
+
+    public EventDelegate() { }
 
     public EventDelegate(Callback call) { mCallback = call; }
 

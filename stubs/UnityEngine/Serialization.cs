@@ -11,9 +11,10 @@ namespace UnityEngine
 {
     internal static class SerializedData
     {
+        /// <summary>The fields Unity serializes: the project's and NGUI's (a script package, here in the global namespace), not the engine's.</summary>
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            for (Type t = type; t != null && t != typeof(object) && (t.Assembly != typeof(Object).Assembly || t.Namespace == null); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
                         && !typeof(Delegate).IsAssignableFrom(f.FieldType))
@@ -111,7 +112,9 @@ namespace UnityEngine
         /// <summary>
         /// A blank prefab named after its path, carrying the script of that name. A prefab file
         /// ({"children": ["a", "a/b"], "inactive": ["a/b"], "tags": {"a": "floor"}}) names the
-        /// children it holds, which of them start inactive, and their tags.
+        /// children it holds, which of them start inactive, and their tags. Its "components"
+        /// ({"a": {"UIButton": {"onClick": [{"target": "", "method": "OnBack"}]}}}) puts components
+        /// on its objects ("" is the prefab itself) and sets their fields, as the editor would.
         /// </summary>
         internal static GameObject MakeAsset(string name, JsonObject prefab)
         {
@@ -124,7 +127,58 @@ namespace UnityEngine
             }
             Type script = ScriptNamed(name);
             if (script != null) go.AddComponent(script);
+            if (prefab != null)
+                foreach (KeyValuePair<string, JsonNode> at in prefab["components"] as JsonObject ?? new JsonObject())
+                    foreach (KeyValuePair<string, JsonNode> type in (JsonObject)at.Value)
+                    {
+                        Type t = ScriptNamed(type.Key) ?? typeof(Object).Assembly.GetTypes().First(x => x.Name == type.Key && typeof(Component).IsAssignableFrom(x));
+                        Component c = At(go, at.Key).GetComponent(t);
+                        foreach (KeyValuePair<string, JsonNode> field in (JsonObject)type.Value)
+                        {
+                            FieldInfo f = SerializedData.SerializedFields(t).First(x => x.Name == field.Key);
+                            f.SetValue(c, PrefabValue(go, field.Value, f.FieldType));
+                        }
+                    }
             return go;
+        }
+
+        static GameObject At(GameObject root, string path) { return path.Length == 0 ? root : root.transform.Find(path).gameObject; }
+
+        /// <summary>
+        /// A field value of a prefab file: an object of the prefab (by path) for a GameObject or
+        /// Component, a list of them for a list, a method of a script for an EventDelegate
+        /// ({"target": path, "method": name, "parameters": [path, ...]}), else as JsonUtility reads it.
+        /// </summary>
+        static object PrefabValue(GameObject root, JsonNode v, Type t)
+        {
+            if (t == typeof(GameObject)) return At(root, v.ToString());
+            if (typeof(Component).IsAssignableFrom(t)) return At(root, v.ToString()).GetComponent(t);
+            Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+            if (e != null && (e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) || e == typeof(EventDelegate)))
+            {
+                JsonArray a = (JsonArray)v;
+                IList r = t.IsArray ? (IList)Array.CreateInstance(e, a.Count) : (IList)Activator.CreateInstance(t);
+                for (int i = 0; i < a.Count; i++)
+                {
+                    object item = PrefabValue(root, a[i], e);
+                    if (t.IsArray) r[i] = item; else r.Add(item);
+                }
+                return r;
+            }
+            if (t == typeof(EventDelegate))
+            {
+                string method = v["method"].ToString();
+                MonoBehaviour target = At(root, v["target"].ToString()).GetComponents<MonoBehaviour>().First(m => Engine.FindMethod(m.GetType(), method) != null);
+                EventDelegate d = new EventDelegate(target, method);
+                JsonArray args = v["parameters"] as JsonArray;
+                if (args != null)
+                {
+                    ParameterInfo[] types = Engine.FindMethod(target.GetType(), method).GetParameters();
+                    d.mParameters = args.Select((p, i) => new EventDelegate.Parameter(PrefabValue(root, p, types[i].ParameterType))).ToArray();
+                }
+                return d;
+            }
+            return JsonUtility.Read(v, t);
         }
 
         internal static GameObject MakeChild(GameObject parent, string name)
@@ -145,6 +199,7 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 if (f.GetValue(c) != null || !(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
                 if (t.IsAbstract) continue;
                 if (typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly)
                 {
@@ -181,7 +236,7 @@ namespace UnityEngine
                 if (node.TryGetPropertyValue(f.Name, out v)) f.SetValue(obj, Read(v, f.FieldType));
             }
         }
-        static object Read(JsonNode v, Type t)
+        internal static object Read(JsonNode v, Type t)
         {
             if (v == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t == typeof(string)) return v.ToString();
