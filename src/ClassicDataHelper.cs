@@ -2,7 +2,7 @@ using PRIROLIO.Scripts.BigInt;
 using PRIROLIOBoard;
 using PRIROLIOCore;
 using PRIROLIOUtil;
-using PRIROLIOData;
+using BSKData;
 using NorsaRia.Scripts;
 using GiftCore.General;
 using Module.User;

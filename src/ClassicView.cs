@@ -346,6 +346,7 @@ public class ClassicView : MonoBehaviour
 
 	private void ShowScoreView()
 	{
+		Singleton<GameRecordManager>.Instance.SaveClassicGameRecord(new ClassicGameRecord { PlayScore = Singleton<ScoreController>.Instance.CurrentScore, PlayTime = DateTime.Now });
 		WindowUtil.ShowPopUpWindow ("ClassicScoreView");
 		// Destroys both this screen and the shoot view, because the score view replaces the whole
 		// game.

@@ -24,16 +24,16 @@ public class DelayDestoryCtrl : MonoBehaviour
     private void RegisterListener()
     {
 
-        Framework.NotificationController.Instance.AddNotificationListener((uint)NotificationConst.START_DELAY_DESTROY, StartDelayDestroy);
+        NotificationController.Instance.AddNotificationListener((uint)NotificationConst.START_DELAY_DESTROY, StartDelayDestroy);
     }
 
     private void RemoveEventListener()
     {
 
-        Framework.NotificationController.Instance.RemoveEventListener((uint)NotificationConst.START_DELAY_DESTROY, StartDelayDestroy);
+        NotificationController.Instance.RemoveEventListener((uint)NotificationConst.START_DELAY_DESTROY, StartDelayDestroy);
     }
 
-    public void StartDelayDestroy(Framework.Notification notification)
+    public void StartDelayDestroy(Notification notification)
     {
 
         // Each notification starts another coroutine; the first to finish destroys the object.

@@ -4,3 +4,17 @@ namespace lib { }
 namespace ComponentBind { }
 namespace SDK.Frameworks.Ad { }
 namespace Module.Game { }
+namespace PRIROLIOData { }
+namespace PRIROLIOUtil { }
+namespace PRIROLIOBoard { }
+namespace PRIROLIOCore { }
+namespace PRIROLIO.Scripts.BigInt { }
+namespace PRIROLIO.Scripts.Pool { }
+namespace PRIROLIO.Scripts.Managers { }
+namespace Scripts.Managers { }
+namespace SinglularNotification { }
+namespace BSKEvent { }
+namespace BSKEvents { }
+namespace NorsaRia.Scripts { }
+namespace GiftCore.General { }
+namespace PRIROLIO.Scripts.UI { }

@@ -84,6 +84,7 @@ public class NotificationConst
 	/// 关闭没有2D球时延时关闭
 	/// </summary>
 	public const uint DELAY_DESTORY = 24;
+	public const uint START_DELAY_DESTROY = DELAY_DESTORY;
 
 	/// <summary>
 	/// PVP超时

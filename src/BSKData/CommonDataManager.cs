@@ -33,6 +33,12 @@ namespace BSKData
         public int MaxCombo { get { return GetInt("MaxCombo"); } set { SetInt("MaxCombo", value); } }
         public int GoalsNum { get { return GetInt("GoalsNum"); } set { SetInt("GoalsNum", value); } }
         public int PlaySessions { get { return GetInt("PlaySessions"); } set { SetInt("PlaySessions", value); } }
+        public int TotalPlayCount { get { return GetInt("TotalPlayCount"); } set { SetInt("TotalPlayCount", value); } }
+        public int ChallengePlayCount { get { return GetInt("ChallengePlayCount"); } set { SetInt("ChallengePlayCount", value); } }
+        public int AdventurePlayCount { get { return GetInt("AdventurePlayCount"); } set { SetInt("AdventurePlayCount", value); } }
+        public int DailyTotalPlayCount { get { return GetInt("DailyTotalPlayCount"); } set { SetInt("DailyTotalPlayCount", value); } }
+        public int DailyChallengeCount { get { return GetInt("DailyChallengeCount"); } set { SetInt("DailyChallengeCount", value); } }
+        public int DailyAdventureCount { get { return GetInt("DailyAdventureCount"); } set { SetInt("DailyAdventureCount", value); } }
         public bool HadShowGuide { get { return GetBool("HadShowGuide", false); } set { SetBool("HadShowGuide", value); } }
         public bool HasNewSkin { get { return GetBool("HasNewSkin", false); } set { SetBool("HasNewSkin", value); } }
         public bool IsNoAdBought { get { return GetBool("IsNoAdBought", false); } set { SetBool("IsNoAdBought", value); } }
@@ -49,6 +55,26 @@ namespace BSKData
         {
             get { return PlayerPrefs.GetString("ContinuousGameDays", ""); }
             set { PlayerPrefs.SetString("ContinuousGameDays", value); PlayerPrefs.Save(); }
+        }
+
+        /// <summary>
+        /// When the daily counters started, in seconds since 1970.
+        /// </summary>
+        public long DailyEnterTime
+        {
+            get { return long.Parse(PlayerPrefs.GetString("DailyEnterTime", "0")); }
+            set { PlayerPrefs.SetString("DailyEnterTime", value.ToString()); PlayerPrefs.Save(); }
+        }
+
+        /// <summary>
+        /// A new day: the daily counters start again from now.
+        /// </summary>
+        public void ResetDailyData()
+        {
+            DailyEnterTime = TimeUtils.ConvertDateTimeToUTC(System.DateTime.Now);
+            DailyTotalPlayCount = 0;
+            DailyChallengeCount = 0;
+            DailyAdventureCount = 0;
         }
 
         public string CurrentTeamName

@@ -110,8 +110,10 @@ namespace UnityEngine
 
         /// <summary>
         /// A blank prefab named after its path, carrying the script of that name. A prefab file
-        /// ({"children": ["a", "a/b"], "inactive": ["a/b"], "tags": {"a": "floor"}}) names the
-        /// children it holds, which of them start inactive, and their tags.
+        /// ({"children": ["a", "a/b"], "inactive": ["a/b"], "tags": {"a": "floor"},
+        /// "components": {"a": {"Ball": {"goalSetting": "Configs/PlayerGoalSetting"}}}}) names the
+        /// children it holds, which of them start inactive, their tags, and the components that
+        /// carry set fields ("" is the prefab itself).
         /// </summary>
         internal static GameObject MakeAsset(string name, JsonObject prefab)
         {
@@ -122,8 +124,17 @@ namespace UnityEngine
                 foreach (JsonNode path in prefab["inactive"] as JsonArray ?? new JsonArray()) go.transform.Find(path.ToString()).gameObject.activeSelfFlag = false;
                 foreach (KeyValuePair<string, JsonNode> tag in prefab["tags"] as JsonObject ?? new JsonObject()) go.transform.Find(tag.Key).gameObject.tag = tag.Value.ToString();
             }
+            foreach (KeyValuePair<string, JsonNode> part in prefab?["components"] as JsonObject ?? new JsonObject())
+            {
+                GameObject holder = part.Key.Length == 0 ? go : go.transform.Find(part.Key).gameObject;
+                foreach (KeyValuePair<string, JsonNode> component in (JsonObject)part.Value)
+                {
+                    Type type = ScriptNamed(component.Key) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == component.Key && typeof(Component).IsAssignableFrom(t));
+                    JsonUtility.Fill(holder.GetComponent(type), component.Value as JsonObject);
+                }
+            }
             Type script = ScriptNamed(name);
-            if (script != null) go.AddComponent(script);
+            if (script != null && go.GetComponents<Component>().All(c => c.GetType() != script)) go.AddComponent(script);
             return go;
         }
 

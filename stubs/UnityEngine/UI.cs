@@ -68,6 +68,8 @@ namespace UnityEngine.EventSystems
             foreach (IPointerExitHandler h in go.GetComponents<IPointerExitHandler>()) Engine.Guard(() => h.OnPointerExit(e));
             foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
                 if (!(h is Behaviour b) || b.enabled) Engine.Guard(() => h.OnPointerClick(e));
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
     }

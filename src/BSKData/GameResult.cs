@@ -1,0 +1,9 @@
+namespace BSKData
+{
+    public enum GameResult
+    {
+        Win,
+        Lost,
+        Draw
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The side of the court a backboard stands on.
+/// </summary>
+public enum RingBoardSide
+{
+    Left,
+    Right
+}
