@@ -111,10 +111,11 @@ namespace UnityEngine
 
         /// <summary>
         /// A blank prefab named after its path, carrying the script of that name. A prefab file
-        /// ({"children": ["a", "a/b"], "inactive": ["a/b"], "tags": {"a": "floor"}}) names the
-        /// children it holds, which of them start inactive, and their tags. Its "components"
-        /// ({"a": {"UIButton": {"onClick": [{"target": "", "method": "OnBack"}]}}}) puts components
-        /// on its objects ("" is the prefab itself) and sets their fields, as the editor would.
+        /// ({"children": ["a", "a/b"], "inactive": ["a/b"], "tags": {"a": "floor"},
+        /// "components": {"a": {"Ball": {"goalSetting": "Configs/PlayerGoalSetting"}}}}) names the
+        /// children it holds, which of them start inactive, their tags, and the components that
+        /// carry set fields ("" is the prefab itself), as the editor would set them; a delegate's
+        /// script is put on its object before the delegate names it.
         /// </summary>
         internal static GameObject MakeAsset(string name, JsonObject prefab)
         {
@@ -125,20 +126,22 @@ namespace UnityEngine
                 foreach (JsonNode path in prefab["inactive"] as JsonArray ?? new JsonArray()) go.transform.Find(path.ToString()).gameObject.activeSelfFlag = false;
                 foreach (KeyValuePair<string, JsonNode> tag in prefab["tags"] as JsonObject ?? new JsonObject()) go.transform.Find(tag.Key).gameObject.tag = tag.Value.ToString();
             }
-            Type script = ScriptNamed(name);
-            if (script != null) go.AddComponent(script);
-            if (prefab != null)
-                foreach (KeyValuePair<string, JsonNode> at in prefab["components"] as JsonObject ?? new JsonObject())
-                    foreach (KeyValuePair<string, JsonNode> type in (JsonObject)at.Value)
+            foreach (KeyValuePair<string, JsonNode> part in prefab?["components"] as JsonObject ?? new JsonObject())
+            {
+                GameObject holder = At(go, part.Key);
+                foreach (KeyValuePair<string, JsonNode> component in (JsonObject)part.Value)
+                {
+                    Type type = ScriptNamed(component.Key) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == component.Key && typeof(Component).IsAssignableFrom(t));
+                    Component c = holder.GetComponent(type);
+                    foreach (KeyValuePair<string, JsonNode> field in (JsonObject)component.Value)
                     {
-                        Type t = ScriptNamed(type.Key) ?? typeof(Object).Assembly.GetTypes().First(x => x.Name == type.Key && typeof(Component).IsAssignableFrom(x));
-                        Component c = At(go, at.Key).GetComponent(t);
-                        foreach (KeyValuePair<string, JsonNode> field in (JsonObject)type.Value)
-                        {
-                            FieldInfo f = SerializedData.SerializedFields(t).First(x => x.Name == field.Key);
-                            f.SetValue(c, PrefabValue(go, field.Value, f.FieldType));
-                        }
+                        FieldInfo f = SerializedData.SerializedFields(type).First(x => x.Name == field.Key);
+                        f.SetValue(c, PrefabValue(go, field.Value, f.FieldType));
                     }
+                }
+            }
+            Type script = ScriptNamed(name);
+            if (script != null && go.GetComponents<Component>().All(c => c.GetType() != script)) go.AddComponent(script);
             return go;
         }
 
