@@ -18,3 +18,6 @@ namespace BSKEvents { }
 namespace NorsaRia.Scripts { }
 namespace GiftCore.General { }
 namespace PRIROLIO.Scripts.UI { }
+namespace View.Map { }
+namespace G3Frame.Tools { }
+namespace NorsaRia.Scripts.Dialog { }

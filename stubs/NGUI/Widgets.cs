@@ -1,8 +1,39 @@
-// Stands in for NGUI in the headless build: widgets (UIWidget, UILabel, UISprite, UIAtlas) and UIPanel.
+// Stands in for NGUI in the headless build: widgets (UIRect, UIWidget, UILabel, UISprite, UIAtlas) and UIPanel.
 using UnityEngine;
 
+/// <summary>Something laid out on screen: its anchors tie its edges to a target's. Nothing is laid out here.</summary>
+public class UIRect : MonoBehaviour
+{
+    /// <summary>An edge tied to a point of the target: relative 0 is its left or bottom, 1 its right or top, plus absolute units.</summary>
+    [System.Serializable]
+    public class AnchorPoint
+    {
+        public Transform target;
+        public float relative;
+        public int absolute;
+
+        public AnchorPoint() { }
+        public AnchorPoint(float relative) { this.relative = relative; }
+    }
+
+    public AnchorPoint leftAnchor = new AnchorPoint(0f);
+    public AnchorPoint rightAnchor = new AnchorPoint(1f);
+    public AnchorPoint bottomAnchor = new AnchorPoint(0f);
+    public AnchorPoint topAnchor = new AnchorPoint(1f);
+
+    /// <summary>Ties each edge to the same edge of go, moved by the given units.</summary>
+    public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
+    {
+        Transform t = go != null ? go.transform : null;
+        leftAnchor = new AnchorPoint(0f) { target = t, absolute = left };
+        bottomAnchor = new AnchorPoint(0f) { target = t, absolute = bottom };
+        rightAnchor = new AnchorPoint(1f) { target = t, absolute = right };
+        topAnchor = new AnchorPoint(1f) { target = t, absolute = top };
+    }
+}
+
 /// <summary>Something drawn on screen: tint, depth and size. Nothing is drawn here.</summary>
-public class UIWidget : MonoBehaviour
+public class UIWidget : UIRect
 {
     public Color color = Color.white;
     public int depth;

@@ -284,9 +284,10 @@ namespace UnityEngine
             }
             if (type == typeof(Object) || type == typeof(GameObject))
             {
+                bool creating = Engine.CreatingAsset;
                 Engine.CreatingAsset = true;
                 try { return Placeholders.MakeAsset(name, file != null && file.EndsWith(".json") ? JsonNode.Parse(File.ReadAllText(file)) as JsonObject : null); }
-                finally { Engine.CreatingAsset = false; }
+                finally { Engine.CreatingAsset = creating; }
             }
             if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Texture2D) || type == typeof(Texture)
                 || type == typeof(Material) || type == typeof(Font))

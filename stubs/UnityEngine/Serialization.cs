@@ -132,12 +132,16 @@ namespace UnityEngine
                 foreach (KeyValuePair<string, JsonNode> component in (JsonObject)part.Value)
                 {
                     Type type = ScriptNamed(component.Key) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == component.Key && typeof(Component).IsAssignableFrom(t));
-                    Component c = holder.GetComponent(type);
-                    foreach (KeyValuePair<string, JsonNode> field in (JsonObject)component.Value)
+                    Action<Component> setFields = c =>
                     {
-                        FieldInfo f = SerializedData.SerializedFields(type).First(x => x.Name == field.Key);
-                        f.SetValue(c, PrefabValue(go, field.Value, f.FieldType));
-                    }
+                        foreach (KeyValuePair<string, JsonNode> field in (JsonObject)component.Value)
+                        {
+                            FieldInfo f = SerializedData.SerializedFields(type).First(x => x.Name == field.Key);
+                            f.SetValue(c, PrefabValue(go, field.Value, f.FieldType));
+                        }
+                    };
+                    Component existing = holder.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType);
+                    if (existing != null) setFields(existing); else holder.AddComponent(type, setFields);
                 }
             }
             Type script = ScriptNamed(name);
@@ -148,14 +152,18 @@ namespace UnityEngine
         static GameObject At(GameObject root, string path) { return path.Length == 0 ? root : root.transform.Find(path).gameObject; }
 
         /// <summary>
-        /// A field value of a prefab file: an object of the prefab (by path) for a GameObject or
-        /// Component, a list of them for a list, a method of a script for an EventDelegate
-        /// ({"target": path, "method": name, "parameters": [path, ...]}), else as JsonUtility reads it.
+        /// A field value of a prefab file, as JsonUtility reads it, but for a GameObject or Component
+        /// "./a/b" is an object of this prefab ("." the prefab itself), also in a list, and an
+        /// EventDelegate is a method of a script of the prefab ({"target": "./a", "method": "OnBack",
+        /// "parameters": ["./b"]}).
         /// </summary>
         static object PrefabValue(GameObject root, JsonNode v, Type t)
         {
-            if (t == typeof(GameObject)) return At(root, v.ToString());
-            if (typeof(Component).IsAssignableFrom(t)) return At(root, v.ToString()).GetComponent(t);
+            if ((t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && v.ToString().StartsWith("."))
+            {
+                GameObject o = At(root, v.ToString().TrimStart('.').TrimStart('/'));
+                return t == typeof(GameObject) ? o : o.GetComponent(t);
+            }
             Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
             if (e != null && (e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) || e == typeof(EventDelegate)))
             {
@@ -171,7 +179,7 @@ namespace UnityEngine
             if (t == typeof(EventDelegate))
             {
                 string method = v["method"].ToString();
-                MonoBehaviour target = At(root, v["target"].ToString()).GetComponents<MonoBehaviour>().First(m => Engine.FindMethod(m.GetType(), method) != null);
+                MonoBehaviour target = At(root, v["target"].ToString().TrimStart('.').TrimStart('/')).GetComponents<MonoBehaviour>().First(m => Engine.FindMethod(m.GetType(), method) != null);
                 EventDelegate d = new EventDelegate(target, method);
                 JsonArray args = v["parameters"] as JsonArray;
                 if (args != null)
