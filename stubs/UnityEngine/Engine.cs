@@ -471,6 +471,7 @@ namespace UnityEngine
                 if (c is Transform || c.destroyed) continue;
                 Component nc = g.AddRaw(c.GetType());
                 if (c is Behaviour b) ((Behaviour)nc).SetEnabledRaw(b.enabled);
+                if (c is UI.Button button) ((UI.Button)nc).persistentCalls.AddRange(button.persistentCalls);
                 map[c] = nc;
             }
             roots.Add(g);

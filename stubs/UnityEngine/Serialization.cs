@@ -113,7 +113,8 @@ namespace UnityEngine
         /// ({"children": ["a", "a/b"], "inactive": ["a/b"], "tags": {"a": "floor"},
         /// "components": {"a": {"Ball": {"goalSetting": "Configs/PlayerGoalSetting"}}}}) names the
         /// children it holds, which of them start inactive, their tags, and the components that
-        /// carry set fields ("" is the prefab itself).
+        /// carry set fields ("" is the prefab itself); "clicks": {"a/Close": "OnClickClose"} wires a
+        /// child's button to a method of the scripts above it.
         /// </summary>
         internal static GameObject MakeAsset(string name, JsonObject prefab)
         {
@@ -133,6 +134,8 @@ namespace UnityEngine
                     JsonUtility.Fill(holder.GetComponent(type), component.Value as JsonObject);
                 }
             }
+            foreach (KeyValuePair<string, JsonNode> click in prefab?["clicks"] as JsonObject ?? new JsonObject())
+                go.transform.Find(click.Key).GetComponent<UI.Button>().persistentCalls.Add(click.Value.ToString());
             Type script = ScriptNamed(name);
             if (script != null && go.GetComponents<Component>().All(c => c.GetType() != script)) go.AddComponent(script);
             return go;

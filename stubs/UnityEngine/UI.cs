@@ -128,7 +128,19 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-        public void OnPointerClick(PointerEventData e) { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
+        /// <summary>Methods wired to the button in its prefab: each calls the nearest script, up from the button, that has it.</summary>
+        internal List<string> persistentCalls = new List<string>();
+        public void OnPointerClick(PointerEventData e)
+        {
+            if (!interactable || !isActiveAndEnabled) return;
+            onClick.Invoke();
+            foreach (string method in persistentCalls.ToList())
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    MonoBehaviour target = t.GetComponents<MonoBehaviour>().FirstOrDefault(m => Engine.FindMethod(m.GetType(), method) != null);
+                    if (target != null) { Engine.Call(target, Engine.FindMethod(target.GetType(), method)); break; }
+                }
+        }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
