@@ -1,3 +1,4 @@
+using BSKUtil;
 using UnityEngine;
 
 /// <summary>

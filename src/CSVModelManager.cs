@@ -26,6 +26,11 @@ public class CSVModelManager : Singleton<CSVModelManager>
         return Load<TUnlockSkinConditionModel>("Data/TUnlockSkinCondition");
     }
 
+    public List<TTeanmModel> GetTTeamModels()
+    {
+        return Load<TTeanmModel>("Data/TTeam");
+    }
+
     private List<T> Load<T>(string path) where T : new()
     {
         object cached;

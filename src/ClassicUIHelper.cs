@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using PRIROLIO.Scripts.BigInt;
-using PRIROLIOUtil;
+using BSKUtil;
 using PRIROLIOBoard;
 using Module.User;
 using UnityEngine.UI;

@@ -166,6 +166,7 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public Vector2 normalizedPosition { get; set; }

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+namespace BSKUtil
+{
 /// <summary>
 /// Art and prefabs by name: sprites under Sprites/, particle effects under Particles/, views under
 /// Prefabs/.
@@ -20,4 +22,5 @@ public static class ResourceUtils
     {
         return Resources.Load<GameObject>("Prefabs/" + name);
     }
+}
 }
