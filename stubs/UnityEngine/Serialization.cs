@@ -114,8 +114,9 @@ namespace UnityEngine
         /// ({"children": ["a", "a/b"], "inactive": ["a/b"], "tags": {"a": "floor"},
         /// "components": {"a": {"Ball": {"goalSetting": "Configs/PlayerGoalSetting"}}}}) names the
         /// children it holds, which of them start inactive, their tags, and the components that
-        /// carry set fields ("" is the prefab itself), as the editor would set them; a delegate's
-        /// script is put on its object before the delegate names it.
+        /// carry set fields ("" is the prefab itself), as the editor would set them (a delegate's
+        /// script is put on its object before the delegate names it); "clicks": {"a/Close":
+        /// "OnClickClose"} wires a child's button to a method of the scripts above it.
         /// </summary>
         internal static GameObject MakeAsset(string name, JsonObject prefab)
         {
@@ -144,6 +145,8 @@ namespace UnityEngine
                     if (existing != null) setFields(existing); else holder.AddComponent(type, setFields);
                 }
             }
+            foreach (KeyValuePair<string, JsonNode> click in prefab?["clicks"] as JsonObject ?? new JsonObject())
+                go.transform.Find(click.Key).GetComponent<UI.Button>().persistentCalls.Add(click.Value.ToString());
             Type script = ScriptNamed(name);
             if (script != null && go.GetComponents<Component>().All(c => c.GetType() != script)) go.AddComponent(script);
             return go;
