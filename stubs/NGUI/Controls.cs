@@ -50,12 +50,17 @@ public class UIEventListener : MonoBehaviour
     }
 }
 
-/// <summary>An on/off switch; setting a different value runs onChange.</summary>
+/// <summary>An on/off switch; a click flips it, and setting a different value runs onChange.</summary>
 public class UIToggle : MonoBehaviour
 {
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     private bool mValue;
+
+    private void OnClick()
+    {
+        if (enabled) value = !value;
+    }
 
     public bool value
     {
