@@ -22,9 +22,19 @@ namespace BSKData
         private string onceSkinName;
         private string lastSkinName;
 
+        /// <summary>
+        /// Skins unlocked since the player last saw their dialogs.
+        /// </summary>
+        public List<BallSkinModel> NewUnlockedSkins = new List<BallSkinModel>();
+
         private List<TSkinModel> Skins
         {
             get { return CSVModelManager.Instance.GetTSkinModels(); }
+        }
+
+        public List<Sprite> AllBallSkin
+        {
+            get { return Skins.Select(s => ResourceUtils.GetSprite(s.JPGName)).ToList(); }
         }
 
         private List<string> ReadList(string key)
@@ -114,15 +124,19 @@ namespace BSKData
             onceSkinName = null;
         }
 
-        private int Record(SkinUnlockType type)
+        /// <summary>
+        /// The record a condition counts. In the current game, score and combo are the game's own
+        /// rather than the stored bests.
+        /// </summary>
+        private int Record(SkinUnlockType type, bool inCurrentGame)
         {
             CommonDataManager data = CommonDataManager.Instance;
             switch (type)
             {
                 case SkinUnlockType.Score:
-                    return data.BestScore;
+                    return inCurrentGame ? MonoSingleton<GameController>.Instance.playerGoalSetting.currentScore : data.BestScore;
                 case SkinUnlockType.ComboInOneGame:
-                    return data.MaxCombo;
+                    return inCurrentGame ? MonoSingleton<GameController>.Instance.playerGoalSetting.MaxCleanCount : data.MaxCombo;
                 case SkinUnlockType.GoalNum:
                     return data.GoalsNum;
                 case SkinUnlockType.ContinuousGameDays:
@@ -140,10 +154,10 @@ namespace BSKData
         /// Unlocks every locked skin whose condition of this type is reached, marks the red dot and
         /// tells the game of each new skin.
         /// </summary>
-        public void CheckHadUnlockBall(SkinUnlockType type)
+        public void CheckHadUnlockBall(SkinUnlockType type, bool inCurrentGame = false)
         {
             List<string> unlocked = UnlockedSkinNames;
-            int record = Record(type);
+            int record = Record(type, inCurrentGame);
             foreach (TUnlockSkinConditionModel condition in CSVModelManager.Instance.GetTUnlockSkinConditionModels())
             {
                 if (condition.Type != (int)type || unlocked.Contains(condition.Name) || record < condition.UnlockNumber)
@@ -153,8 +167,15 @@ namespace BSKData
                 unlocked.Add(condition.Name);
                 WriteList(UNLOCKED_KEY, unlocked);
                 CommonDataManager.Instance.HasNewSkin = true;
-                Debug.Log("Skin unlocked: " + condition.Name);
+                BallSkinModel skin = new BallSkinModel { Skin = SkinNamed(condition.Name), Condition = condition };
+                NewUnlockedSkins.Add(skin);
+                Singleton<NotificationController>.Instance.SendNotification(NotificationConst.UNLOCK_NEW_BALL, skin);
             }
+        }
+
+        public void ClearNewUnlockedSkins()
+        {
+            NewUnlockedSkins.Clear();
         }
     }
 }
