@@ -14,10 +14,13 @@ namespace Host
 
         public static int Main(string[] args)
         {
-            string data = ".gamedata";
+            string data = ".gamedata", userType = "g";
             for (int i = 0; i < args.Length - 1; i++)
+            {
                 if (args[i] == "--data") data = args[i + 1];
-            Launch.MakeFirstScene(data);
+                if (args[i] == "--user-type") userType = args[i + 1];
+            }
+            Launch.MakeFirstScene(data, userType);
             Engine.Frames(60);
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -3,4 +3,4 @@ namespace app { }
 namespace lib { }
 namespace ComponentBind { }
 namespace SDK.Frameworks.Ad { }
-namespace Module.Game { }
+namespace GiftCore.Account { }

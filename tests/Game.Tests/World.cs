@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -16,9 +18,21 @@ namespace Game.Tests
     {
         public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
         public readonly List<string> Log = new List<string>();
+        /// <summary>The type the game server gives a new user: "g" plays the basketball game.</summary>
+        public readonly string UserType;
 
-        public World(bool start = true)
+        static World()
         {
+            // The tests' game server listens on a free port, and the client's setting points there.
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            GiftClient.GiftClientSetting.BaseUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+        }
+
+        public World(bool start = true, string userType = "g")
+        {
+            UserType = userType;
             ForgetSingletons();
             Debug.Sink = Log.Add;
             if (start) Start();
@@ -26,7 +40,7 @@ namespace Game.Tests
 
         public void Start()
         {
-            Host.Launch.MakeFirstScene(DataFolder);
+            Host.Launch.MakeFirstScene(DataFolder, UserType);
             Engine.Frames(60);
         }
 

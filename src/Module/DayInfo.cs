@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace Module
+{
+    /// <summary>
+    /// One day of the calendar: its status ("playing", "cooling_down", or a later day's), its stars,
+    /// the most it may pay, and its map of games.
+    /// </summary>
+    public class DayInfo
+    {
+        public int day;
+        public string status;
+        public int collected_star;
+        public int star_count;
+        public int max_reward;
+        public bool big_reward_collected;
+        public List<GameInfo> game_map;
+    }
+}
