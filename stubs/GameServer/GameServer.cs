@@ -1,7 +1,8 @@
 // Stand-in for the game server the GiftClient requests go to: an HTTP server on 127.0.0.1, started by
 // the host and by the tests on the port of the client's setting. It serves the routes the client
 // sends and computes each answer from the request and the user's state: the calendar of days with
-// their game maps, the reward of a play and the stars it collects, the day's big reward, the coins.
+// their game maps, the reward of a play and the stars it collects, the day's big reward, the like
+// bonus, the coins.
 // Users are kept in a file of the data folder, so a restart finds them again. A new user's type
 // ("m" or "g") is the server's setting, given by the host's --user-type.
 using System;
@@ -94,16 +95,17 @@ namespace GameServer
             string[] parts = path.Trim('/').Split('/');
             if (method != "POST") return Fail(405, "method not allowed");
             if (path == "/user/login") return Login(input);
-            if (parts.Length == 3 && parts[0] == "game_center")
+            if (parts.Length == 3 && (parts[0] == "game_center" || parts[0] == "bonus"))
             {
                 JsonObject user = users[parts[2]] as JsonObject;
                 if (user == null) return Fail(401, "no user " + parts[2]);
                 JsonObject answer;
-                switch (parts[1])
+                switch (parts[0] + "/" + parts[1])
                 {
-                    case "refresh_status": answer = Ok(Calendar(user)); break;
-                    case "play_game": answer = PlayGame(user, input); break;
-                    case "get_big_reward": answer = BigReward(user); break;
+                    case "game_center/refresh_status": answer = Ok(Calendar(user)); break;
+                    case "game_center/play_game": answer = PlayGame(user, input); break;
+                    case "game_center/get_big_reward": answer = BigReward(user); break;
+                    case "bonus/like_bonus": answer = LikeBonus(user); break;
                     default: return Fail(404, "no route " + path);
                 }
                 Save();
@@ -313,6 +315,16 @@ namespace GameServer
             user["big_reward_collected"] = true;
             user["coins"] = Int(user, "coins") + reward;
             return Ok(new JsonObject { ["big_reward"] = reward.ToString(), ["is_big_win"] = reward >= 500 });
+        }
+
+        /// <summary>The config's like bonus, paid once.</summary>
+        static JsonObject LikeBonus(JsonObject user)
+        {
+            if (user["like_bonus_collected"] != null) return Fail(6, "the like bonus is already collected");
+            int reward = (int)JsonNode.Parse(RemoteConfig)["bonus_config"]["like_bonus"]["reward"];
+            user["like_bonus_collected"] = true;
+            user["coins"] = Int(user, "coins") + reward;
+            return Ok(new JsonObject { ["reward"] = reward });
         }
 
         // The remote config every user gets at login.

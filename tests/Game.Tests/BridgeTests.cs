@@ -19,6 +19,9 @@ namespace Game.Tests
             {
                 AppUnityBridge.Instance.OnEvent("gdpr", "g", "show");
                 Assert.Contains("onEvent gdpr,g,show", NativeApp.Analytics);
+                NativeApp.SendToUnity("AppUnityBridge", "_OnUnityEvent", "{\"event_id\":\"purchase\",\"event_key\":\"sku\",\"event_value\":\"coins\"}");
+                world.Run("frames 1");
+                Assert.Contains("FB: app event purchase {sku=coins}", world.Log);
 
                 PlatformResponse answer = null;
                 Gift3Bridge.Instance.ShowBoxRewardDialog(new ShowBoxRewardRequest { box_style = "Golden", reward_list = "20,30,51" }, r => answer = r);
