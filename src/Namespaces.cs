@@ -3,7 +3,6 @@ namespace app { }
 namespace lib { }
 namespace ComponentBind { }
 namespace SDK.Frameworks.Ad { }
-namespace Module.Game { }
 namespace PRIROLIOData { }
 namespace PRIROLIOUtil { }
 namespace PRIROLIOBoard { }
@@ -15,6 +14,5 @@ namespace Scripts.Managers { }
 namespace SinglularNotification { }
 namespace BSKEvent { }
 namespace BSKEvents { }
-namespace NorsaRia.Scripts { }
-namespace GiftCore.General { }
 namespace PRIROLIO.Scripts.UI { }
+namespace GiftCore.Account { }
