@@ -3,7 +3,6 @@ namespace app { }
 namespace lib { }
 namespace ComponentBind { }
 namespace SDK.Frameworks.Ad { }
-namespace Module.Game { }
 namespace PRIROLIOData { }
 namespace PRIROLIOUtil { }
 namespace PRIROLIOBoard { }
@@ -15,9 +14,8 @@ namespace Scripts.Managers { }
 namespace SinglularNotification { }
 namespace BSKEvent { }
 namespace BSKEvents { }
-namespace NorsaRia.Scripts { }
-namespace GiftCore.General { }
 namespace PRIROLIO.Scripts.UI { }
 namespace View.Map { }
 namespace G3Frame.Tools { }
 namespace NorsaRia.Scripts.Dialog { }
+namespace GiftCore.Account { }
