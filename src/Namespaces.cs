@@ -16,6 +16,5 @@ namespace BSKEvent { }
 namespace BSKEvents { }
 namespace PRIROLIO.Scripts.UI { }
 namespace View.Map { }
-namespace G3Frame.Tools { }
 namespace NorsaRia.Scripts.Dialog { }
 namespace GiftCore.Account { }

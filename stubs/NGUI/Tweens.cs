@@ -28,6 +28,14 @@ public abstract class UITweener : MonoBehaviour
 
     public void PlayForward() { Play(true); }
 
+    /// <summary>Back to the start: factor 0 for a forward play.</summary>
+    public void ResetToBeginning()
+    {
+        mFactor = 0f;
+        mDirection = 1f;
+        OnUpdate(0f, true);
+    }
+
     public void AddOnFinished(EventDelegate.Callback callback)
     {
         onFinished.Add(new EventDelegate(callback));

@@ -230,6 +230,7 @@ namespace View.Window
                 }
                 else if ("cooling_down".Equals(dayInfo.status) && currentDayIndex == -1)
                 {
+                    PlayerPrefs.SetString("cooling_down_" + dayInfo.day, (TimeUtils.GetTimeStamp() + dayInfo.cool_down_remain_time).ToString());
                     GameObject coolDownDay =
                         Instantiate(Resources.Load<GameObject>("Prefabs/CoolDownDay"), DayTable.transform);
                     CooldownDayViewHolder cooldownDayViewHolder = coolDownDay.GetComponent<CooldownDayViewHolder>();

@@ -1,0 +1,44 @@
+using GiftCore.General;
+using View.Window;
+
+namespace NorsaRia.Scripts.Module.Analysis
+{
+    /// <summary>
+    /// The gift app's analytics. A game's level is named by the game day, the game, its level and
+    /// the star played for ("day2_SlotsStar_1_3"); native gets the reports through AppUnityBridge.
+    /// </summary>
+    public class TrackCenter : Singleton<TrackCenter>
+    {
+        /// <summary>The game day of the day in play, as the level names begin: "day2".</summary>
+        public string gameDay()
+        {
+            return "day" + GameManager.getInstance().DayInfo.day;
+        }
+
+        private string LevelName(string gameId, int gameLevel, int star)
+        {
+            return gameDay() + "_" + gameId + "_" + gameLevel + "_" + star;
+        }
+
+        public void OnMainGameStartLevel(string gameId, int gameLevel, int star)
+        {
+            AppUnityBridge.Instance.onStartGameLevel(LevelName(gameId, gameLevel, star));
+        }
+
+        public void OnMainGameFinishLevel(string gameId, int gameLevel, int star)
+        {
+            AppUnityBridge.Instance.onFinishGameLevel(LevelName(gameId, gameLevel, star));
+        }
+
+        /// <summary>A star won, on the path of the user's day.</summary>
+        public void OnPlayGame(string gameId, int gameLevel, int star)
+        {
+            AppUnityBridge.Instance.OnEvent(EventID.DAY_USER_PATH, gameDay(), gameId + "_" + gameLevel + "_" + star);
+        }
+
+        public void OnGuideClick(UIGuideWindow.GuideStep guideStep)
+        {
+            AppUnityBridge.Instance.OnEvent(EventID.GUIDE_PATH, "click", guideStep.ToString());
+        }
+    }
+}
