@@ -1,7 +1,7 @@
 using UnityEngine;
-using PRIROLIOCore;
-using PRIROLIOUtil;
-using PRIROLIOData;
+using BSKCore;
+using BSKUtil;
+using BSKData;
 using System.Collections;
 using System.Collections.Generic;
 using Module.User;
@@ -64,11 +64,11 @@ public class HomeView : MonoBehaviour
     private void Start()
     {
         GameObject skinButton = allObjects["BtnSkins"];
-        PRIROLIOEventListener.Get(skinButton).onClick = OnClickSkill;
+        BSKEventListener.Get(skinButton).onClick = OnClickSkill;
         _Record = allObjects["Record"];
         _MaxScoreTxt = allObjects["MaxScore"].GetComponent<Text>();
         _TapBtn = allObjects["BtnTap"];
-        PRIROLIOEventListener.Get(_TapBtn).onClick = OnClickTap;
+        BSKEventListener.Get(_TapBtn).onClick = OnClickTap;
         _RedDot = allObjects["RedDot"];
         // InitView must run before any versus click, since it is what sets isPvpLocked and the
         // button handlers.
@@ -166,8 +166,8 @@ public class HomeView : MonoBehaviour
     {
         // Closes this window before switching the mode and loading the main scene.
         WindowUtil.CloseWindow(gameObject);
-        Singleton<UserDataManager>.Instance.CurrentPattern = Module.User.PRIROLIOGameModel.Classic;
-        PRIROLIOSceneManager.LoadMainScene();
+        Singleton<UserDataManager>.Instance.CurrentPattern = BSKGameModel.Classic;
+        BSKSceneManager.LoadMainScene();
     }
 
     public void EnterClassicGame()
@@ -176,18 +176,18 @@ public class HomeView : MonoBehaviour
         // nothing.
         if (Singleton<CommonDataManager>.Instance.FirstChooseMode)
         {
-            Singleton<PRIROLIOEventLogger>.Instance.LogEvent("choose_mode_first_time", "action", "solo"); 
+            Singleton<BSKEventLogger>.Instance.LogEvent("choose_mode_first_time", "action", "solo"); 
             Singleton<CommonDataManager>.Instance.FirstChooseMode = false;   
         }
         if (Singleton<CommonDataManager>.Instance.FirstChooseAfterUnlock)
         {
-            Singleton<PRIROLIOEventLogger>.Instance.LogEvent("mode_after_unlock", "action", "solo"); 
+            Singleton<BSKEventLogger>.Instance.LogEvent("mode_after_unlock", "action", "solo"); 
             Singleton<CommonDataManager>.Instance.FirstChooseAfterUnlock = false;   
         }
 
         WindowUtil.CloseWindow(gameObject);
-        Singleton<UserDataManager>.Instance.CurrentPattern = Module.User.PRIROLIOGameModel.Classic;
-        PRIROLIOSceneManager.LoadMainScene();
+        Singleton<UserDataManager>.Instance.CurrentPattern = BSKGameModel.Classic;
+        BSKSceneManager.LoadMainScene();
     }
 
     public void OnClickPvP(GameObject gameObject)
@@ -220,16 +220,16 @@ public class HomeView : MonoBehaviour
     {
         if (Singleton<CommonDataManager>.Instance.FirstChooseMode)
         {
-            Singleton<PRIROLIOEventLogger>.Instance.LogEvent("choose_mode_first_time", "action", "pvp"); 
+            Singleton<BSKEventLogger>.Instance.LogEvent("choose_mode_first_time", "action", "pvp"); 
             Singleton<CommonDataManager>.Instance.FirstChooseMode = false;   
         }
         if (Singleton<CommonDataManager>.Instance.FirstChooseAfterUnlock)
         {
-            Singleton<PRIROLIOEventLogger>.Instance.LogEvent("mode_after_unlock", "action", "pvp"); 
+            Singleton<BSKEventLogger>.Instance.LogEvent("mode_after_unlock", "action", "pvp"); 
             Singleton<CommonDataManager>.Instance.FirstChooseAfterUnlock = false;   
         }
 
-        Singleton<UserDataManager>.Instance.CurrentPattern = Module.User.PRIROLIOGameModel.PvP;
+        Singleton<UserDataManager>.Instance.CurrentPattern = BSKGameModel.PvP;
         WindowUtil.ShowPopUpWindow("PVPLoadingView");
         WindowUtil.CloseWindow(gameObject);
     }
@@ -306,7 +306,7 @@ public class HomeView : MonoBehaviour
             _RedDot.SetActive(false);
         }
 
-        PRIROLIOEventListener.Get(ChallengeBtn.gameObject).onClick = OnClickChallenge;
+        BSKEventListener.Get(ChallengeBtn.gameObject).onClick = OnClickChallenge;
         LoadUnlockState();
     }
 
@@ -335,6 +335,6 @@ public class HomeView : MonoBehaviour
             }
         }
         
-        PRIROLIOEventListener.Get(PvPBtn.gameObject).onClick = OnClickPvP;
+        BSKEventListener.Get(PvPBtn.gameObject).onClick = OnClickPvP;
     }
 }

@@ -16,3 +16,11 @@ namespace BSKEvent { }
 namespace BSKEvents { }
 namespace PRIROLIO.Scripts.UI { }
 namespace GiftCore.Account { }
+namespace PRIROLIOSdkUtil { }
+namespace NorsaRia.Add.Scripts { }
+namespace PRIROLIO.Scripts.UI.Ball { }
+namespace UnityEngine.Purchasing.Extension { }
+namespace SharedFramework.BSKImport { }
+namespace BSK.Billing.IAP { }
+namespace PRIROLIO.Scripts.Ad.Element { }
+namespace Tool.Load { }

@@ -113,6 +113,7 @@ namespace Native
                     Say("toast " + Arg(arg, 0));
                     return null;
                 case "showRateUs":
+                case "showOfferWall":
                 case "feedback":
                 case "deviceShake":
                 case "showCoolDownDialog":

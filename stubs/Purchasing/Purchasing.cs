@@ -130,7 +130,6 @@ namespace UnityEngine.Purchasing
     }
 }
 
-namespace UnityEngine.Purchasing.Extension { }
 
 namespace UnityEngine.Purchasing.Security
 {

@@ -136,6 +136,7 @@ namespace UnityEngine
         public void Play(bool withChildren) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { isPlaying = false; }
+        public int maxParticles { get; set; } = 1000;
         public void Clear() { }
         public void Emit(int count) { }
         public MainModule main { get { return new MainModule(this); } }

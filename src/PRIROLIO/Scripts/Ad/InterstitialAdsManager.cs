@@ -6,10 +6,12 @@ namespace PRIROLIO.Scripts.Ad
     public class InterstitialAdsManager : Singleton<InterstitialAdsManager>
     {
         /// <summary>
-        /// Does nothing, and adCallBack is never invoked.
+        /// Shows an interstitial ad; adCallBack hears how it ended.
         /// </summary>
         public void ShowAd(AdCallBack adCallBack)
         {
+            MonoSingleton<GiftCore.General.GiftNativeAdsBridge>.Instance._ShowInterstitialAd("interstitial", response =>
+                adCallBack(response.meta.code == 0 ? AdResult.AD_Interstitial_SUCCESS : AdResult.AD_FAILED, "interstitial"));
         }
 
         /// <summary>

@@ -8,10 +8,12 @@ namespace PRIROLIO.Scripts.Ad
         public delegate void AdCallBack(AdResult adResult, string name);
 
         /// <summary>
-        /// Neither name nor adCallBack is used, so no reward result is ever reported.
+        /// Shows a rewarded video at the placement name; adCallBack hears how it ended.
         /// </summary>
         public void ShowAd(string name, AdCallBack adCallBack)
         {
+            MonoSingleton<GiftCore.General.GiftNativeAdsBridge>.Instance._ShowRewardVideoAd(name, response =>
+                adCallBack(response.meta.code == 0 ? AdResult.AD_SUCCESS : AdResult.AD_FAILED, name));
         }
 
         public bool IsCanShow()

@@ -1,9 +1,9 @@
 using BaseCore.Singleton;
 using UnityEngine;
 using UnityEngine.UI;
-using PRIROLIOCore;
+using BSKCore;
 using GiftCore.General;
-using PRIROLIOData;
+using BSKData;
 using UnityEngine.Assertions;
 
 namespace PRIROLIO.Scripts.UI
@@ -21,15 +21,15 @@ namespace PRIROLIO.Scripts.UI
 
 		public void BackClick()
 		{
-			PRIROLIOUtil.WindowUtil.CloseWindow(gameObject);
+			BSKUtil.WindowUtil.CloseWindow(gameObject);
 		}
 
 		private void Start()
 		{
 			// "m" and "g" are passed through unchanged to the launch control.
-			changeToMoney.GetComponent<PRIROLIOEventListener>().onClick = o => MonoSingleton<GiftAppLaunchControl>.Instance.ChangeUserTypeInDebugMode("m");
-			changeToGood.GetComponent<PRIROLIOEventListener>().onClick  = o => MonoSingleton<GiftAppLaunchControl>.Instance.ChangeUserTypeInDebugMode("g");
-			deleteUser.GetComponent<PRIROLIOEventListener>().onClick    = o => MonoSingleton<GiftAppLaunchControl>.Instance.DeleteUser();
+			changeToMoney.GetComponent<BSKEventListener>().onClick = o => MonoSingleton<GiftAppLaunchControl>.Instance.ChangeUserTypeInDebugMode("m");
+			changeToGood.GetComponent<BSKEventListener>().onClick  = o => MonoSingleton<GiftAppLaunchControl>.Instance.ChangeUserTypeInDebugMode("g");
+			deleteUser.GetComponent<BSKEventListener>().onClick    = o => MonoSingleton<GiftAppLaunchControl>.Instance.DeleteUser();
 		}
 	}
 }

@@ -7,12 +7,12 @@ using UnityEngine.Assertions;
 using PRIROLIO.Scripts.BigInt;
 using PRIROLIO.Scripts.UI;
 using PRIROLIO.Scripts.UI.Ball;
-using PRIROLIOCore;
-using PRIROLIOUtil;
+using BSKCore;
+using BSKUtil;
 using Widget;
 using UnityEngine.UI;
 using GiftCore.General;
-using PRIROLIOData;
+using BSKData;
 using BaseCore.Singleton;
 using PRIROLIO.Scripts.Pool;
 using PRIROLIOSdkUtil;
@@ -33,7 +33,7 @@ namespace PRIROLIO.Scripts.UI
 		
 		public void BackClick()
 		{
-			PRIROLIOUtil.WindowUtil.CloseWindow(gameObject);
+			BSKUtil.WindowUtil.CloseWindow(gameObject);
 		}
 
 		private void Awake()
@@ -43,7 +43,7 @@ namespace PRIROLIO.Scripts.UI
 		
 		void Start()
 		{
-			_allObjects["FeedBackItem"].GetComponent<PRIROLIOEventListener>().onClick = OnClick;
+			_allObjects["FeedBackItem"].GetComponent<BSKEventListener>().onClick = OnClick;
 			
 			MonoSingleton<GiftNativeAdsBridge>.Instance._ShowPlayerBannerAd("setting");
 			// Once the hidden double click has stored debug_mode, later openings enable the debug
@@ -70,7 +70,7 @@ namespace PRIROLIO.Scripts.UI
 			// even if debug_mode is set.
 			if (!GameManager.getInstance().RemoteConfig.switchers_config.has_debug_function)                                         return;
 			DebugBlock.SetActive(true);
-			DebugBlock.GetComponent<PRIROLIOEventListener>().onClick = o =>
+			DebugBlock.GetComponent<BSKEventListener>().onClick = o =>
 			{
 				WindowUtil.ShowPopUpWindow("HomeDebugView");
 			};
