@@ -41,12 +41,12 @@ public class AdventureView : BaseDialog
 
     void OnEnable()
     {
-        NotificationController.Instance.AddNotificationListener((uint)NotificationConst.ESCAPE_EVENT, Escape);
+        NotificationController.Instance.AddNotificationListener((uint)NotificationConst.ESCAPE, Escape);
     }
 
     void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)NotificationConst.ESCAPE_EVENT, Escape);
+        NotificationController.Instance.RemoveEventListener((uint)NotificationConst.ESCAPE, Escape);
     }
 
     #endregion

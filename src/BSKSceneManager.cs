@@ -43,6 +43,8 @@ public static class BSKSceneManager
             WindowUtil.ShowNormalWindow(PrefabConst.START_VIEW);
             return;
         }
+        // A round starts in play, whether the menu left the game starting up or a round over.
+        MonoSingleton<GameController>.Instance.ChangeStateToPlay();
         switch (Singleton<UserDataManager>.Instance.CurrentPattern)
         {
             case BSKGameModel.Guide:

@@ -26,6 +26,11 @@ public class CSVModelManager : Singleton<CSVModelManager>
         return Load<TUnlockSkinConditionModel>("Data/TUnlockSkinCondition");
     }
 
+    public List<TAdventureSetting> GetTAdventureSettings()
+    {
+        return Load<TAdventureSetting>("Data/TAdventureSetting");
+    }
+
     private List<T> Load<T>(string path) where T : new()
     {
         object cached;

@@ -18,3 +18,6 @@ namespace BSKEvents { }
 namespace NorsaRia.Scripts { }
 namespace GiftCore.General { }
 namespace PRIROLIO.Scripts.UI { }
+namespace BSKChannel { }
+namespace BSKConst { }
+namespace BSK.Common { }

@@ -121,4 +121,12 @@ public class NotificationConst
 	/// </summary>
 	public const uint NO_ADS_BOUGHT = 36;
 
+	/// <summary>
+	/// The adventure shooter's goal: the adventure background counts it (BG_UPDATE), and the star
+	/// of a star challenge moves on (REFRESH_STAR); a won round blows up the hoop (EXPLODE).
+	/// </summary>
+	public const uint ADVENTURE_SCORED = BG_UPDATE;
+	public const uint ADVENTURE_DROPPED = REFRESH_STAR;
+	public const uint ADVENTURE_AUTHORESED_SUCCESS = EXPLODE;
+
 }

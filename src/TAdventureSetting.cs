@@ -14,4 +14,14 @@ public class TAdventureSetting
    public string Desc;
    public string ActiveColor;
    public string IdleColor;
+
+   /// <summary>
+   /// The timed kinds of level, whose Desc shows TimeLimit too; values are Type numbers.
+   /// </summary>
+   public enum AdventureType
+   {
+      ADVENTURE_TYPE_TIME = 3,
+      ADVENTURE_TYPE_STAR_GIANT_SPRINT = 7,
+      ADVENTURE_TYPE_TIME_GIANT = 8
+   }
 }

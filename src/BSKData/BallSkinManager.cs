@@ -139,6 +139,11 @@ namespace BSKData
         /// Unlocks every locked skin whose condition of this type is reached, marks the red dot and
         /// tells the game of each new skin.
         /// </summary>
+        public void CheckHadUnlockBall(SkinUnlockType type, bool inAdventure)
+        {
+            CheckHadUnlockBall(type);
+        }
+
         public void CheckHadUnlockBall(SkinUnlockType type)
         {
             List<string> unlocked = UnlockedSkinNames;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace BSKData
@@ -75,6 +76,28 @@ namespace BSKData
             DailyTotalPlayCount = 0;
             DailyChallengeCount = 0;
             DailyAdventureCount = 0;
+        }
+
+        /// <summary>
+        /// Whether the adventure level of this ID has been won once.
+        /// </summary>
+        public bool GetPassPlayAdventureLevel(int levelId)
+        {
+            return GetBool("PassPlayAdventureLevel_" + levelId, false);
+        }
+
+        public void SetPassPlayAdventureLevel(int levelId, bool passed)
+        {
+            SetBool("PassPlayAdventureLevel_" + levelId, passed);
+        }
+
+        /// <summary>
+        /// Asked once a round is saved: the level's record file holds that round alone.
+        /// </summary>
+        public bool IsFirstPlayAdventureLevel(int levelId)
+        {
+            List<AdventureGameRecord> records = Singleton<GameRecordManager>.Instance.LoadAdventureGameRecord(levelId);
+            return records != null && records.Count == 1;
         }
 
         public string CurrentTeamName

@@ -61,10 +61,10 @@ namespace Controller
             base.OnDisable();
         }
 
-        void Explode(Framework.Notification notific)
+        void Explode(Notification notific)
         {
             RingboardView ringboard;
-            if(currentSide == Side.LEFT)
+            if(currentSide == RingBoardSide.Left)
             {
                 ringboard = leftRingboardView;
             }
@@ -91,7 +91,7 @@ namespace Controller
             ballParticle.GetComponent<ParticleSystem>().Play();
         }
 
-        override protected void WithGoal(Framework.Notification notific)
+        override protected void WithGoal(Notification notific)
         {
             // A goal in this mode only raises the two adventure notifications; dropped is sent
             // before scored.
@@ -130,34 +130,34 @@ namespace Controller
 
             if (Singleton<BSKData.UserDataManager>.Instance.CurrentPattern == BSKGameModel.Adventure)
             {
-                Singleton<BSKEvent.BSKEventLogger>.Instance.LogEvent("play_game_mode", "action", "challenge");
+                Singleton<BSKEventLogger>.Instance.LogEvent("play_game_mode", "action", "challenge");
 
                 int playCount = Singleton<BSKData.CommonDataManager>.Instance.AdventurePlayCount;
                 int allPlayCount = Singleton<BSKData.CommonDataManager>.Instance.TotalPlayCount;
 
                 // An event is only sent when the filter returns the count unchanged, so only
                 // selected milestone counts are reported.
-                if (BSKEvent.EventCountFilter.LifeTimeEventCount(playCount) == playCount)
+                if (EventCountFilter.LifeTimeEventCount(playCount) == playCount)
                 {
-                    Singleton<BSKEvent.BSKEventLogger>.Instance.LogEvent("lifetime_play_challenge", "action", playCount.ToString());
+                    Singleton<BSKEventLogger>.Instance.LogEvent("lifetime_play_challenge", "action", playCount.ToString());
                 }
 
-                if (BSKEvent.EventCountFilter.LifeTimeEventCount(allPlayCount) == allPlayCount)
+                if (EventCountFilter.LifeTimeEventCount(allPlayCount) == allPlayCount)
                 {
-                    Singleton<BSKEvent.BSKEventLogger>.Instance.LogEvent("lifetime_play_games", "action", allPlayCount.ToString());
+                    Singleton<BSKEventLogger>.Instance.LogEvent("lifetime_play_games", "action", allPlayCount.ToString());
                 }
 
                 int dailyChallenePlayCount = Singleton<BSKData.CommonDataManager>.Instance.DailyAdventureCount;
                 int dailyGamePlayCount = Singleton<BSKData.CommonDataManager>.Instance.DailyTotalPlayCount;
                 
-                if (BSKEvent.EventCountFilter.DailyEventCount(dailyChallenePlayCount) == dailyChallenePlayCount)
+                if (EventCountFilter.DailyEventCount(dailyChallenePlayCount) == dailyChallenePlayCount)
                 {
-                    Singleton<BSKEvent.BSKEventLogger>.Instance.LogEvent("daily_play_challenge", "action", dailyChallenePlayCount.ToString());
+                    Singleton<BSKEventLogger>.Instance.LogEvent("daily_play_challenge", "action", dailyChallenePlayCount.ToString());
                 }
                 
-                if (BSKEvent.EventCountFilter.DailyEventCount(dailyGamePlayCount) == dailyGamePlayCount)
+                if (EventCountFilter.DailyEventCount(dailyGamePlayCount) == dailyGamePlayCount)
                 {
-                    Singleton<BSKEvent.BSKEventLogger>.Instance.LogEvent("daily_play_games", "action", dailyGamePlayCount.ToString());
+                    Singleton<BSKEventLogger>.Instance.LogEvent("daily_play_games", "action", dailyGamePlayCount.ToString());
                 }
             }
         }

@@ -14,6 +14,8 @@ namespace Controller
         private const float SLIDE_DISTANCE = 6f;
         private const float SLIDE_TIME = 0.2f;
         private const int CLEAN_SHOTS_PER_EFFECT = 2;
+        private const float GIANT_RING_SCALE = 1.5f;
+        private const float NET_TRANSITION_TIME = 0.5f;
 
         public GameObject ringboard;
         private readonly RingBoardSide side;
@@ -91,6 +93,29 @@ namespace Controller
         public void ShowGoalAnimation()
         {
             ringboard.GetComponent<Animator>().SetTrigger("goal");
+        }
+
+        /// <summary>
+        /// The giant hoop of a timed giant level: the ring with its net grows to GIANT_RING_SCALE.
+        /// </summary>
+        public void AddNetTransitionAnimation()
+        {
+            ringboard.transform.Find("ring").DOScale(GIANT_RING_SCALE, NET_TRANSITION_TIME);
+        }
+
+        /// <summary>
+        /// A won round's end: the board in play gives way to the ring's and the board's explosions.
+        /// A board that is out of play keeps still.
+        /// </summary>
+        public void BeginExplode(GameObject ringEffect, GameObject boardEffect)
+        {
+            if (!ringboard.activeSelf)
+            {
+                return;
+            }
+            ringEffect.GetComponent<ParticleSystem>().Play();
+            boardEffect.GetComponent<ParticleSystem>().Play();
+            ringboard.SetActive(false);
         }
     }
 }

@@ -86,6 +86,14 @@ namespace UnityEngine
     {
         public Vector3 euler;
         public static Quaternion identity { get { return new Quaternion(); } }
+        /// <summary>From the components x, y, z, w, kept as the Euler angles (Z, X, Y order) they turn by.</summary>
+        public Quaternion(float x, float y, float z, float w)
+        {
+            euler = Normalize(new Vector3(
+                (float)Math.Asin(Mathf.Clamp(2f * (w * x - y * z), -1f, 1f)) * Mathf.Rad2Deg,
+                Mathf.Atan2(2f * (w * y + x * z), 1f - 2f * (x * x + y * y)) * Mathf.Rad2Deg,
+                Mathf.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z)) * Mathf.Rad2Deg));
+        }
         public Vector3 eulerAngles { get { return euler; } set { euler = Normalize(value); } }
         public static Quaternion Euler(float x, float y, float z) { return new Quaternion { euler = Normalize(new Vector3(x, y, z)) }; }
         public static Quaternion Euler(Vector3 v) { return Euler(v.x, v.y, v.z); }

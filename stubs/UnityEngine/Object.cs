@@ -179,7 +179,9 @@ namespace UnityEngine
             return c;
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) { return AddComponent(type, null); }
+        /// <summary>setFields gives the new component its saved values before a placeholder fills the rest.</summary>
+        internal Component AddComponent(Type type, Action<Component> setFields)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform))
             {
@@ -191,6 +193,7 @@ namespace UnityEngine
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             Component c = AddRaw(type);
             SerializedData.InitSerializedFields(c);
+            if (setFields != null) setFields(c);
             if (isPlaceholder) Placeholders.FillFields(c);
             Engine.OnComponentAdded(c);
             return c;

@@ -210,6 +210,11 @@ namespace UnityEngine
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+
     public static class Debug
     {
         /// <summary>Where log lines go; the host prints them, tests may read them.</summary>

@@ -131,7 +131,10 @@ namespace UnityEngine
                 foreach (KeyValuePair<string, JsonNode> component in (JsonObject)part.Value)
                 {
                     Type type = ScriptNamed(component.Key) ?? typeof(Object).Assembly.GetTypes().First(t => t.Name == component.Key && typeof(Component).IsAssignableFrom(t));
-                    JsonUtility.Fill(holder.GetComponent(type), component.Value as JsonObject);
+                    JsonObject values = component.Value as JsonObject;
+                    Component existing = holder.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType);
+                    if (existing != null) JsonUtility.Fill(existing, values);
+                    else holder.AddComponent(type, c => JsonUtility.Fill(c, values));
                 }
             }
             foreach (KeyValuePair<string, JsonNode> click in prefab?["clicks"] as JsonObject ?? new JsonObject())

@@ -47,6 +47,7 @@ namespace UnityEngine
         internal void SetParentRaw(Transform p) { parentT = p; p.children.Add(this); }
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount { get { return children.Count; } }
+        public int GetChildCount() { return childCount; }
         public Transform GetChild(int i) { return children[i]; }
         public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
         public void SetSiblingIndex(int i)
