@@ -31,6 +31,11 @@ public class CSVModelManager : Singleton<CSVModelManager>
         return Load<TTeanmModel>("Data/TTeam");
     }
 
+    public List<TAdventureSetting> GetTAdventureSettings()
+    {
+        return Load<TAdventureSetting>("Data/TAdventureSetting");
+    }
+
     private List<T> Load<T>(string path) where T : new()
     {
         object cached;

@@ -73,6 +73,8 @@ public class GiftAppLaunchControl : MonoSingleton<GiftAppLaunchControl>
     {
         Singleton<GiftUserInfoCache>.Instance.CurrentUser = output.user;
         Singleton<GiftConfigCache>.Instance.RemoteConfig = output.remote_config;
+        NorsaRia.Scripts.GameManager.getInstance().RemoteConfig = output.remote_config;
+        MonoSingleton<GiftCore.Iap.IapManager>.Instance.InitIap(output.remote_config.iap_config);
         string user = JsonMapper.ToJson(output.user);
         string config = GiftAccountBridge.ConfigInfoSentToNative();
         Gift3LaunchEventHelper launchEvents = Singleton<Gift3LaunchEventHelper>.Instance;

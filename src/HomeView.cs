@@ -74,6 +74,7 @@ public class HomeView : MonoBehaviour
         // button handlers.
         InitView();
         ShowRecord();
+        CheckUnlockSkin();
     }
 
     private void OnDestroy()
@@ -118,11 +119,13 @@ public class HomeView : MonoBehaviour
         // Listens on notification 26 while enabled so the versus lock state is reloaded; the
         // listener is removed in OnDisable to match.
         Singleton<NotificationController>.Instance.AddNotificationListener(26u, ReloadUnlockCondition);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.UNLOCK_NEXT, UnLockNext);
     }
 
     private void OnDisable()
     {
         Singleton<NotificationController>.Instance.RemoveEventListener(26u, ReloadUnlockCondition);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.UNLOCK_NEXT, UnLockNext);
     }
 
     /// <summary>

@@ -24,3 +24,6 @@ namespace SharedFramework.BSKImport { }
 namespace BSK.Billing.IAP { }
 namespace PRIROLIO.Scripts.Ad.Element { }
 namespace Tool.Load { }
+namespace BSKChannel { }
+namespace BSKConst { }
+namespace BSK.Common { }

@@ -10,7 +10,17 @@ namespace BSKData
     {
         public BSKGameModel CurrentPattern { get; set; }
 
-        public BSKRemoteConfig UserConfig { get; set; }
+        /// <summary>
+        /// The basketball game's part of the remote config, once the user has logged in.
+        /// </summary>
+        public BSKRemoteConfig UserConfig
+        {
+            get
+            {
+                GiftClient.GiftRemoteConfig remoteConfig = Singleton<GiftClient.GiftConfigCache>.Instance.RemoteConfig;
+                return remoteConfig == null ? null : remoteConfig.bsk_config;
+            }
+        }
 
         public void AddPlaySessions()
         {

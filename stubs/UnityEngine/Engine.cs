@@ -66,6 +66,7 @@ namespace UnityEngine
             RunCoroutines(false);
             RunInvokes();
             Broadcast("LateUpdate");
+            Broadcast("OnGUI");
             DG.Tweening.DOTween.ManualTick(Time.deltaTime, Time.unscaledDeltaTime);
             RunCoroutines(true);
             foreach (KeyValuePair<Object, float> d in laterDestroy.ToList())

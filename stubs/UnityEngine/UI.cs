@@ -165,8 +165,10 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
+        RectTransform contentT, viewportT;
+        /// <summary>On a placeholder the usual Viewport/Content children stand in.</summary>
+        public RectTransform viewport { get { return viewportT ?? (gameObject.isPlaceholder ? transform.Find("Viewport").GetComponent<RectTransform>() : null); } set { viewportT = value; } }
+        public RectTransform content { get { return contentT ?? (gameObject.isPlaceholder ? transform.Find("Viewport/Content").GetComponent<RectTransform>() : null); } set { contentT = value; } }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public Vector2 normalizedPosition { get; set; }
