@@ -35,6 +35,11 @@ namespace GiftCore
             {
                 answer = json => callback(JsonMapper.ToObject<PlatformResponse>(json));
             }
+            if (args is string || (args != null && args.GetType().IsPrimitive))
+            {
+                // JSON has no bare value at the top, so a single value travels as a one-item list.
+                args = new object[] { args };
+            }
             NativeApp.Call(_bridgeName, method, args == null ? string.Empty : JsonMapper.ToJson(args), answer);
         }
 

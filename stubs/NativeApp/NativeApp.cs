@@ -130,7 +130,7 @@ namespace Native
                     Answer(answer, 0, "", null);
                     return null;
                 case "setGameDay":
-                    GameDay = (int)arg;
+                    GameDay = int.Parse(Arg(arg, 0));
                     return null;
 
                 // ---- game center, wallet, chests ----
@@ -157,7 +157,7 @@ namespace Native
                     Answer(answer, 0, "", new JsonObject { ["score_info"] = new JsonObject { ["score"] = BestScore } });
                     return null;
                 case "syncScore":
-                    BestScore = Math.Max(BestScore, (int)arg);
+                    BestScore = Math.Max(BestScore, int.Parse(Arg(arg, 0)));
                     return null;
             }
             if (method.Contains("Ad"))

@@ -121,7 +121,10 @@ namespace UnityEngine
         {
             try
             {
-                object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : args);
+                ParameterInfo[] ps = m.GetParameters();
+                if (args.Length < ps.Length)
+                    args = args.Concat(ps.Skip(args.Length).Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray();
+                object r = m.Invoke(mb, ps.Length == 0 ? null : args);
                 if (r is IEnumerator e) StartCoroutine(mb, e);
                 return r;
             }

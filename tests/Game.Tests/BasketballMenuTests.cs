@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using BSKData;
+using GiftCore.Iap;
+using Native;
+using PRIROLIO.Scripts.Ad;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BasketballMenuTests
+    {
+        /// <summary>A good user who has played the tutorial, on the home screen.</summary>
+        static World AtHome(string country = "US")
+        {
+            World world = new World(false);
+            NativeApp.Country = country;
+            world.Start();
+            CommonDataManager.Instance.HadShowGuide = true;
+            BSKSceneManager.LoadMenuScene();
+            Engine.Frames(10);
+            return world;
+        }
+
+        static string Text(World world, string name)
+        {
+            return world.Find(name).GetComponent<Text>().text;
+        }
+
+        [Fact]
+        public void HomeScreenShowsTheRecordsAndTheSkin()
+        {
+            NativeApp.BestScore = 99;
+            CommonDataManager.Instance.BestScore = 12;
+            using (World world = AtHome())
+            {
+                Assert.Equal("12", Text(world, "_LocalRecordText"));
+                Assert.Equal("99", Text(world, "_WorldRecordText"));
+                Assert.Equal("ball_classic", world.Find("_CurrentSkin").GetComponent<Image>().sprite.name);
+                Assert.NotNull(world.Find("_SkinPreview").GetComponent<Image>().sprite);
+            }
+        }
+
+        [Fact]
+        public void StartButtonEntersClassic()
+        {
+            using (World world = AtHome())
+            {
+                world.Run("click StartBtn");
+                world.Run("frames 5");
+                Assert.Equal(BSKGameModel.Classic, UserDataManager.Instance.CurrentPattern);
+                Assert.NotNull(world.Find("ClassicView"));
+                Assert.Null(world.Find("StartView"));
+            }
+        }
+
+        [Fact]
+        public void PvPOpensOnlyOnceItsConditionIsReached()
+        {
+            using (World world = AtHome())
+            {
+                Assert.Equal("Best score 0/20", Text(world, "_PvpUnlockProgressTxt"));
+                world.Run("click PvPBtn");
+                Assert.Equal("Score 20 in Classic to unlock PvP", Text(world, "_PvpUnlockToastTxt"));
+                Assert.Null(world.Find("PVPLoadingView"));
+
+                CommonDataManager.Instance.BestScore = 20;
+                NotificationController.Instance.SendNotification(NotificationConst.LOGIN_COMPLETE);
+                world.Run("click PvPBtn");
+                Assert.Equal(BSKGameModel.PvP, UserDataManager.Instance.CurrentPattern);
+                Assert.NotNull(world.Find("PVPLoadingView"));
+            }
+        }
+
+        [Fact]
+        public void PvPDisplaysAndAIRecordsWork()
+        {
+            using (World world = AtHome())
+            {
+                GameObject view = Object.Instantiate(Resources.Load<GameObject>("Prefabs/PvPView"));
+                PvPUIHelper helper = new PvPUIHelper(GameUIUtils.CollectAllGameObjects(view));
+                helper.playerGoalSetting = MonoSingleton<GameController>.Instance.playerGoalSetting;
+                helper.ResetTime(60);
+                helper.ReduceTime(15);
+                Assert.Equal(45, view.transform.Find("TimeSlider").GetComponent<Slider>().value);
+                helper.ShowTimeText(75);
+                Assert.Equal("01:15", view.transform.Find("TextTime").GetComponent<Text>().text);
+                helper.playerGoalSetting.currentScore = 7;
+                helper.RefreshScore();
+                Assert.Equal("7", view.transform.Find("SelfScore").GetComponent<Text>().text);
+                Assert.Equal("ball_fire", view.transform.Find("AISkin").GetComponent<Image>().sprite.name);
+
+                AILevelRecord records = Singleton<AILevelRecord>.Instance;
+                records.Init();
+                records.UpdateAILevelRecord(3, 1);
+                records.UpdateAILevelRecord(3, 1);
+                records.UpdateAILevelRecord(3, 0);
+                Assert.Contains("\"winRate\":0.6666", PlayerPrefs.GetString("ai_record"));
+            }
+        }
+
+        [Fact]
+        public void ReachedConditionsUnlockSkinsWithOneDialogAfterAnother()
+        {
+            using (World world = AtHome())
+            {
+                List<BallSkinModel> told = new List<BallSkinModel>();
+                NotificationController.Instance.AddNotificationListener(NotificationConst.UNLOCK_NEW_BALL, n => told.Add((BallSkinModel)n.param[0]));
+                CommonDataManager.Instance.GoalsNum = 20;
+                CommonDataManager.Instance.PlaySessions = 9;
+                BallSkinManager.Instance.CheckHadUnlockBall(SkinUnlockType.GoalNum);
+                MonoSingleton<GameController>.Instance.ChangeStateToGameOver();
+                Assert.Equal(new[] { "Ice", "Lightning" }, told.ConvertAll(s => s.Skin.SkinName));
+                BallSkinManager.Instance.CheckHadUnlockBall(SkinUnlockType.GoalNum);
+                Assert.Equal(2, told.Count);
+
+                BSKSceneManager.LoadMenuScene();
+                Engine.Frames(5);
+                Assert.True(world.Find("_RedDot").activeSelf);
+                Assert.Equal("Ice", Text(world, "_SkinName"));
+                world.Run("click _BtnOk");
+                Assert.Equal("Lightning", Text(world, "_SkinName"));
+                world.Run("click _BtnOk");
+                Assert.Null(world.Find("SkinUnlockView"));
+                Assert.Empty(BallSkinManager.Instance.NewUnlockedSkins);
+
+                world.Run("click SkinBtn");
+                Assert.Null(world.Find("_RedDot"));
+            }
+        }
+
+        [Fact]
+        public void ChosenTeamIsSavedAndTheHomeScreenOpens()
+        {
+            using (World world = AtHome())
+            {
+                BSKUtil.WindowUtil.ShowNormalWindow("ChooseTeamView");
+                world.Run("frames 2");
+                Assert.Equal("Tigers", Text(world, "ChooseTeamView/TxtTeamName"));
+                world.Run("click Sharks/BtnTeam");
+                world.Run("click BtnChoose");
+                world.Run("click BtnYes");
+                world.Run("frames 2");
+                Assert.Equal("Sharks", TeamManager.Instance.CurrentTeamName);
+                Assert.Null(world.Find("ChooseTeamView"));
+                Assert.NotNull(world.Find("StartView"));
+            }
+        }
+
+        [Fact]
+        public void SettingsGiveFeedbackAndTheirDebugViewSwitchesTheUserType()
+        {
+            using (World world = AtHome())
+            {
+                world.Run("click SettingBtn");
+                world.Run("click FeedBackItem");
+                Assert.Contains("feedback", NativeApp.Shown);
+                world.Run("click BtnBack");
+                world.Run("frames 1");
+                Assert.Null(world.Find("HomeSettingView"));
+
+                world.Run("click SettingBtn");
+                Assert.Null(world.Find("DebugBlock"));
+                for (int i = 0; i < 5; i++) world.Run("touches 2");
+                world.Run("click DebugBlock");
+                world.Run("click changeToMoney");
+                world.Run("wait 1");
+                Assert.Equal("m", GiftClient.GiftUserInfoCache.Instance.CurrentUser.ut);
+                Assert.Equal("G3", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            }
+        }
+
+        [Fact]
+        public void GdprAsksOnceInTheCountriesOfItsList()
+        {
+            using (World world = AtHome("DE"))
+            {
+                Assert.Equal("https://example.com/privacy", Text(world, "TxtPrivacyUrl"));
+                world.Run("click BtnConfirm");
+                Assert.Contains("onEvent gdpr,g,confirm", NativeApp.Analytics);
+                BSKSceneManager.LoadMenuScene();
+                Engine.Frames(5);
+                Assert.Null(world.Find("GDPRView"));
+            }
+            using (World world = AtHome("US"))
+                Assert.Null(world.Find("GDPRView"));
+        }
+
+        [Fact]
+        public void PurchasesAreUnpaidAndUnverifiedReceiptsChangeNothing()
+        {
+            using (World world = AtHome())
+            {
+                List<IapManager.PurchaseResult> results = new List<IapManager.PurchaseResult>();
+                MonoSingleton<IapManager>.Instance.PurchaseItem("coins_1000", 1000, (result, id) => results.Add(result));
+                world.Run("frames 2");
+                Store.PayNextPurchase("{\"Payload\":\"forged\"}");
+                MonoSingleton<IapManager>.Instance.PurchaseItem("coins_1000", 1000, (result, id) => results.Add(result));
+                world.Run("frames 2");
+                Assert.Equal(new[] { IapManager.PurchaseResult.cancel }, results);
+                Assert.False(CommonDataManager.Instance.IsNoAdBought);
+                Assert.Equal(0, GiftClient.GiftUserInfoCache.Instance.CurrentUser.coins);
+            }
+        }
+
+        [Fact]
+        public void AdsReportBackToTheirCallers()
+        {
+            using (World world = AtHome())
+            {
+                List<AdResult> results = new List<AdResult>();
+                Singleton<RewardAdsManager>.Instance.ShowAd("retry", (result, name) => results.Add(result));
+                Singleton<InterstitialAdsManager>.Instance.ShowAd((result, name) => results.Add(result));
+                world.Run("frames 2");
+                Assert.Equal(new[] { AdResult.AD_SUCCESS, AdResult.AD_Interstitial_SUCCESS }, results);
+            }
+        }
+    }
+}
