@@ -1,59 +1,64 @@
 using System;
 using GiftCore;
+using GiftCore.General;
 
 /// <summary>
-/// Shows the gift app's ads at their places. Native shows each ad; the callback runs once native
-/// reports it closed, whether it was shown or not, so the flow that waits for it goes on.
+/// Shows the gift app's ads at their places through the native ads bridge: interstitials after
+/// stars and rewards, a rewarded video to play on, the big win's own ad. The callback runs once
+/// native reports the ad closed, whether it was shown or not, so the flow that waits goes on.
 /// </summary>
 public class GiftAdsShowManager : Singleton<GiftAdsShowManager>
 {
-    private readonly PlatformHelper _platformHelper = new PlatformHelper("com.examplestudio.bridge.GiftAdsBridge");
-
-    private void ShowAd(string method, string place, Action doWhenAdClosed)
+    private static GiftNativeAdsBridge Ads
     {
-        _platformHelper.CallNative(method, place, response =>
+        get { return MonoSingleton<GiftNativeAdsBridge>.Instance; }
+    }
+
+    private static Callback WhenClosed(Action doWhenAdClosed)
+    {
+        return response =>
         {
             if (doWhenAdClosed != null)
             {
                 doWhenAdClosed();
             }
-        });
+        };
     }
 
     public void ShowAdAfterCollectingStars(string place, Action doWhenAdClosed)
     {
-        ShowAd("showAdAfterCollectingStars", place, doWhenAdClosed);
+        Ads._ShowInterstitialAd(place, WhenClosed(doWhenAdClosed));
     }
 
     public void ShowAdAfterReward(string rewardFrom, Action doWhenAdClosed)
     {
-        ShowAd("showAdAfterReward", rewardFrom, doWhenAdClosed);
-    }
-
-    public void ShowBigWinAd(string rewardFrom, Action doWhenAdClosed)
-    {
-        ShowAd("showBigWinAd", rewardFrom, doWhenAdClosed);
+        Ads._ShowInterstitialAd(rewardFrom, WhenClosed(doWhenAdClosed));
     }
 
     public void ShowAdGiftGrab(string place, Action doWhenAdClosed)
     {
-        ShowAd("showAdGiftGrab", place, doWhenAdClosed);
+        Ads._ShowInterstitialAd(place, WhenClosed(doWhenAdClosed));
     }
 
     public void ShowFunnelAd(string place, Action doWhenAdClosed)
     {
-        ShowAd("showFunnelAd", place, doWhenAdClosed);
+        Ads._ShowRewardVideoAd(place, WhenClosed(doWhenAdClosed));
+    }
+
+    public void ShowBigWinAd(string rewardFrom, Action doWhenAdClosed)
+    {
+        Ads._ShowBigWinAd(rewardFrom, WhenClosed(doWhenAdClosed));
     }
 
     /// <summary>The style of the next ad at the place, as native has it ready; empty when none.</summary>
     public string NextAdStyleAtPlace(string place)
     {
-        return _platformHelper.Call<string>("nextAdStyleAtPlace") ?? string.Empty;
+        return Ads._NextAdStyleAtPlace(place) ?? string.Empty;
     }
 
     /// <summary>Tells native an ad was due at the place, so its count of tries goes on.</summary>
     public void DidTryToShowAdAtPlace(string place)
     {
-        _platformHelper.CallNative("didTryToShowAdAtPlace", place);
+        Ads._DidTryToShowAdAtPlace(place);
     }
 }

@@ -18,3 +18,14 @@ namespace PRIROLIO.Scripts.UI { }
 namespace View.Map { }
 namespace NorsaRia.Scripts.Dialog { }
 namespace GiftCore.Account { }
+namespace PRIROLIOSdkUtil { }
+namespace NorsaRia.Add.Scripts { }
+namespace PRIROLIO.Scripts.UI.Ball { }
+namespace UnityEngine.Purchasing.Extension { }
+namespace SharedFramework.BSKImport { }
+namespace BSK.Billing.IAP { }
+namespace PRIROLIO.Scripts.Ad.Element { }
+namespace Tool.Load { }
+namespace BSKChannel { }
+namespace BSKConst { }
+namespace BSK.Common { }

@@ -60,6 +60,7 @@ public class StartController : MonoBehaviour {
         // Runs as a coroutine so that AdventureManager.Init gets a frame before its progress is
         // read.
         StartCoroutine(LoadAdventureState());
+        CheckUnlockSkin();
 
         StartView.ShowSkinReddot(Singleton<CommonDataManager>.Instance.HasNewSkin);
         BSKEventListener.Get(AdventureBtn.gameObject).onClick = OnClickChallenge;
@@ -99,6 +100,7 @@ public class StartController : MonoBehaviour {
         Singleton<NotificationController>.Instance.AddNotificationListener(26u, OnLoginComplete);
         Singleton<NotificationController>.Instance.AddNotificationListener(32u, ShowCurrentSkin);
         Singleton<NotificationController>.Instance.AddNotificationListener(36u, CheckIAPStatus);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.UNLOCK_NEXT, UnLockNext);
     }
 
     void OnDisable()
@@ -106,6 +108,7 @@ public class StartController : MonoBehaviour {
         Singleton<NotificationController>.Instance.RemoveEventListener(26u, OnLoginComplete);
         Singleton<NotificationController>.Instance.RemoveEventListener(32u, ShowCurrentSkin);
         Singleton<NotificationController>.Instance.RemoveEventListener(36u, CheckIAPStatus);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.UNLOCK_NEXT, UnLockNext);
     }
 
     void CheckIAPStatus(Notification notific)

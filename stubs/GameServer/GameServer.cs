@@ -345,7 +345,9 @@ namespace GameServer
             { "product_id": "coins_15000", "reward_count": 15000, "price": "9.99" } ] },
           "native_ads_config": "{\"banner\":\"setting\",\"big_win\":\"big_win\"}",
           "ow_config": {},
-          "bonus_config": { "like_bonus": { "enable": true, "title": "Like us", "message": "Rate us 5 stars and get 100 coins!", "reward": 100 } }
+          "bonus_config": { "like_bonus": { "enable": true, "title": "Like us", "message": "Rate us 5 stars and get 100 coins!", "reward": 100 } },
+          "bsk_config": { "IsLadyUser": false, "ModeUnlocks": [
+            { "mode": "PvP", "type": "BestScore", "value": 20, "desc": "Best score {0}/20", "toast": "Score 20 in Classic to unlock PvP" } ] }
         }
         """;
     }

@@ -180,7 +180,7 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type) { return AddComponent(type, null); }
-        /// <summary>Adds the component; setFields sets its fields as a prefab file gives them, before a placeholder fills the rest.</summary>
+        /// <summary>setFields gives the new component its saved values before a placeholder fills the rest.</summary>
         internal Component AddComponent(Type type, Action<Component> setFields)
         {
             if (type == typeof(Transform) || type == typeof(RectTransform))

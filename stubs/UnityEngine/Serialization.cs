@@ -137,8 +137,8 @@ namespace UnityEngine
                     {
                         foreach (KeyValuePair<string, JsonNode> field in (JsonObject)component.Value)
                         {
-                            FieldInfo f = SerializedData.SerializedFields(type).First(x => x.Name == field.Key);
-                            f.SetValue(c, PrefabValue(go, field.Value, f.FieldType));
+                            FieldInfo f = SerializedData.SerializedFields(type).FirstOrDefault(x => x.Name == field.Key);
+                            if (f != null) f.SetValue(c, PrefabValue(go, field.Value, f.FieldType));
                         }
                     };
                     Component existing = holder.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType);

@@ -1,17 +1,15 @@
-using GiftCore;
+using GiftCore.General;
 
 namespace GiftCore.Offerwall
 {
     /// <summary>
-    /// Opens native's offerwalls by name.
+    /// Opens an offerwall of the native side by its action name.
     /// </summary>
     public class OfferWallManager : Singleton<OfferWallManager>
     {
-        private readonly PlatformHelper _platformHelper = new PlatformHelper("com.examplestudio.bridge.OfferWallBridge");
-
-        public void ShowOfferWallByName(string offerwallName)
+        public void ShowOfferWallByName(string offerwallAction)
         {
-            _platformHelper.CallNative("showOfferWall", offerwallName);
+            MonoSingleton<GiftNativeAdsBridge>.Instance._ShowOfferWall(offerwallAction);
         }
     }
 }
