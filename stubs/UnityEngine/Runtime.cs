@@ -275,6 +275,7 @@ namespace UnityEngine
         {
             string name = Path.GetFileName(path);
             string file = DataFile(path);
+            if (file != null && type == typeof(Object) && Placeholders.IsPrefabFile(file)) type = typeof(GameObject);
             if (file != null && (type == typeof(Object) || type == typeof(TextAsset) || typeof(ScriptableObject).IsAssignableFrom(type)))
             {
                 string text = File.ReadAllText(file);

@@ -144,6 +144,14 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>A prefab description file, which an untyped Resources.Load gives as the prefab.</summary>
+        internal static bool IsPrefabFile(string file)
+        {
+            if (!file.EndsWith(".json")) return false;
+            JsonObject json = JsonNode.Parse(System.IO.File.ReadAllText(file)) as JsonObject;
+            return json != null && new[] { "children", "inactive", "tags", "components", "clicks" }.Any(json.ContainsKey);
+        }
+
         internal static GameObject MakeChild(GameObject parent, string name)
         {
             GameObject go = new GameObject(name, parent.isAsset, true);
@@ -192,7 +200,11 @@ namespace UnityEngine
         internal static void Fill(object obj, JsonObject node)
         {
             if (node == null) return;
-            foreach (FieldInfo f in SerializedData.SerializedFields(obj.GetType()))
+            Type type = obj.GetType();
+            // The engine's own values (colours, vectors) are read by their public fields.
+            IEnumerable<FieldInfo> fields = type.IsValueType && type.Assembly == typeof(Object).Assembly
+                ? type.GetFields(BindingFlags.Instance | BindingFlags.Public) : SerializedData.SerializedFields(type);
+            foreach (FieldInfo f in fields)
             {
                 JsonNode v;
                 if (node.TryGetPropertyValue(f.Name, out v)) f.SetValue(obj, Read(v, f.FieldType));

@@ -9,7 +9,7 @@ namespace Game.Tests
     public class BasketballPlayTests
     {
         /// <summary>A throw, then the falling ball passes the ring and the net of the board in play.</summary>
-        static void Goal(World world)
+        internal static void Goal(World world)
         {
             world.Run("tap");
             world.Run("frames 130");
