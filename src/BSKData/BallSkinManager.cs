@@ -136,14 +136,17 @@ namespace BSKData
         }
 
         /// <summary>
-        /// Unlocks every locked skin whose condition of this type is reached, marks the red dot and
-        /// tells the game of each new skin.
+        /// The adventure round's check, by the same rules.
         /// </summary>
         public void CheckHadUnlockBall(SkinUnlockType type, bool inAdventure)
         {
             CheckHadUnlockBall(type);
         }
 
+        /// <summary>
+        /// Unlocks every locked skin whose condition of this type is reached, marks the red dot and
+        /// tells the game of each new skin.
+        /// </summary>
         public void CheckHadUnlockBall(SkinUnlockType type)
         {
             List<string> unlocked = UnlockedSkinNames;
