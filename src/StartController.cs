@@ -412,6 +412,7 @@ public class StartController : MonoBehaviour {
         BSKUtil.WindowUtil.CloseWindow(gameObject);
         Singleton<UserDataManager>.Instance.CurrentPattern = BSKGameModel.Classic;
         GameObject classicView = BSKUtil.WindowUtil.ShowNormalWindow("ClassicView");
+        MonoSingleton<GameController>.Instance.ChangeStateToPlay();
     }
 
     /// <summary>

@@ -57,6 +57,8 @@ namespace Game.Tests
                 Assert.Equal(BSKGameModel.Classic, UserDataManager.Instance.CurrentPattern);
                 Assert.NotNull(world.Find("ClassicView"));
                 Assert.Null(world.Find("StartView"));
+                BasketballPlayTests.Goal(world);
+                Assert.Equal(1, CommonDataManager.Instance.GoalsNum);
             }
         }
 
