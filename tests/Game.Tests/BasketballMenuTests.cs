@@ -13,15 +13,18 @@ namespace Game.Tests
     public class BasketballMenuTests
     {
         /// <summary>A good user who has played the tutorial, on the home screen.</summary>
-        static World AtHome(string country = "US")
+        static World AtHome()
         {
-            World world = new World(false);
-            NativeApp.Country = country;
-            world.Start();
+            World world = new World();
             CommonDataManager.Instance.HadShowGuide = true;
+            Reload();
+            return world;
+        }
+
+        static void Reload()
+        {
             BSKSceneManager.LoadMenuScene();
             Engine.Frames(10);
-            return world;
         }
 
         static string Text(World world, string name)
@@ -32,10 +35,11 @@ namespace Game.Tests
         [Fact]
         public void HomeScreenShowsTheRecordsAndTheSkin()
         {
-            NativeApp.BestScore = 99;
-            CommonDataManager.Instance.BestScore = 12;
             using (World world = AtHome())
             {
+                NativeApp.BestScore = 99;
+                CommonDataManager.Instance.BestScore = 12;
+                Reload();
                 Assert.Equal("12", Text(world, "_LocalRecordText"));
                 Assert.Equal("99", Text(world, "_WorldRecordText"));
                 Assert.Equal("ball_classic", world.Find("_CurrentSkin").GetComponent<Image>().sprite.name);
@@ -53,6 +57,8 @@ namespace Game.Tests
                 Assert.Equal(BSKGameModel.Classic, UserDataManager.Instance.CurrentPattern);
                 Assert.NotNull(world.Find("ClassicView"));
                 Assert.Null(world.Find("StartView"));
+                BasketballPlayTests.Goal(world);
+                Assert.Equal(1, CommonDataManager.Instance.GoalsNum);
             }
         }
 
@@ -175,17 +181,17 @@ namespace Game.Tests
         [Fact]
         public void GdprAsksOnceInTheCountriesOfItsList()
         {
-            using (World world = AtHome("DE"))
+            using (World world = AtHome())
             {
+                Assert.Null(world.Find("GDPRView"));
+                GiftClient.GiftUserInfoCache.Instance.CurrentUser.country_code = "de";
+                Reload();
                 Assert.Equal("https://example.com/privacy", Text(world, "TxtPrivacyUrl"));
                 world.Run("click BtnConfirm");
                 Assert.Contains("onEvent gdpr,g,confirm", NativeApp.Analytics);
-                BSKSceneManager.LoadMenuScene();
-                Engine.Frames(5);
+                Reload();
                 Assert.Null(world.Find("GDPRView"));
             }
-            using (World world = AtHome("US"))
-                Assert.Null(world.Find("GDPRView"));
         }
 
         [Fact]
