@@ -20,6 +20,7 @@ namespace Host
                 if (args[i] == "--data") data = args[i + 1];
                 if (args[i] == "--user-type") userType = args[i + 1];
             }
+            GameServer.GiftServer.GiftGrab = Array.IndexOf(args, "--gift-grab") >= 0;
             Launch.MakeFirstScene(data, userType);
             Engine.Frames(60);
             string line;

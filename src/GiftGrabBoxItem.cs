@@ -236,9 +236,9 @@ public class GiftGrabBoxItem : MonoBehaviour
                 // from an earlier open.
                 RewardImg.gameObject.transform.DOScale(1f, 0);
                 RewardImg.spriteName = "open_box_" + ItemInfo.RewardInfo.reward_type;
-                // Hidden first so a reused box does not keep the cross from an earlier toy result.
+                // Hidden first so a reused box does not keep the cross from an earlier cross result.
                 _allobjects["CrossBG"].gameObject.SetActive(false);
-                if (rewardType == GiftGrabRewardItem.GiftGrabRewardType.toy)
+                if (rewardType == GiftGrabRewardItem.GiftGrabRewardType.cross)
                 {
                     _allobjects["CrossBG"].gameObject.SetActive(true);
                     // One depth below the reward image so the cross draws behind it.
@@ -251,9 +251,9 @@ public class GiftGrabBoxItem : MonoBehaviour
                     RewardCount.text = ItemInfo.RewardInfo.reward;
                 }
 
-                // Toy wins over hit. Toy and miss wait 1s and a hit waits 1.5s before
+                // Cross wins over hit. Cross and miss wait 1s and a hit waits 1.5s before
                 // AfterBoxOpen.
-                if (rewardType == GiftGrabRewardItem.GiftGrabRewardType.toy)
+                if (rewardType == GiftGrabRewardItem.GiftGrabRewardType.cross)
                 {
                     PlayOpenGetCrossAnim(() => { BoxRealOpen(); });
                 }
@@ -370,9 +370,9 @@ public class GiftGrabBoxItem : MonoBehaviour
 
     void PlayBoxOpenSound(GiftGrabRewardItem.GiftGrabRewardType rewardType)
     {
-        // A miss plays no sound, toy included.
+        // A miss plays no sound, cross included.
         if (!ItemInfo.RewardInfo.hit) return;
-        if (rewardType == GiftGrabRewardItem.GiftGrabRewardType.toy)
+        if (rewardType == GiftGrabRewardItem.GiftGrabRewardType.cross)
             UIFrameWork.AudioController.Instance.SoundPlay("gift_grab_open_cross_box");
         else if (ItemInfo.BoxStyle == GiftGrabBoxColorStyle.Super)
             UIFrameWork.AudioController.Instance.SoundPlay("gift_grab_open_superl_box");

@@ -125,8 +125,6 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
 
                     Client.GiftGrabGetReward(requestData, delegate(GiftGrabGetRewardAPIOutput giftGrabReward)
                     {
-                        CloseGiftGrabMainWindow();
-
                         GameManager.getInstance().Coins = giftGrabReward.user.coins;
 
                         gameObject.GetComponent<UIGiftGrabMainWindow>().HideNetworkLoad();

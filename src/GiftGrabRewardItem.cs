@@ -14,7 +14,8 @@ public class GiftGrabRewardItem : MonoBehaviour
         cross,
         coin,
         heart,
-        card
+        card,
+        extra_reward
     }
 
     GiftGrabSingleStageReward RewardInfo;

@@ -29,3 +29,7 @@ namespace Tool.Load { }
 namespace BSKChannel { }
 namespace BSKConst { }
 namespace BSK.Common { }
+namespace GiftGrab { }
+namespace GiftGrab.GiftGrabOpenBox { }
+namespace Commons { }
+namespace NorsaRia.Scripts.Util { }

@@ -2,6 +2,7 @@ using GiftGrab;
 using GiftGrab.GiftGrabOpenBox;
 using UnityEngine;
 using UIFrameWork;
+using UIFrameWork.Model;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;

@@ -8,6 +8,20 @@ namespace GiftClient
         {
             new GiftClientRequest<GetLikeBonusAPIOperation, GetLikeBonusAPIInput, GetLikeBonusAPIOutput>().Request(onSuccess, onFail);
         }
+
+        /// <summary>The gift grab round of the day: the hearts and every stage's four rewards.</summary>
+        public static void GiftGrabRefreshStatus(RequestSuccess<GiftGrabRefreshStatusAPIOutput> onSuccess, RequestFail onFail)
+        {
+            new GiftClientRequest<GiftGrabRefreshStatusAPIOperation, GiftGrabRefreshStatusAPIInput, GiftGrabRefreshStatusAPIOutput>().Request(onSuccess, onFail);
+        }
+
+        /// <summary>Ends the round: keeps what the stages up to the finished one won (none at 0).</summary>
+        public static void GiftGrabGetReward(GiftGrabGetRewardAPIInput input, RequestSuccess<GiftGrabGetRewardAPIOutput> onSuccess, RequestFail onFail)
+        {
+            GiftClientRequest<GiftGrabGetRewardAPIOperation, GiftGrabGetRewardAPIInput, GiftGrabGetRewardAPIOutput> request = new GiftClientRequest<GiftGrabGetRewardAPIOperation, GiftGrabGetRewardAPIInput, GiftGrabGetRewardAPIOutput>();
+            request.API.input = input;
+            request.Request(onSuccess, onFail);
+        }
     }
 
     public class GetLikeBonusAPIOperation : GiftAPIOperation

@@ -13,6 +13,7 @@ namespace GiftClient
         public string native_ads_config;
         public GiftOWConfig ow_config;
         public GiftBonusConfig bonus_config;
+        public Module.Game.BigRewardConfig big_reward_config;
         public PRIROLIO.Scripts.Platfrom.Data.BSKRemoteConfig bsk_config;
     }
 

@@ -95,12 +95,12 @@ namespace UIFrameWork
         }
 
         /// <summary>A child over the whole window that takes the touches meant for what is under it.</summary>
-        protected void ShowLockCollider()
+        public void ShowLockCollider()
         {
             _lockCollider = ShowCover(_lockCollider, "LockCollider");
         }
 
-        protected void HideLockCollider()
+        public void HideLockCollider()
         {
             if (_lockCollider != null) _lockCollider.SetActive(false);
         }

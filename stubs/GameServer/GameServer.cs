@@ -1,8 +1,8 @@
 // Stand-in for the game server the GiftClient requests go to: an HTTP server on 127.0.0.1, started by
 // the host and by the tests on the port of the client's setting. It serves the routes the client
 // sends and computes each answer from the request and the user's state: the calendar of days with
-// their game maps, the reward of a play and the stars it collects, the day's big reward, the like
-// bonus, the coins.
+// their game maps, the reward of a play and the stars it collects, the day's big reward or its gift
+// grab round, the like bonus, the coins and hearts.
 // Users are kept in a file of the data folder, so a restart finds them again. A new user's type
 // ("m" or "g") is the server's setting, given by the host's --user-type.
 using System;
@@ -20,6 +20,10 @@ namespace GameServer
     {
         /// <summary>The type a new user gets: "m" (the gift app) or "g" (the basketball game).</summary>
         public static string NewUserType = "g";
+        /// <summary>The remote switch need_show_gift_grab: the daily bonus is the gift grab, not the cash spin.</summary>
+        public static bool GiftGrab;
+        /// <summary>The requests served, as "METHOD /route body", in order; a new data folder starts it anew.</summary>
+        public static readonly List<string> Requests = new List<string>();
         /// <summary>How long a new day cools down once the day before is done.</summary>
         public static int CooldownSeconds = 60;
 
@@ -33,7 +37,11 @@ namespace GameServer
         static readonly string[] MapGames = { "LuckySpinStar", "FreeChestStar", "SlotsStar", "QuickHitStar", "LuckySpinStar", "FreeChestStar", "SlotsStar", "QuickHitStar" };
         static readonly int[] MapLevels = { 1, 1, 1, 1, 2, 2, 2, 2 };
         static readonly int[] MapStars = { 3, 1, 3, 2, 3, 1, 3, 2 };
-        static readonly int[] BigRewards = { 100, 200, 300, 500, 800, 1000 };
+        // The gift grab round: stages of four boxes, every tenth a jackpot, the last a super jackpot.
+        const int GiftGrabStages = 30;
+        static readonly string[][] GiftGrabCoins = { new[] { "5", "10", "20" }, new[] { "50", "100" }, new[] { "200", "250" } };
+        static readonly string[][] GiftGrabCards = { new[] { "0.25", "0.5" }, new[] { "1", "2" }, new[] { "5", "10" } };
+        static readonly string[] GiftGrabHearts = { "1", "2", "3" };
         const int BigWin = 200;
         const int CalendarDays = 3;
 
@@ -67,6 +75,7 @@ namespace GameServer
                 NewUserType = newUserType;
                 stateFile = Path.Combine(Path.GetFullPath(dataFolder), "gameserver.json");
                 users = File.Exists(stateFile) ? (JsonObject)JsonNode.Parse(File.ReadAllText(stateFile)) : new JsonObject();
+                Requests.Clear();
             }
         }
 
@@ -80,7 +89,11 @@ namespace GameServer
                 string body;
                 using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
                 JsonObject answer;
-                lock (gate) answer = Handle(context.Request.HttpMethod, context.Request.Url.AbsolutePath, body);
+                lock (gate)
+                {
+                    Requests.Add(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + body);
+                    answer = Handle(context.Request.HttpMethod, context.Request.Url.AbsolutePath, body);
+                }
                 byte[] bytes = Encoding.UTF8.GetBytes(answer.ToJsonString());
                 context.Response.ContentType = "application/json";
                 context.Response.ContentLength64 = bytes.Length;
@@ -95,7 +108,7 @@ namespace GameServer
             string[] parts = path.Trim('/').Split('/');
             if (method != "POST") return Fail(405, "method not allowed");
             if (path == "/user/login") return Login(input);
-            if (parts.Length == 3 && (parts[0] == "game_center" || parts[0] == "bonus"))
+            if (parts.Length == 3 && (parts[0] == "game_center" || parts[0] == "bonus" || parts[0] == "gift_grab"))
             {
                 JsonObject user = users[parts[2]] as JsonObject;
                 if (user == null) return Fail(401, "no user " + parts[2]);
@@ -106,6 +119,8 @@ namespace GameServer
                     case "game_center/play_game": answer = PlayGame(user, input); break;
                     case "game_center/get_big_reward": answer = BigReward(user); break;
                     case "bonus/like_bonus": answer = LikeBonus(user); break;
+                    case "gift_grab/refresh_status": answer = GiftGrabStatus(user); break;
+                    case "gift_grab/get_reward": answer = GiftGrabReward(user, input); break;
                     default: return Fail(404, "no route " + path);
                 }
                 Save();
@@ -153,13 +168,16 @@ namespace GameServer
                     ["progress"] = new JsonArray(MapStars.Select(s => (JsonNode)0).ToArray()),
                     ["big_reward_collected"] = false,
                     ["plays"] = 0,
+                    ["hearts"] = 1,
                 };
                 users[id] = user;
             }
             if (type.Length > 0) user["ut"] = type;
             user["country_code"] = Text(input, "country_code");
             Save();
-            return Ok(new JsonObject { ["user"] = PublicUser(user), ["remote_config"] = JsonNode.Parse(RemoteConfig) });
+            JsonNode config = JsonNode.Parse(RemoteConfig);
+            config["switchers_config"]["need_show_gift_grab"] = GiftGrab;
+            return Ok(new JsonObject { ["user"] = PublicUser(user), ["remote_config"] = config });
         }
 
         static JsonObject PublicUser(JsonObject user)
@@ -311,10 +329,71 @@ namespace GameServer
         {
             if (Playing(Progress(user)) >= 0) return Fail(4, "stars are still to collect");
             if ((bool)user["big_reward_collected"]) return Fail(5, "the big reward is already collected");
-            int reward = BigRewards[Dice(user).Next(BigRewards.Length)];
+            JsonArray prizes = (JsonArray)JsonNode.Parse(RemoteConfig)["big_reward_config"]["reward_list"];
+            string prize = prizes[Dice(user).Next(prizes.Count)].ToString();
+            int reward;
+            int.TryParse(prize, out reward);
             user["big_reward_collected"] = true;
             user["coins"] = Int(user, "coins") + reward;
-            return Ok(new JsonObject { ["big_reward"] = reward.ToString(), ["is_big_win"] = reward >= 500 });
+            return Ok(new JsonObject { ["big_reward"] = prize, ["is_big_win"] = reward >= 500 });
+        }
+
+        /// <summary>
+        /// The day's gift grab round, in place of the big reward once all its stars are collected:
+        /// the user's hearts and the stages, kept until the round ends. Each stage holds a coin, a
+        /// heart, a card and a cross, one of them hit; a jackpot's hit is never the cross.
+        /// </summary>
+        static JsonObject GiftGrabStatus(JsonObject user)
+        {
+            if (Playing(Progress(user)) >= 0) return Fail(4, "stars are still to collect");
+            if ((bool)user["big_reward_collected"]) return Fail(5, "the big reward is already collected");
+            if (user["gift_grab"] == null)
+            {
+                Random dice = Dice(user);
+                JsonArray stages = new JsonArray();
+                for (int s = 1; s <= GiftGrabStages; s++)
+                {
+                    bool super = s == GiftGrabStages, jackpot = !super && s % 10 == 0;
+                    int size = super ? 2 : jackpot ? 1 : 0;
+                    string[] types = { "coin", "heart", "card", "cross" };
+                    string[] rewards = { GiftGrabCoins[size][dice.Next(GiftGrabCoins[size].Length)], GiftGrabHearts[size], GiftGrabCards[size][dice.Next(GiftGrabCards[size].Length)], "0" };
+                    int hit = dice.Next(size > 0 ? 3 : 4);
+                    stages.Add(new JsonObject
+                    {
+                        ["stage_index"] = s.ToString(),
+                        ["jackpot"] = jackpot,
+                        ["super_jackpot"] = super,
+                        ["reward_list"] = new JsonArray(types.Select((t, i) => (JsonNode)new JsonObject { ["hit"] = i == hit, ["reward_type"] = t, ["reward"] = rewards[i] }).ToArray()),
+                    });
+                }
+                user["gift_grab"] = stages;
+            }
+            return Ok(new JsonObject { ["heart_count"] = Int(user, "hearts"), ["stage_reward_sequence"] = user["gift_grab"].DeepClone() });
+        }
+
+        /// <summary>
+        /// Ends the round at the stage it finished at: the stages passed before it keep their hit
+        /// coins and hearts, the last stage too once opened; 0 forfeits all. The hearts used are
+        /// spent, and the day's daily bonus is done.
+        /// </summary>
+        static JsonObject GiftGrabReward(JsonObject user, JsonObject input)
+        {
+            JsonArray stages = user["gift_grab"] as JsonArray;
+            if (stages == null) return Fail(7, "no gift grab round");
+            int finished = Int(input, "finished_stage_index");
+            int kept = finished >= stages.Count ? stages.Count : Math.Max(0, finished - 1);
+            int coins = 0, hearts = Int(user, "hearts") - Int(input, "used_heart_count");
+            foreach (JsonNode stage in stages.Take(kept))
+            {
+                JsonNode hit = ((JsonArray)stage["reward_list"]).First(r => (bool)r["hit"]);
+                if (Text((JsonObject)hit, "reward_type") == "coin") coins += int.Parse(Text((JsonObject)hit, "reward"));
+                if (Text((JsonObject)hit, "reward_type") == "heart") hearts += int.Parse(Text((JsonObject)hit, "reward"));
+            }
+            user["coins"] = Int(user, "coins") + coins;
+            user["hearts"] = Math.Max(0, hearts);
+            user["big_reward_collected"] = true;
+            user.Remove("gift_grab");
+            return Ok(new JsonObject { ["user"] = PublicUser(user) });
         }
 
         /// <summary>The config's like bonus, paid once.</summary>
@@ -346,6 +425,7 @@ namespace GameServer
           "native_ads_config": "{\"banner\":\"setting\",\"big_win\":\"big_win\"}",
           "ow_config": {},
           "bonus_config": { "like_bonus": { "enable": true, "title": "Like us", "message": "Rate us 5 stars and get 100 coins!", "reward": 100 } },
+          "big_reward_config": { "reward_list": ["50", "100", "150", "200", "300", "500", "800", "1000"] },
           "bsk_config": { "IsLadyUser": false, "ModeUnlocks": [
             { "mode": "PvP", "type": "BestScore", "value": 20, "desc": "Best score {0}/20", "toast": "Score 20 in Classic to unlock PvP" } ] }
         }

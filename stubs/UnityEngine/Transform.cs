@@ -128,6 +128,13 @@ namespace UnityEngine
         public void Rotate(Vector3 euler) { localEulerAngles = localEulerAngles + euler; }
         public void Rotate(Vector3 euler, Space s) { Rotate(euler); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        /// <summary>Turns about the point, in the plane (the axis' z gives the sense).</summary>
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            float a = axis.z < 0 ? -angle : angle;
+            position = point + Rotate(position - point, a);
+            rotation = Quaternion.Euler(rotation.eulerAngles + new Vector3(0, 0, a));
+        }
         public void LookAt(Transform t) { }
         public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
     }

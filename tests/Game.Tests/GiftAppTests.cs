@@ -26,7 +26,7 @@ namespace Game.Tests
         };
 
         /// <summary>Plays the next stars of the day through the server, as the mini-game windows do.</summary>
-        static GameReward Play(World world, int stars)
+        internal static GameReward Play(World world, int stars)
         {
             GameReward last = null;
             for (int i = 0; i < stars; i++)
@@ -187,6 +187,7 @@ namespace Game.Tests
                 Assert.Equal(18, GameManager.getInstance().DailyBonusStars);
 
                 Gift3Network.GetBigReward(null, null);
+                world.Find("UICashSpinWindow").GetComponent<UICashSpinWindow>().closeWindow();
                 world.Run("click BackButton");
                 CurrentDayViewHolder today = world.Find("CurrentDay(Clone)").GetComponent<CurrentDayViewHolder>();
                 today.doWhenMapWindowClosed(true, false);

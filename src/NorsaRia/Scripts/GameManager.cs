@@ -21,7 +21,12 @@ namespace NorsaRia.Scripts
         public GiftUserInfo UserInfo;
         public DayInfo DayInfo;
         public WalletData WalletData;
-        public BigRewardConfig BigRewardConfig;
+
+        /// <summary>The cash spin's prizes, as the remote config gives them.</summary>
+        public BigRewardConfig BigRewardConfig
+        {
+            get { return RemoteConfig.big_reward_config; }
+        }
 
         /// <summary>Runs with the new count each time the daily bonus stars change.</summary>
         public event Action<int> onDailyBonusStarsChanged;

@@ -13,6 +13,7 @@ using NorsaRia.Scripts.Bridge;
 using GiftUnityNetwork;
 using View.Data;
 using View.Holder;
+using Bridge.Data;
 
 namespace View.Window
 {

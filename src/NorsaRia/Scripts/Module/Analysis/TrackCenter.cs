@@ -40,5 +40,23 @@ namespace NorsaRia.Scripts.Module.Analysis
         {
             AppUnityBridge.Instance.OnEvent(EventID.GUIDE_PATH, "click", guideStep.ToString());
         }
+
+        /// <summary>A button of a gift grab window: the window and the button ("BadLuck", "give_up").</summary>
+        public void OnGiftGrabClick(string window, string button)
+        {
+            AppUnityBridge.Instance.OnEvent("gift_grab_click", window, button);
+        }
+
+        /// <summary>The gift grab left by its back button, at the stage in play.</summary>
+        public void OnGiftGrabBack(int stage)
+        {
+            AppUnityBridge.Instance.OnEvent("gift_grab_back", gameDay(), stage.ToString());
+        }
+
+        /// <summary>The gift grab given up after a cross, losing its rewards, at the stage in play.</summary>
+        public void OnGiftGrabGiveUp(int stage)
+        {
+            AppUnityBridge.Instance.OnEvent("gift_grab_give_up", gameDay(), stage.ToString());
+        }
     }
 }
