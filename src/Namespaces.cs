@@ -29,3 +29,6 @@ namespace Tool.Load { }
 namespace BSKChannel { }
 namespace BSKConst { }
 namespace BSK.Common { }
+namespace View.Wallet { }
+namespace NorsaRia.Scripts.View.Wallet { }
+namespace NorsaRia.Scripts.Bridge.Gift3.Data { }

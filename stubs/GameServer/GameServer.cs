@@ -70,6 +70,19 @@ namespace GameServer
             }
         }
 
+        /// <summary>Takes the coins from the user's account, as native's claim of a gift card does; false when too few.</summary>
+        public static bool SpendCoins(string userId, int coins)
+        {
+            lock (gate)
+            {
+                JsonObject user = users[userId] as JsonObject;
+                if (user == null || Int(user, "coins") < coins) return false;
+                user["coins"] = Int(user, "coins") - coins;
+                Save();
+                return true;
+            }
+        }
+
         static async Task Serve(HttpListener on)
         {
             while (on.IsListening)

@@ -50,16 +50,27 @@ public class UIEventListener : MonoBehaviour
     }
 }
 
-/// <summary>An on/off switch; a click flips it, and setting a different value runs onChange.</summary>
+/// <summary>
+/// An on/off switch; a click flips it, and setting a different value runs onChange. One that
+/// startsActive turns on at its start. The switches of a group (above 0) are tabs: turning one on
+/// turns the others off, and a click leaves the one that is on as it is.
+/// </summary>
 public class UIToggle : MonoBehaviour
 {
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    public int group;
+    public bool startsActive;
 
     private bool mValue;
 
+    private void Start()
+    {
+        if (startsActive) value = true;
+    }
+
     private void OnClick()
     {
-        if (enabled) value = !value;
+        if (enabled && !(group != 0 && mValue)) value = !value;
     }
 
     public bool value
@@ -68,6 +79,9 @@ public class UIToggle : MonoBehaviour
         set
         {
             if (mValue == value) return;
+            if (value && group != 0)
+                foreach (UIToggle other in FindObjectsOfType<UIToggle>())
+                    if (other != this && other.group == group) other.value = false;
             mValue = value;
             EventDelegate.Execute(onChange);
         }

@@ -31,7 +31,8 @@ namespace Native
         static readonly List<JsonObject> redeemedCards = new List<JsonObject>();
         static readonly Dictionary<string, long> chestReadyAt = new Dictionary<string, long>();
 
-        const long CardCooldownMs = 60 * 1000;
+        /// <summary>How long a claimed card cools down before its code can be had.</summary>
+        public static long CardCooldownMs = 60 * 1000;
         const long ChestUnlockMs = 30 * 60 * 1000;
         static readonly int[] ChestRewards = { 50, 100, 200 };
         static readonly string[] CardWorths = { "0.1", "1", "5", "10" };
@@ -245,17 +246,23 @@ namespace Native
         static void ClaimCard(JsonObject req, Action<string> answer)
         {
             string worth = Str(req, "worth");
-            if (!CardWorths.Contains(worth)) { Answer(answer, 1, "no card worth " + worth, null); return; }
+            int card = Array.IndexOf(CardWorths, worth);
+            if (card < 0) { Answer(answer, 1, "no card worth " + worth, null); return; }
+            string user = User == null ? "" : Str(JsonNode.Parse(User), "user_id");
+            if (!GameServer.GiftServer.SpendCoins(user, CardPrices[card])) { Answer(answer, 3, "not enough coins for the card worth " + worth, null); return; }
+            long stamp = Now() + redeemedCards.Count;
             redeemedCards.Add(new JsonObject
             {
                 ["worth"] = worth,
                 ["currency"] = Str(req, "currency"),
                 ["card_type"] = Str(req, "card_type"),
-                ["card_timestamp"] = Now() + redeemedCards.Count,
+                ["card_timestamp"] = stamp,
                 ["status"] = "cooling_down",
                 ["cool_down_remain_time"] = CardCooldownMs,
                 ["claim_code"] = "",
             });
+            // The end of the card's cool-down, kept in the app's prefs under its timestamp, where the wallet reads it.
+            PlayerPrefs.SetString(stamp.ToString(), (stamp + CardCooldownMs).ToString());
             Say("card " + worth + " claimed");
             Answer(answer, 0, "", Wallet());
         }

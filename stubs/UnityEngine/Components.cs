@@ -264,25 +264,38 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Android's Java bridge: nothing to call here, so it only logs the intent it is given.</summary>
+    /// <summary>
+    /// Android's Java bridge: nothing to call here, so it only logs the intent it is given. An object
+    /// keeps the calls made on it, so an intent shows what was set on it; a constant or a static
+    /// call's result stands as its name.
+    /// </summary>
     public class AndroidJavaObject : IDisposable
     {
-        readonly string className;
+        protected readonly string className;
+        readonly List<string> calls = new List<string>();
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;
             Debug.Log("AndroidJavaObject " + className + (args.Length > 0 ? " " + string.Join(", ", args) : ""));
         }
+        public override string ToString() { return calls.Count == 0 ? className : className + " {" + string.Join("; ", calls) + "}"; }
         public void Call(string method, params object[] args)
         {
-            Debug.Log("AndroidJava " + className + "." + method + "(" + string.Join(", ", args.Select(a => a is AndroidJavaObject j ? j.className : a)) + ")");
+            string call = method + "(" + string.Join(", ", args) + ")";
+            calls.Add(call);
+            Debug.Log("AndroidJava " + className + "." + call);
         }
         public T Call<T>(string method, params object[] args) { Call(method, args); return default(T); }
         public T Get<T>(string field) { return default(T); }
         public T GetStatic<T>(string field)
         {
             Debug.Log("AndroidJava " + className + "." + field);
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + field) : default(T);
+            return Named<T>(className + "." + field);
+        }
+        protected static T Named<T>(string name)
+        {
+            if (typeof(T) == typeof(string)) return (T)(object)name;
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T);
         }
         public void Dispose() { }
     }
@@ -290,7 +303,7 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
-        public T CallStatic<T>(string method, params object[] args) { Call(method, args); return default(T); }
+        public T CallStatic<T>(string method, params object[] args) { Call(method, args); return Named<T>(className + "." + method + "(" + string.Join(", ", args) + ")"); }
         public void CallStatic(string method, params object[] args) { Call(method, args); }
     }
 }

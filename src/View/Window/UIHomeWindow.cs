@@ -305,7 +305,7 @@ namespace View.Window
                                 LikeBonus = likeBonus.like_bonus,
                                 OnGetLikeBonus = reward =>
                                 {
-                                    _commonBars.showRewardCoins(reward, null);
+                                    _commonBars.showRewardCoins(reward, () => GameManager.getInstance().AddCoins(reward));
 
                                 }
                             }
@@ -406,6 +406,11 @@ namespace View.Window
         public void OnSettingPressed()
         {
             UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Setting);
+        }
+
+        public void OnWalletPressed()
+        {
+            UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Wallet);
         }
     }
 }

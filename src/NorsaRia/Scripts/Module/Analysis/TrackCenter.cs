@@ -40,5 +40,31 @@ namespace NorsaRia.Scripts.Module.Analysis
         {
             AppUnityBridge.Instance.OnEvent(EventID.GUIDE_PATH, "click", guideStep.ToString());
         }
+
+        /// <summary>A gift card claimed, by its worth ("0.1", "1").</summary>
+        public void OnClaimSucc(string worth)
+        {
+            AppUnityBridge.Instance.OnEvent(EventID.CLAIM, "succ", worth);
+        }
+
+        public void OnClaimFailed(string worth, string errorMessage)
+        {
+            AppUnityBridge.Instance.OnEvent(EventID.CLAIM, "failed", worth + ":" + errorMessage);
+        }
+
+        public void OnRateUsIncentiveShow()
+        {
+            AppUnityBridge.Instance.OnEvent(EventID.RateUsIncentive, "show", gameDay());
+        }
+
+        public void OnRateUsIncentiveClose()
+        {
+            AppUnityBridge.Instance.OnEvent(EventID.RateUsIncentive, "close", gameDay());
+        }
+
+        public void OnRateUsIncentiveJumpStore()
+        {
+            AppUnityBridge.Instance.OnEvent(EventID.RateUsIncentive, "jump_store", gameDay());
+        }
     }
 }
