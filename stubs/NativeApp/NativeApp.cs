@@ -237,7 +237,7 @@ namespace Native
             if ((string)c["status"] == "cooling_down")
             {
                 long remain = (long)c["card_timestamp"] + CardCooldownMs - Now();
-                if (remain <= 0) { card["status"] = c["status"] = "ready_to_get_code"; remain = 0; }
+                if (remain <= 0) { card["status"] = "ready_to_get_code"; c["status"] = "ready_to_get_code"; remain = 0; }
                 c["cool_down_remain_time"] = remain;
             }
             return c;

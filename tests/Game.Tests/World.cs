@@ -57,6 +57,9 @@ namespace Game.Tests
                 for (Type b = t.BaseType; b != null; b = b.BaseType)
                     if (b.IsGenericType && !b.ContainsGenericParameters && b.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic) is FieldInfo f)
                         f.SetValue(null, null);
+            // A start reads the guide's steps anew, as a new process does.
+            typeof(View.Window.UIGuideWindow).GetField("_guideStepList", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            View.Window.UIGuideWindow.SetGuideIsShowState(false);
         }
 
         public void Run(string command) { Host.Program.Run(command.Split(' ')); }
