@@ -19,6 +19,7 @@ namespace Host
             {
                 if (args[i] == "--data") data = args[i + 1];
                 if (args[i] == "--user-type") userType = args[i + 1];
+                if (args[i] == "--skin-game") GameServer.GiftServer.SkinGameInMoney = args[i + 1] == "on";
             }
             Launch.MakeFirstScene(data, userType);
             Engine.Frames(60);

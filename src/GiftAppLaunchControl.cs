@@ -138,6 +138,9 @@ public class GiftAppLaunchControl : MonoSingleton<GiftAppLaunchControl>
         {
             return;
         }
+        // The scene's camera, which the basketball game inside the gift app (UIBSKWindow) plays under.
+        GameObject camera = new GameObject("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
         GameObject commonController = Instantiate(Resources.Load<GameObject>("Prefabs/CommonController"));
         commonController.name = "CommonController";
     }

@@ -29,3 +29,8 @@ namespace Tool.Load { }
 namespace BSKChannel { }
 namespace BSKConst { }
 namespace BSK.Common { }
+namespace NorsaRia.Scripts.Commons { }
+namespace GiftUtils.Tween { }
+namespace BaseCore.Manager.AudioManager { }
+namespace GCGame.Table { }
+namespace GiftGame { }

@@ -17,9 +17,9 @@ namespace UIFrameWork
             _sound = gameObject.AddComponent<AudioSource>();
         }
 
-        public void SoundPlay(string name)
+        public void SoundPlay(string name, float volume = 1f)
         {
-            _sound.PlayOneShot(Resources.Load<AudioClip>("Audio/" + name));
+            _sound.PlayOneShot(Resources.Load<AudioClip>("Audio/" + name), volume);
         }
 
         public void BGMPlay(string name, float volume = 1f)

@@ -22,6 +22,8 @@ namespace GameServer
         public static string NewUserType = "g";
         /// <summary>How long a new day cools down once the day before is done.</summary>
         public static int CooldownSeconds = 60;
+        /// <summary>The remote config's switch that puts the app's own game (basketball) in the quick hit's place.</summary>
+        public static bool SkinGameInMoney;
 
         static HttpListener listener;
         static int port;
@@ -159,7 +161,9 @@ namespace GameServer
             if (type.Length > 0) user["ut"] = type;
             user["country_code"] = Text(input, "country_code");
             Save();
-            return Ok(new JsonObject { ["user"] = PublicUser(user), ["remote_config"] = JsonNode.Parse(RemoteConfig) });
+            JsonNode config = JsonNode.Parse(RemoteConfig);
+            config["misc_config"]["skin_game_in_money_config"]["enable"] = SkinGameInMoney;
+            return Ok(new JsonObject { ["user"] = PublicUser(user), ["remote_config"] = config });
         }
 
         static JsonObject PublicUser(JsonObject user)

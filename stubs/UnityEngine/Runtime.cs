@@ -163,7 +163,7 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static int targetFrameRate { get; set; }
         public static string version { get { return "1.0.0"; } }
-        public static string identifier { get { return "com.headless.basketball"; } }
+        public static string identifier { get { return "com.interlinked.games.slam.dunk"; } }
         public static string productName { get { return "Basketball"; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }

@@ -212,7 +212,10 @@ namespace UnityEngine
 
         static int Depth(GameObject go) { int d = 0; for (Transform t = go.transform.parent; t != null; t = t.parent) d++; return d; }
 
-        /// <summary>A placeholder's null Component and GameObject fields get a child named after the field.</summary>
+        /// <summary>
+        /// A placeholder's null Component and GameObject fields get a child named after the field; a
+        /// field hidden from the inspector, which the editor cannot set, stays null.
+        /// </summary>
         internal static void FillFields(Component c)
         {
             GameObject go = c.gameObject;
@@ -222,7 +225,7 @@ namespace UnityEngine
                 Type t = f.FieldType;
                 if (f.GetValue(c) != null || !(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
                 if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
-                if (t.IsAbstract) continue;
+                if (t.IsAbstract || f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly)
                 {
                     Component same = go.transform.root.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(t.IsInstanceOfType);

@@ -26,7 +26,7 @@ namespace Game.Tests
         };
 
         /// <summary>Plays the next stars of the day through the server, as the mini-game windows do.</summary>
-        static GameReward Play(World world, int stars)
+        internal static GameReward Play(World world, int stars)
         {
             GameReward last = null;
             for (int i = 0; i < stars; i++)
@@ -142,6 +142,8 @@ namespace Game.Tests
                 world.Run("click LuckySpin1");
                 Assert.NotNull(world.Find("UILuckySpinWindow"));
 
+                world.Run("click BackButton");
+                Assert.Null(world.Find("UILuckySpinWindow"));
                 world.Run("click BackButton");
                 Assert.Null(world.Find("UIMapWindow"));
                 Assert.NotNull(world.Find("UIHomeWindow"));

@@ -41,6 +41,11 @@ namespace GiftCore.General
             _platformHelper.CallNative("showBigWinAd", placement, callback);
         }
 
+        public void _HideBigWinAd()
+        {
+            _platformHelper.CallNative("hideBigWinAd");
+        }
+
         public string _NextAdStyleAtPlace(string placement)
         {
             return _platformHelper.Call<string>("nextAdStyleAtPlace");

@@ -21,11 +21,13 @@ namespace View.Window {
         /// and is never registered twice.
         /// </summary>
         private void OnEnable() {
+            base.OnEnable();
             Singleton<NotificationController>.Instance.AddNotificationListener(3333u, OnPlayGame);
             Singleton<NotificationController>.Instance.AddNotificationListener(3334u, OnEndGame);
         }
 
         private void OnDisable() {
+            base.OnDisable();
             Singleton<NotificationController>.Instance.RemoveEventListener(3333u, OnPlayGame);
             Singleton<NotificationController>.Instance.RemoveEventListener(3334u, OnEndGame);
         }

@@ -7,6 +7,7 @@ using View.Data;
 using View.Holder;
 using Widget.Game;
 using GiftUtils;
+using UIFrameWork;
 
 namespace View.Window
 {

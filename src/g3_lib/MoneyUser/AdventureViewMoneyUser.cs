@@ -84,7 +84,7 @@ namespace g3_lib.MoneyUser
 						// reply is pending.
 						_countFinish = true;
 						MonoSingleton<GameController>.Instance.ChangeStateToComplete ();
-						NorsaRia.Scripts.Bridge.Data.PlayGameRequest request = new NorsaRia.Scripts.Bridge.Data.PlayGameRequest () {
+						Bridge.Data.PlayGameRequest request = new Bridge.Data.PlayGameRequest () {
 							game_id = GameInfo.game_id,
 							game_level = GameInfo.game_level,
 							score = PlayerGoalSetting.currentScore
