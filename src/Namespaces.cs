@@ -32,3 +32,8 @@ namespace BSK.Common { }
 namespace View.Wallet { }
 namespace NorsaRia.Scripts.View.Wallet { }
 namespace NorsaRia.Scripts.Bridge.Gift3.Data { }
+namespace NorsaRia.Scripts.Commons { }
+namespace GiftUtils.Tween { }
+namespace BaseCore.Manager.AudioManager { }
+namespace GCGame.Table { }
+namespace GiftGame { }
