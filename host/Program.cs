@@ -19,8 +19,9 @@ namespace Host
             {
                 if (args[i] == "--data") data = args[i + 1];
                 if (args[i] == "--user-type") userType = args[i + 1];
+                if (args[i] == "--skin-game") GameServer.GiftServer.SkinGameInMoney = args[i + 1] == "on";
+                if (args[i] == "--gift-grab") GameServer.GiftServer.GiftGrab = args[i + 1] == "on";
             }
-            GameServer.GiftServer.GiftGrab = Array.IndexOf(args, "--gift-grab") >= 0;
             Launch.MakeFirstScene(data, userType);
             Engine.Frames(60);
             string line;

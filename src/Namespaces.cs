@@ -29,6 +29,14 @@ namespace Tool.Load { }
 namespace BSKChannel { }
 namespace BSKConst { }
 namespace BSK.Common { }
+namespace View.Wallet { }
+namespace NorsaRia.Scripts.View.Wallet { }
+namespace NorsaRia.Scripts.Bridge.Gift3.Data { }
+namespace NorsaRia.Scripts.Commons { }
+namespace GiftUtils.Tween { }
+namespace BaseCore.Manager.AudioManager { }
+namespace GCGame.Table { }
+namespace GiftGame { }
 namespace GiftGrab { }
 namespace GiftGrab.GiftGrabOpenBox { }
 namespace Commons { }

@@ -26,6 +26,8 @@ namespace GameServer
         public static readonly List<string> Requests = new List<string>();
         /// <summary>How long a new day cools down once the day before is done.</summary>
         public static int CooldownSeconds = 60;
+        /// <summary>The remote config's switch that puts the app's own game (basketball) in the quick hit's place.</summary>
+        public static bool SkinGameInMoney;
 
         static HttpListener listener;
         static int port;
@@ -76,6 +78,19 @@ namespace GameServer
                 stateFile = Path.Combine(Path.GetFullPath(dataFolder), "gameserver.json");
                 users = File.Exists(stateFile) ? (JsonObject)JsonNode.Parse(File.ReadAllText(stateFile)) : new JsonObject();
                 Requests.Clear();
+            }
+        }
+
+        /// <summary>Takes the coins from the user's account, as native's claim of a gift card does; false when too few.</summary>
+        public static bool SpendCoins(string userId, int coins)
+        {
+            lock (gate)
+            {
+                JsonObject user = users[userId] as JsonObject;
+                if (user == null || Int(user, "coins") < coins) return false;
+                user["coins"] = Int(user, "coins") - coins;
+                Save();
+                return true;
             }
         }
 
@@ -177,6 +192,7 @@ namespace GameServer
             Save();
             JsonNode config = JsonNode.Parse(RemoteConfig);
             config["switchers_config"]["need_show_gift_grab"] = GiftGrab;
+            config["misc_config"]["skin_game_in_money_config"]["enable"] = SkinGameInMoney;
             return Ok(new JsonObject { ["user"] = PublicUser(user), ["remote_config"] = config });
         }
 

@@ -143,6 +143,8 @@ namespace Game.Tests
                 Assert.NotNull(world.Find("UILuckySpinWindow"));
 
                 world.Run("click BackButton");
+                Assert.Null(world.Find("UILuckySpinWindow"));
+                world.Run("click BackButton");
                 Assert.Null(world.Find("UIMapWindow"));
                 Assert.NotNull(world.Find("UIHomeWindow"));
             }

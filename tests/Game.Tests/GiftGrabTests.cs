@@ -56,7 +56,7 @@ namespace Game.Tests
         {
             for (int i = 0; i < 200; i++)
             {
-                world.Run("wait 0.1");
+                Step(world);
                 if (world.Find("UIGiftGrabBadLuckWindow") != null || world.Find("UIGiftGrabYouWonWindow") != null) return;
                 if (world.Find("UIGiftGrabMainWindow/LockCollider") == null && world.Find("GiftGrabBoxItem_Idle") != null) return;
             }
@@ -76,6 +76,13 @@ namespace Game.Tests
                 }
                 else Tap(world);
             }
+        }
+
+        /// <summary>A tenth of a second; a first day's guide that shows is tapped away.</summary>
+        static void Step(World world)
+        {
+            world.Run("wait 0.1");
+            if (world.Find("UIGuideWindow/LockPanel/LockSprite") != null) world.Run("click LockSprite");
         }
 
         static string Label(World world, string path) { return world.Find(path).GetComponent<UILabel>().text; }
@@ -121,7 +128,7 @@ namespace Game.Tests
                 List<string> shown = null;
                 for (int i = 0; i < 60 && shown == null; i++)
                 {
-                    world.Run("wait 0.1");
+                    Step(world);
                     List<Transform> open = world.Find("BoxContainer").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.Find("OpenBg").gameObject.activeSelf).ToList();
                     if (open.Count == 4) shown = open.Select(t => t.Find("BoxRewardDetail/RewardImg").GetComponent<UISprite>().spriteName).ToList();
                 }
