@@ -15,6 +15,37 @@ namespace Game.Tests
         static string Label(World world, string path) { return world.Find(path).GetComponent<UILabel>().text; }
 
         [Fact]
+        public void WithEveryStarTheWheelStopsOnTheServersPrizeWhichIsPaidAndTheStarsCleared()
+        {
+            using (World world = new World(userType: "m"))
+            {
+                GiftAppTests.Play(world, 18);
+                world.Restart();
+                int coins = GameManager.getInstance().Coins;
+                world.Run("click Entry");
+                Assert.Null(world.Find("UICashSpinWindow/closeButton"));
+                Assert.Equal(8, world.Find("rewardContainer").transform.childCount);
+
+                world.Run("click SpinButton");
+                world.Run("wait 5.5");
+                Assert.Contains(GiftServer.Requests, r => r.Contains("/game_center/get_big_reward/"));
+                float stop = (360f - world.Find("spinContainer").transform.localEulerAngles.z) % 360f;
+                int prize = int.Parse(GameManager.getInstance().BigRewardConfig.reward_list[(int)Math.Round(stop / 45f) % 8]);
+                world.Run("wait 3");
+                Assert.NotNull(world.Find(prize >= 500 ? "UIBigWinWindow" : "UIGetCoinsWindow"));
+                world.Run(world.Find("CollectButton") != null ? "click CollectButton" : "click coolButton");
+                world.Run("wait 1");
+
+                Assert.Equal(coins + prize, GameManager.getInstance().Coins);
+                Assert.Equal(0, GameManager.getInstance().CollectedStar);
+                Assert.Null(world.Find("UICashSpinWindow"));
+                Assert.Null(world.Find("UIMapWindow"));
+                world.Run("wait 2");
+                Assert.Equal("2", Label(world, "CoolDownDay(Clone)/dayNumber"));
+            }
+        }
+
+        [Fact]
         public void WithoutEveryStarTheSpinOpensGetMoreWhichClosesBoth()
         {
             using (World world = new World(userType: "m"))
