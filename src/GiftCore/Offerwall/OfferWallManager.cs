@@ -1,5 +1,3 @@
-using GiftCore.General;
-
 namespace GiftCore.Offerwall
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using View.Data;
 using View.Holder;
 using DG.Tweening;
-using GiftCore.General;
 using GiftUtils;
 using UIFrameWork;
 using UIFrameWork.Model;

@@ -10,7 +10,7 @@ namespace PRIROLIO.Scripts.Ad
         /// </summary>
         public void ShowAd(AdCallBack adCallBack)
         {
-            MonoSingleton<GiftCore.General.GiftNativeAdsBridge>.Instance._ShowInterstitialAd("interstitial", response =>
+            MonoSingleton<GiftNativeAdsBridge>.Instance._ShowInterstitialAd("interstitial", response =>
                 adCallBack(response.meta.code == 0 ? AdResult.AD_Interstitial_SUCCESS : AdResult.AD_FAILED, "interstitial"));
         }
 

@@ -12,7 +12,7 @@ namespace PRIROLIO.Scripts.Ad
         /// </summary>
         public void ShowAd(string name, AdCallBack adCallBack)
         {
-            MonoSingleton<GiftCore.General.GiftNativeAdsBridge>.Instance._ShowRewardVideoAd(name, response =>
+            MonoSingleton<GiftNativeAdsBridge>.Instance._ShowRewardVideoAd(name, response =>
                 adCallBack(response.meta.code == 0 ? AdResult.AD_SUCCESS : AdResult.AD_FAILED, name));
         }
 
