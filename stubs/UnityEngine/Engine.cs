@@ -73,7 +73,6 @@ namespace UnityEngine
                 if (Time.time >= d.Value) { laterDestroy.Remove(d); Destroy(d.Key, false); }
             FlushDestroy();
             SceneManagement.SceneManager.ProcessPending();
-            Input.EndFrame();
         }
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }

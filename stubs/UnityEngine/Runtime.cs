@@ -99,7 +99,6 @@ namespace UnityEngine
             keysDown.UnionWith(queuedKeys);
             queuedKeys.Clear();
         }
-        internal static void EndFrame() { }
         /// <summary>True while a tap, touch or key is still waiting for its frames.</summary>
         public static bool Pending { get { return queuedTaps > 0 || releaseNext > 0 || queuedTouches > 0 || releaseTouches > 0 || queuedKeys.Count > 0; } }
     }
