@@ -9,7 +9,7 @@ namespace Host
 {
     public static class Program
     {
-        const string Help = "commands: frames N | wait SECONDS | tap [X Y] | touches N | key NAME | click NAME_OR_PATH | " +
+        const string Help = "commands: frames N | wait SECONDS | tap [X Y] | touches N | key NAME | click NAME_OR_PATH[#N] | " +
             "trigger OBJECT COLLIDER_NAME [exit] | collide OBJECT TAG | event OBJECT METHOD | focus true|false | screen | quit";
 
         public static int Main(string[] args)

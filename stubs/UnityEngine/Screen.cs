@@ -1,5 +1,6 @@
 // Stand-in for rendering in the headless build: the host's `screen` prints the active hierarchy with each
 // label's text and each sprite's name, and `click` finds an object by name or path.
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
@@ -29,19 +30,29 @@ namespace UnityEngine
                 if (t.gameObject.activeSelf && !t.destroyed) Describe(t.gameObject, depth + 1, sb);
         }
 
-        /// <summary>An active object by name, by a full path from its root, or by a path's last parts.</summary>
+        /// <summary>
+        /// An active object by name, by a full path from its root, or by a path's last parts;
+        /// NAME#N is the Nth active match, counted from 1.
+        /// </summary>
         public static GameObject FindActive(string nameOrPath)
         {
+            int hash = nameOrPath.LastIndexOf('#'), n;
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out n))
+                return Matches(nameOrPath.Substring(0, hash)).ElementAtOrDefault(n - 1);
             GameObject go = GameObject.Find(nameOrPath);
             if (go != null || !nameOrPath.Contains("/")) return go;
+            return Matches(nameOrPath).FirstOrDefault();
+        }
+
+        static IEnumerable<GameObject> Matches(string nameOrPath)
+        {
             string[] parts = nameOrPath.Split('/');
             foreach (GameObject g in Engine.AllSceneObjects())
             {
                 if (g.name != parts[0] || !g.activeInHierarchy) continue;
-                Transform t = g.transform.Find(string.Join("/", parts.Skip(1)));
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                Transform t = parts.Length == 1 ? g.transform : g.transform.Find(string.Join("/", parts.Skip(1)));
+                if (t != null && t.gameObject.activeInHierarchy) yield return t.gameObject;
             }
-            return null;
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Game.Tests
         static void Play(World world, int level)
         {
             OpenList();
-            Clicks.Click(Item(world, level).transform.Find("EnterGame").gameObject);
+            world.Run("click EnterGame#" + level);
             world.Run("click StartGame");
             Engine.Frames(20);
         }
@@ -94,7 +94,7 @@ namespace Game.Tests
                 Assert.Equal(ColorUtils.GetColorFromString("#00C1EA"), Item(world, 2).transform.Find("Background").GetComponent<Image>().color);
                 Assert.NotEqual(Item(world, 1).transform.Find("LevelIndex").GetComponent<Text>().color, Item(world, 2).transform.Find("LevelIndex").GetComponent<Text>().color);
 
-                Clicks.Click(Item(world, 2).transform.Find("EnterGame").gameObject);
+                world.Run("click EnterGame#2");
                 Assert.Equal("LEVEL 2", world.Find("AdventureDialog/Title").GetComponent<Text>().text);
                 Assert.Equal("End with exactly 8 points", world.Find("AdventureDialog/Desc").GetComponent<Text>().text);
                 world.Run("click AdventureDialog/Close");
