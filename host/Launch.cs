@@ -12,13 +12,14 @@ namespace Host
     {
         /// <summary>
         /// A new world on the data folder, holding the launch scene's object: the launch control,
-        /// kept across scene loads as the app's root. The native app starts anew and the game server
-        /// serves the folder's users, giving a new user the type given.
+        /// kept across scene loads as the app's root. The native app starts in the player's country
+        /// on the state the folder keeps, and the game server serves the folder's users, giving a new
+        /// user the type given.
         /// </summary>
-        public static void MakeFirstScene(string dataFolder, string userType = "g")
+        public static void MakeFirstScene(string dataFolder, string userType = "g", string country = "US")
         {
             Engine.Reset(dataFolder);
-            NativeApp.Reset();
+            NativeApp.UseData(dataFolder, country);
             StartServer(dataFolder, userType);
             GameObject root = new GameObject("GiftAppLaunchControl");
             UnityEngine.Object.DontDestroyOnLoad(root);

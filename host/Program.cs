@@ -14,15 +14,16 @@ namespace Host
 
         public static int Main(string[] args)
         {
-            string data = ".gamedata", userType = "g";
+            string data = ".gamedata", userType = "g", country = "US";
             for (int i = 0; i < args.Length - 1; i++)
             {
                 if (args[i] == "--data") data = args[i + 1];
                 if (args[i] == "--user-type") userType = args[i + 1];
+                if (args[i] == "--country") country = args[i + 1];
                 if (args[i] == "--skin-game") GameServer.GiftServer.SkinGameInMoney = args[i + 1] == "on";
                 if (args[i] == "--gift-grab") GameServer.GiftServer.GiftGrab = args[i + 1] == "on";
             }
-            Launch.MakeFirstScene(data, userType);
+            Launch.MakeFirstScene(data, userType, country);
             Engine.Frames(60);
             string line;
             while ((line = Console.ReadLine()) != null)

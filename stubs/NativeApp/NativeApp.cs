@@ -1,11 +1,14 @@
 // Stand-in for the native app (Android/iOS) around the Unity game: the other side of the bridges'
 // CallNative. It answers each method the bridges call from the request and a little state of its
 // own (the logged-in user, wallet cards and codes, bonus chests, the best score), shows dialogs and
-// ads as shown and closed, and logs analytics. Its answers, like the native side's messages, reach
+// ads as shown and closed, and logs analytics. The cards, chests and best score are kept in a file of
+// the data folder, so a restart finds them again. Its answers, like the native side's messages, reach
 // Unity on the main loop.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
@@ -28,8 +31,9 @@ namespace Native
         public static string Country = "US";
         public static string Clipboard = "";
         public static int GameDay, BestScore;
-        static readonly List<JsonObject> redeemedCards = new List<JsonObject>();
-        static readonly Dictionary<string, long> chestReadyAt = new Dictionary<string, long>();
+        static List<JsonObject> redeemedCards = new List<JsonObject>();
+        static Dictionary<string, long> chestReadyAt = new Dictionary<string, long>();
+        static string stateFile;
 
         /// <summary>How long a claimed card cools down before its code can be had.</summary>
         public static long CardCooldownMs = 60 * 1000;
@@ -38,14 +42,26 @@ namespace Native
         static readonly string[] CardWorths = { "0.1", "1", "5", "10" };
         static readonly int[] CardPrices = { 1000, 10000, 50000, 100000 };
 
-        /// <summary>A new device: nothing logged in, no cards, no chests.</summary>
-        public static void Reset()
+        /// <summary>
+        /// A start of the app on the data folder: nothing logged in, the player's country, and the
+        /// wallet cards, bonus chests and best score the folder keeps.
+        /// </summary>
+        public static void UseData(string dataFolder, string country)
         {
             Analytics.Clear(); Toasts.Clear(); Reminders.Clear(); Shown.Clear();
             User = Config = LoginFailure = null;
-            GameCenterData = ""; Country = "US"; Clipboard = "";
-            GameDay = BestScore = 0;
-            redeemedCards.Clear(); chestReadyAt.Clear();
+            GameCenterData = ""; Country = country; Clipboard = "";
+            GameDay = 0;
+            stateFile = Path.Combine(Path.GetFullPath(dataFolder), "native.json");
+            JsonNode state = JsonNode.Parse(File.Exists(stateFile) ? File.ReadAllText(stateFile) : "{\"cards\":[],\"chests\":{},\"best_score\":0}");
+            redeemedCards = state["cards"].Deserialize<List<JsonObject>>();
+            chestReadyAt = state["chests"].Deserialize<Dictionary<string, long>>();
+            BestScore = (int)state["best_score"];
+        }
+
+        static void Save()
+        {
+            File.WriteAllText(stateFile, JsonSerializer.Serialize(new { cards = redeemedCards, chests = chestReadyAt, best_score = BestScore }));
         }
 
         /// <summary>
@@ -159,6 +175,7 @@ namespace Native
                     return null;
                 case "syncScore":
                     BestScore = Math.Max(BestScore, int.Parse(Arg(arg, 0)));
+                    Save();
                     return null;
             }
             if (method.Contains("Ad"))
@@ -263,6 +280,7 @@ namespace Native
             });
             // The end of the card's cool-down, kept in the app's prefs under its timestamp, where the wallet reads it.
             PlayerPrefs.SetString(stamp.ToString(), (stamp + CardCooldownMs).ToString());
+            Save();
             Say("card " + worth + " claimed");
             Answer(answer, 0, "", Wallet());
         }
@@ -278,6 +296,7 @@ namespace Native
             {
                 card["status"] = "complete";
                 card["claim_code"] = "GC" + stamp.ToString("X");
+                Save();
             }
             Answer(answer, 0, "", CardNow(card));
         }
@@ -297,11 +316,13 @@ namespace Native
             {
                 chestReadyAt[placement] = readyAt = Now() + ChestUnlockMs;
                 unlocking = true;
+                Save();
             }
             else if (method == "doBonusChest")
             {
                 if (!unlocking || readyAt > Now()) { Answer(answer, 1, "the chest is not ready", null); return; }
                 chestReadyAt.Remove(placement);
+                Save();
                 Answer(answer, 0, "", new JsonObject { ["placement_id"] = placement, ["status"] = "opened", ["reward"] = reward });
                 return;
             }

@@ -182,14 +182,16 @@ namespace Game.Tests
         public void GdprAsksOnceInTheCountriesOfItsList()
         {
             using (World world = AtHome())
-            {
                 Assert.Null(world.Find("GDPRView"));
-                GiftClient.GiftUserInfoCache.Instance.CurrentUser.country_code = "de";
-                Reload();
+            using (World world = new World(country: "de"))
+            {
+                // A team is chosen, so the tutorial's end opens the home screen.
+                CommonDataManager.Instance.CurrentTeamName = "Sharks";
+                for (int i = 0; i < 3; i++) BasketballPlayTests.Goal(world);
                 Assert.Equal("https://example.com/privacy", Text(world, "TxtPrivacyUrl"));
                 world.Run("click BtnConfirm");
                 Assert.Contains("onEvent gdpr,g,confirm", NativeApp.Analytics);
-                Reload();
+                world.Restart();
                 Assert.Null(world.Find("GDPRView"));
             }
         }

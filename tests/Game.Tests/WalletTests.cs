@@ -58,6 +58,9 @@ namespace Game.Tests
                 Assert.Null(world.Find("ActivedCard(Clone)"));
                 world.Restart();
                 Assert.Equal(1500, GameManager.getInstance().Coins);
+                world.Run("click Wallet");
+                world.Run("click MyWallet");
+                Assert.Equal("0.1", Text(world, "CoolDownCardItem(Clone)/worthLabel"));
             }
         }
 

@@ -20,6 +20,8 @@ namespace Game.Tests
         public readonly List<string> Log = new List<string>();
         /// <summary>The type the game server gives a new user: "g" plays the basketball game.</summary>
         public readonly string UserType;
+        /// <summary>The player's country, as the native app tells it.</summary>
+        public readonly string Country;
 
         static World()
         {
@@ -30,9 +32,10 @@ namespace Game.Tests
             probe.Stop();
         }
 
-        public World(bool start = true, string userType = "g")
+        public World(bool start = true, string userType = "g", string country = "US")
         {
             UserType = userType;
+            Country = country;
             ForgetSingletons();
             Debug.Sink = Log.Add;
             if (start) Start();
@@ -40,7 +43,7 @@ namespace Game.Tests
 
         public void Start()
         {
-            Host.Launch.MakeFirstScene(DataFolder, UserType);
+            Host.Launch.MakeFirstScene(DataFolder, UserType, Country);
             Engine.Frames(60);
         }
 
