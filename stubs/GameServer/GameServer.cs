@@ -7,6 +7,7 @@
 // ("m" or "g") is the server's setting, given by the host's --user-type.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -91,6 +92,19 @@ namespace GameServer
                 user["coins"] = Int(user, "coins") - coins;
                 Save();
                 return true;
+            }
+        }
+
+        /// <summary>Hands the gift cards the user won in gift grab rounds over to native's wallet, once.</summary>
+        public static List<string> TakeWonCards(string userId)
+        {
+            lock (gate)
+            {
+                JsonArray cards = (users[userId] as JsonObject)?["won_cards"] as JsonArray;
+                if (cards == null) return new List<string>();
+                ((JsonObject)users[userId]).Remove("won_cards");
+                Save();
+                return cards.Select(c => c.ToString()).ToList();
             }
         }
 
@@ -389,8 +403,9 @@ namespace GameServer
 
         /// <summary>
         /// Ends the round at the stage it finished at: the stages passed before it keep their hit
-        /// coins and hearts, the last stage too once opened; 0 forfeits all. The hearts used are
-        /// spent, and the day's daily bonus is done.
+        /// coins, hearts and cards, the last stage too once opened; 0 forfeits all. The cards won add
+        /// up to one card kept for native's wallet. The hearts used are spent, and the day's daily
+        /// bonus is done.
         /// </summary>
         static JsonObject GiftGrabReward(JsonObject user, JsonObject input)
         {
@@ -399,11 +414,18 @@ namespace GameServer
             int finished = Int(input, "finished_stage_index");
             int kept = finished >= stages.Count ? stages.Count : Math.Max(0, finished - 1);
             int coins = 0, hearts = Int(user, "hearts") - Int(input, "used_heart_count");
+            double card = 0;
             foreach (JsonNode stage in stages.Take(kept))
             {
                 JsonNode hit = ((JsonArray)stage["reward_list"]).First(r => (bool)r["hit"]);
                 if (Text((JsonObject)hit, "reward_type") == "coin") coins += int.Parse(Text((JsonObject)hit, "reward"));
                 if (Text((JsonObject)hit, "reward_type") == "heart") hearts += int.Parse(Text((JsonObject)hit, "reward"));
+                if (Text((JsonObject)hit, "reward_type") == "card") card += double.Parse(Text((JsonObject)hit, "reward"), CultureInfo.InvariantCulture);
+            }
+            if (card > 0)
+            {
+                if (user["won_cards"] == null) user["won_cards"] = new JsonArray();
+                ((JsonArray)user["won_cards"]).Add(card.ToString(CultureInfo.InvariantCulture));
             }
             user["coins"] = Int(user, "coins") + coins;
             user["hearts"] = Math.Max(0, hearts);

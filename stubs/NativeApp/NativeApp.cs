@@ -154,6 +154,11 @@ namespace Native
                 case "getGameCenterData":
                     return GameCenterData;
                 case "refreshWalletStatus":
+                    foreach (string worth in GameServer.GiftServer.TakeWonCards(UserId()))
+                    {
+                        AddCard(worth, "USD", "amazon");
+                        Say("card " + worth + " won in the gift grab");
+                    }
                     Answer(answer, 0, "", Wallet());
                     return null;
                 case "claimCard":
@@ -265,14 +270,23 @@ namespace Native
             string worth = Str(req, "worth");
             int card = Array.IndexOf(CardWorths, worth);
             if (card < 0) { Answer(answer, 1, "no card worth " + worth, null); return; }
-            string user = User == null ? "" : Str(JsonNode.Parse(User), "user_id");
-            if (!GameServer.GiftServer.SpendCoins(user, CardPrices[card])) { Answer(answer, 3, "not enough coins for the card worth " + worth, null); return; }
+            if (!GameServer.GiftServer.SpendCoins(UserId(), CardPrices[card])) { Answer(answer, 3, "not enough coins for the card worth " + worth, null); return; }
+            AddCard(worth, Str(req, "currency"), Str(req, "card_type"));
+            Say("card " + worth + " claimed");
+            Answer(answer, 0, "", Wallet());
+        }
+
+        static string UserId() { return User == null ? "" : Str(JsonNode.Parse(User), "user_id"); }
+
+        /// <summary>A card of the user's, claimed or won: it cools down from now, then gets its code.</summary>
+        static void AddCard(string worth, string currency, string cardType)
+        {
             long stamp = Now() + redeemedCards.Count;
             redeemedCards.Add(new JsonObject
             {
                 ["worth"] = worth,
-                ["currency"] = Str(req, "currency"),
-                ["card_type"] = Str(req, "card_type"),
+                ["currency"] = currency,
+                ["card_type"] = cardType,
                 ["card_timestamp"] = stamp,
                 ["status"] = "cooling_down",
                 ["cool_down_remain_time"] = CardCooldownMs,
@@ -281,8 +295,6 @@ namespace Native
             // The end of the card's cool-down, kept in the app's prefs under its timestamp, where the wallet reads it.
             PlayerPrefs.SetString(stamp.ToString(), (stamp + CardCooldownMs).ToString());
             Save();
-            Say("card " + worth + " claimed");
-            Answer(answer, 0, "", Wallet());
         }
 
         static void GetCode(JsonObject req, Action<string> answer)

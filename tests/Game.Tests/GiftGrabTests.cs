@@ -264,7 +264,7 @@ namespace Game.Tests
             {
                 GiftGrabRefreshStatusAPIOutput status = Open(world);
                 int coins = GameManager.getInstance().Coins;
-                int stage = Enumerable.Range(1, 30).First(s => Hit(status, s).reward_type == "coin");
+                int stage = new[] { "coin", "card" }.Max(type => Enumerable.Range(1, 30).First(s => Hit(status, s).reward_type == type));
                 PlayTo(world, stage + 1);
                 world.Run("click BackBtn");
                 world.Run("click GiveUpBtn");
@@ -273,6 +273,14 @@ namespace Game.Tests
                 int won = Enumerable.Range(1, stage).Select(s => Hit(status, s)).Where(r => r.reward_type == "coin").Sum(r => int.Parse(r.reward));
                 Assert.Equal(coins + won, GameManager.getInstance().Coins);
                 Assert.NotNull(world.Find("UIGiftGrabYouWonWindow"));
+
+                // The cards won add up to one card, which the wallet lists.
+                double card = Enumerable.Range(1, stage).Select(s => Hit(status, s)).Where(r => r.reward_type == "card").Sum(r => double.Parse(r.reward, CultureInfo.InvariantCulture));
+                for (int i = 0; i <= Grab.TotlalUserReward.Count; i++) { world.Run("wait 1"); world.Run("click Mask"); }
+                world.Run("wait 8");
+                world.Run("click Wallet");
+                world.Run("click MyWallet");
+                Assert.Equal(card.ToString(CultureInfo.InvariantCulture), Label(world, "CoolDownCardItem(Clone)/worthLabel"));
             }
         }
     }
