@@ -48,7 +48,7 @@ public class GiftNativeAdsBridge : BaseBridge<GiftNativeAdsBridge>
 
     public string _NextAdStyleAtPlace(string placement)
     {
-        return _platformHelper.Call<string>("nextAdStyleAtPlace");
+        return _platformHelper.Call<string>("nextAdStyleAtPlace", placement);
     }
 
     public void _DidTryToShowAdAtPlace(string placement)

@@ -35,22 +35,27 @@ namespace GiftCore
             {
                 answer = json => callback(JsonMapper.ToObject<PlatformResponse>(json));
             }
-            if (args is string || (args != null && args.GetType().IsPrimitive))
-            {
-                // JSON has no bare value at the top, so a single value travels as a one-item list.
-                args = new object[] { args };
-            }
-            NativeApp.Call(_bridgeName, method, args == null ? string.Empty : JsonMapper.ToJson(args), answer);
+            NativeApp.Call(_bridgeName, method, Json(args), answer);
         }
 
-        public T Call<T>(string method)
+        public T Call<T>(string method, object args = null)
         {
-            string value = NativeApp.Call(_bridgeName, method, string.Empty, null);
+            string value = NativeApp.Call(_bridgeName, method, Json(args), null);
             if (typeof(T) == typeof(string))
             {
                 return (T)(object)value;
             }
             return string.IsNullOrEmpty(value) ? default(T) : JsonMapper.ToObject<T>(value);
+        }
+
+        private static string Json(object args)
+        {
+            if (args is string || (args != null && args.GetType().IsPrimitive))
+            {
+                // JSON has no bare value at the top, so a single value travels as a one-item list.
+                args = new object[] { args };
+            }
+            return args == null ? string.Empty : JsonMapper.ToJson(args);
         }
     }
 }

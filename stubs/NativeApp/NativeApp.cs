@@ -1,9 +1,10 @@
 // Stand-in for the native app (Android/iOS) around the Unity game: the other side of the bridges'
-// CallNative. It answers each method the bridges call from the request and a little state of its
-// own (the logged-in user, wallet cards and codes, bonus chests, the best score), shows dialogs and
-// ads as shown and closed, and logs analytics. The cards, chests and best score are kept in a file of
-// the data folder, so a restart finds them again. Its answers, like the native side's messages, reach
-// Unity on the main loop.
+// CallNative. It answers each method the bridges call from the request and a little state of its own
+// (the logged-in user, wallet cards and codes, bonus chests, the best score), shows dialogs and ads
+// as shown and closed (an ad only hidden as hidden), gives the style of a place's next ad going round
+// the styles with each ad there, and logs analytics. The cards, chests and best score are kept in a
+// file of the data folder, so a restart finds them again. Its answers, like the native side's
+// messages, reach Unity on the main loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +42,8 @@ namespace Native
         static readonly int[] ChestRewards = { 50, 100, 200 };
         static readonly string[] CardWorths = { "0.1", "1", "5", "10" };
         static readonly int[] CardPrices = { 1000, 10000, 50000, 100000 };
+        static readonly string[] AdStyles = { "video", "interstitial", "big_win" };
+        static readonly Dictionary<string, int> adsAt = new Dictionary<string, int>();
 
         /// <summary>
         /// A start of the app on the data folder: nothing logged in, the player's country, and the
@@ -52,6 +55,7 @@ namespace Native
             User = Config = LoginFailure = null;
             GameCenterData = ""; Country = country; Clipboard = "";
             GameDay = 0;
+            adsAt.Clear();
             stateFile = Path.Combine(Path.GetFullPath(dataFolder), "native.json");
             JsonNode state = JsonNode.Parse(File.Exists(stateFile) ? File.ReadAllText(stateFile) : "{\"cards\":[],\"chests\":{},\"best_score\":0}");
             redeemedCards = state["cards"].Deserialize<List<JsonObject>>();
@@ -183,6 +187,12 @@ namespace Native
                     Save();
                     return null;
             }
+            if (method == "nextAdStyleAtPlace") return NextAdStyle(Arg(arg, 0));
+            if (method.StartsWith("hide"))
+            {
+                Say("ad " + method + " hidden");
+                return null;
+            }
             if (method.Contains("Ad"))
             {
                 Shown.Add(method);
@@ -274,6 +284,16 @@ namespace Native
             AddCard(worth, Str(req, "currency"), Str(req, "card_type"));
             Say("card " + worth + " claimed");
             Answer(answer, 0, "", Wallet());
+        }
+
+        /// <summary>The style of the next ad at the place, going round the styles with each ad native readies there.</summary>
+        static string NextAdStyle(string place)
+        {
+            int count;
+            adsAt.TryGetValue(place, out count);
+            adsAt[place] = count + 1;
+            Say("next ad at " + place + ": " + AdStyles[count % AdStyles.Length]);
+            return AdStyles[count % AdStyles.Length];
         }
 
         static string UserId() { return User == null ? "" : Str(JsonNode.Parse(User), "user_id"); }

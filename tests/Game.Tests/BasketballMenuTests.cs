@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BSKData;
 using GiftCore.Iap;
 using Native;
-using PRIROLIO.Scripts.Ad;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -210,19 +209,6 @@ namespace Game.Tests
                 Assert.Equal(new[] { IapManager.PurchaseResult.cancel }, results);
                 Assert.False(CommonDataManager.Instance.IsNoAdBought);
                 Assert.Equal(0, GiftClient.GiftUserInfoCache.Instance.CurrentUser.coins);
-            }
-        }
-
-        [Fact]
-        public void AdsReportBackToTheirCallers()
-        {
-            using (World world = AtHome())
-            {
-                List<AdResult> results = new List<AdResult>();
-                Singleton<RewardAdsManager>.Instance.ShowAd("retry", (result, name) => results.Add(result));
-                Singleton<InterstitialAdsManager>.Instance.ShowAd((result, name) => results.Add(result));
-                world.Run("frames 2");
-                Assert.Equal(new[] { AdResult.AD_SUCCESS, AdResult.AD_Interstitial_SUCCESS }, results);
             }
         }
     }

@@ -78,11 +78,12 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>A tenth of a second; a first day's guide that shows is tapped away.</summary>
+        /// <summary>A tenth of a second; a first day's guide or a big win that shows is tapped away.</summary>
         static void Step(World world)
         {
             world.Run("wait 0.1");
             if (world.Find("UIGuideWindow/LockPanel/LockSprite") != null) world.Run("click LockSprite");
+            if (world.Find("UIBigWinWindow") != null) world.Run("click CollectButton");
         }
 
         static string Label(World world, string path) { return world.Find(path).GetComponent<UILabel>().text; }
@@ -239,6 +240,25 @@ namespace Game.Tests
                 Assert.Null(world.Find("UIMapWindow"));
                 world.Run("wait 2");
                 Assert.Equal("2", Label(world, "CoolDownDay(Clone)/dayNumber"));
+            }
+        }
+
+        [Fact]
+        public void BoxesOpenedInARowFollowTheAdStylesInTurn()
+        {
+            using (World world = new World(userType: "m"))
+            {
+                Open(world);
+                PlayTo(world, 2);
+                // The second box's ad is an interstitial, shown after the reward; the third's a big win, whose window comes first.
+                world.Run("click GiftGrabBoxItem_Idle");
+                world.Run("wait 3");
+                Assert.Null(world.Find("UIBigWinWindow"));
+                Settle(world);
+                PlayTo(world, 3);
+                world.Run("click GiftGrabBoxItem_Idle");
+                world.Run("wait 3");
+                Assert.NotNull(world.Find("UIBigWinWindow"));
             }
         }
 

@@ -305,7 +305,7 @@ namespace Game.Tests
                 Assert.Contains("showBigWinAd", NativeApp.Shown);
                 world.Run("click CollectButton");
                 Assert.Equal(1, closed);
-                Assert.Contains("hideBigWinAd", NativeApp.Shown);
+                Assert.Contains("native: ad hideBigWinAd hidden", world.Log);
                 Assert.Null(world.Find("UIBigWinWindow"));
 
                 CommonController.Instance.showReward(new ShowAdRequest { reward_count = 50, reward_from = "Slot" }, () => closed++);
