@@ -5,7 +5,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The basketball game's two scenes. A scene holds the camera and the window roots; the main scene
-/// opens the window of the current pattern, the menu scene opens StartView.
+/// opens the window of the current pattern, the menu scene opens StartView, or the team list while
+/// no team has been chosen.
 /// </summary>
 public static class BSKSceneManager
 {
@@ -40,7 +41,7 @@ public static class BSKSceneManager
         new GameObject(WindowUtil.THREE_D_ROOT);
         if (scene.name == MENU_SCENE)
         {
-            WindowUtil.ShowNormalWindow(PrefabConst.START_VIEW);
+            WindowUtil.ShowNormalWindow(string.IsNullOrEmpty(Singleton<TeamManager>.Instance.CurrentTeamName) ? PrefabConst.CHOOSE_TEAM_VIEW : PrefabConst.START_VIEW);
             return;
         }
         // A round starts in play, whether the menu left the game starting up or a round over.

@@ -101,8 +101,9 @@ public class GameController : MonoSingleton<GameController> {
     }
 
     /// <summary>
-    /// An empty record starts a new model. CheckTime true extends the streak, otherwise the streak
-    /// restarts at 1. The time is always stamped and saved back as JSON.
+    /// An empty record starts a new model. CheckTime true extends the streak, a return on the same
+    /// day keeps it, otherwise the streak restarts at 1. The time is always stamped and saved back as
+    /// JSON.
     /// </summary>
     void CheckLoginDays(){
         LoginTimeModel loginTimeModel;
@@ -117,7 +118,7 @@ public class GameController : MonoSingleton<GameController> {
             {
                 loginTimeModel.ContinuousDay++;
             }
-            else
+            else if (loginTimeModel.Year != System.DateTime.Now.Year || loginTimeModel.Day != System.DateTime.Now.DayOfYear)
             {
                 loginTimeModel.ContinuousDay = 1;
             }

@@ -127,6 +127,8 @@ public class GiftAppLaunchControl : MonoSingleton<GiftAppLaunchControl>
                 GameObject root = new GameObject("GameController", typeof(AudioSource));
                 DontDestroyOnLoad(root);
                 root.AddComponent<GameController>();
+                // Made after the launch's focus, the controller hears it now, so the launch counts the day.
+                root.SendMessage("OnApplicationFocus", true);
             }
         }
         Singleton<Gift3LaunchEventHelper>.Instance.LogEnterRootPage();

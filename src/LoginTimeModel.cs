@@ -25,9 +25,10 @@ public class LoginTimeModel
     /// <returns></returns>
     public bool CheckTime() {
         
-        if (DateTime.Now.Year == Year)
+        DateTime yesterday = DateTime.Now.AddDays(-1);
+        if (yesterday.Year == Year)
         {
-            if (DateTime.Now.DayOfYear-Day==1)
+            if (yesterday.DayOfYear == Day)
             {
                 return true;
             }

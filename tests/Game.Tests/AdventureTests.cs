@@ -15,6 +15,7 @@ namespace Game.Tests
         {
             World world = new World();
             CommonDataManager.Instance.HadShowGuide = true;
+            TeamManager.Instance.CurrentTeamName = "Sharks";
             world.Restart();
             return world;
         }

@@ -17,6 +17,7 @@ namespace Game.Tests
         {
             World world = new World();
             CommonDataManager.Instance.HadShowGuide = true;
+            TeamManager.Instance.CurrentTeamName = "Sharks";
             Reload();
             return world;
         }
@@ -138,20 +139,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChosenTeamIsSavedAndTheHomeScreenOpens()
+        public void UntilATeamIsChosenTheMenuOpensTheTeamListThenHome()
         {
-            using (World world = AtHome())
+            using (World world = new World())
             {
-                BSKUtil.WindowUtil.ShowNormalWindow("ChooseTeamView");
-                world.Run("frames 2");
+                CommonDataManager.Instance.HadShowGuide = true;
+                Reload();
+                Assert.Null(world.Find("StartView"));
                 Assert.Equal("Tigers", Text(world, "ChooseTeamView/TxtTeamName"));
                 world.Run("click Sharks/BtnTeam");
                 world.Run("click BtnChoose");
                 world.Run("click BtnYes");
                 world.Run("frames 2");
-                Assert.Equal("Sharks", TeamManager.Instance.CurrentTeamName);
                 Assert.Null(world.Find("ChooseTeamView"));
                 Assert.NotNull(world.Find("StartView"));
+
+                world.Restart();
+                Assert.Equal("Sharks", TeamManager.Instance.CurrentTeamName);
+                Assert.NotNull(world.Find("StartView"));
+                Assert.Null(world.Find("ChooseTeamView"));
             }
         }
 

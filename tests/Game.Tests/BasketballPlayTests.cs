@@ -46,10 +46,10 @@ namespace Game.Tests
                 Goal(world);
                 Goal(world);
                 Assert.True(CommonDataManager.Instance.HadShowGuide);
-                Assert.Contains("StartView", world.Screen());
+                Assert.Contains("ChooseTeamView", world.Screen());
 
                 world.Restart();
-                Assert.Contains("StartView", world.Screen());
+                Assert.Contains("ChooseTeamView", world.Screen());
                 Assert.DoesNotContain("GuideView", world.Screen());
             }
         }

@@ -16,19 +16,22 @@ namespace Game.Tests
             }
         }
 
+        static int Streak() { return JsonMapper.ToObject<LoginTimeModel>(CommonDataManager.Instance.ContinuousGameDays).ContinuousDay; }
+
         [Fact]
-        public void FocusKeepsTheLoginStreak()
+        public void LaunchCountsTheDayAndFocusKeepsTheLoginStreak()
         {
             using (World world = new World())
             {
-                world.Run("focus true");
-                world.Run("focus true");
-                Assert.Equal(1, JsonMapper.ToObject<LoginTimeModel>(CommonDataManager.Instance.ContinuousGameDays).ContinuousDay);
+                Assert.Equal(1, Streak());
 
-                LoginTimeModel yesterday = new LoginTimeModel { Year = System.DateTime.Now.Year, Day = System.DateTime.Now.DayOfYear - 1, ContinuousDay = 2 };
+                System.DateTime day = System.DateTime.Now.AddDays(-1);
+                LoginTimeModel yesterday = new LoginTimeModel { Year = day.Year, Month = day.Month, Day = day.DayOfYear, ContinuousDay = 2 };
                 CommonDataManager.Instance.ContinuousGameDays = JsonMapper.ToJson(yesterday);
                 world.Run("focus true");
-                Assert.Equal(3, JsonMapper.ToObject<LoginTimeModel>(CommonDataManager.Instance.ContinuousGameDays).ContinuousDay);
+                Assert.Equal(3, Streak());
+                world.Run("focus true");
+                Assert.Equal(3, Streak());
             }
         }
     }
