@@ -62,6 +62,44 @@ namespace BSKData
             }
         }
 
+        /// <summary>
+        /// Every skin of the table with its unlock condition (none for the first skin).
+        /// </summary>
+        public List<BallSkinModel> AllSkins
+        {
+            get
+            {
+                List<TUnlockSkinConditionModel> conditions = CSVModelManager.Instance.GetTUnlockSkinConditionModels();
+                return Skins.Select(s => new BallSkinModel { Skin = s, Condition = conditions.FirstOrDefault(c => c.Name == s.SkinName) }).ToList();
+            }
+        }
+
+        public bool IsUnlocked(string name)
+        {
+            return UnlockedSkinNames.Contains(name);
+        }
+
+        /// <summary>
+        /// An unlocked skin becomes the current one, kept across restarts; a locked one changes
+        /// nothing.
+        /// </summary>
+        public void ChooseSkin(string name)
+        {
+            if (IsUnlocked(name))
+            {
+                PlayerPrefs.SetString(CURRENT_KEY, name);
+                PlayerPrefs.Save();
+            }
+        }
+
+        /// <summary>
+        /// The skin is used for the next game alone.
+        /// </summary>
+        public void TrySkin(string name)
+        {
+            onceSkinName = name;
+        }
+
         private TSkinModel SkinNamed(string name)
         {
             return Skins.FirstOrDefault(s => s.SkinName == name) ?? Skins[0];
