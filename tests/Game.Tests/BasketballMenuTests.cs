@@ -139,6 +139,55 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUnlockedSkinChosenInTheSkinViewIsTheBallsAfterARestart()
+        {
+            using (World world = AtHome())
+            {
+                CommonDataManager.Instance.GoalsNum = 20;
+                BallSkinManager.Instance.CheckHadUnlockBall(SkinUnlockType.GoalNum);
+                world.Run("click SkinBtn");
+                Assert.Equal(7, world.Find("SkinView/ScrollRect/Viewport/Content/Grid").transform.childCount);
+                Assert.Null(world.Find("Ice/TxtSkinDesc"));
+                Assert.Equal("Use 3 skins", Text(world, "Rainbow/TxtSkinDesc"));
+                world.Run("click Ice/BtnSkin");
+                world.Run("click Rainbow/BtnSkin");
+                world.Run("click BtnBack");
+                world.Run("frames 1");
+                Assert.Null(world.Find("SkinView"));
+                Assert.Equal("ball_ice", world.Find("_CurrentSkin").GetComponent<Image>().sprite.name);
+
+                world.Restart();
+                Assert.Null(world.Find("_RedDot"));
+                Assert.Equal("ball_ice", world.Find("_CurrentSkin").GetComponent<Image>().sprite.name);
+                world.Run("click StartBtn");
+                world.Run("frames 5");
+                Assert.Equal("ball_ice", world.Find("ball_2D/figure").GetComponent<Image>().sprite.name);
+            }
+        }
+
+        [Fact]
+        public void ALockedSkinIsTriedForOneRoundAfterAnAd()
+        {
+            using (World world = AtHome())
+            {
+                world.Run("click SkinBtn");
+                world.Run("click Fire/BtnTry");
+                world.Run("frames 2");
+                world.Run("click BtnBack");
+                world.Run("click AdventureBtn");
+                world.Run("click EnterGame");
+                world.Run("click StartGame");
+                world.Run("frames 20");
+                Assert.Equal("ball_fire", world.Find("ball_2D/figure").GetComponent<Image>().sprite.name);
+                world.Run("tap");
+                for (int i = 0; i < 3; i++) BasketballPlayTests.Goal(world);
+                world.Run("wait 3");
+                Assert.Equal(1, PlayerPrefs.GetInt("TrySkinTimes"));
+                Assert.Equal("ball_classic", world.Find("_CurrentSkin").GetComponent<Image>().sprite.name);
+            }
+        }
+
+        [Fact]
         public void UntilATeamIsChosenTheMenuOpensTheTeamListThenHome()
         {
             using (World world = new World())
