@@ -42,8 +42,7 @@ namespace Game.Tests
 
         /// <summary>
         /// goal: a thrown ball scores; dirty: it scores after two hits on the ring; star: the ball
-        /// passes the star; timeout: the clock runs out, the time-out view's continue is taken and
-        /// the clock runs out again.
+        /// passes the star; timeout: the clock runs out and the time-out view's skip ends the round.
         /// </summary>
         static void Script(World world, string script)
         {
@@ -70,9 +69,7 @@ namespace Game.Tests
                     case "timeout":
                         world.Run("wait 31");
                         world.Run("collide ball_2D floor");
-                        Assert.Contains("AdventureTimeOutView", world.Screen());
-                        world.Run("event GameController ChangeStateToPlay");
-                        world.Run("collide ball_2D floor");
+                        world.Run("click AdventureTimeOutView/BtnSkip");
                         break;
                 }
             }
@@ -150,7 +147,16 @@ namespace Game.Tests
             using (World world = Menu())
             {
                 Play(world, 1);
-                Script(world, "goal timeout");
+                Script(world, "goal");
+                world.Run("wait 31");
+                world.Run("collide ball_2D floor");
+                world.Run("click AdventureTimeOutView/BtnContinue");
+                world.Run("frames 2");
+                Assert.Null(world.Find("AdventureTimeOutView"));
+                Assert.True(MonoSingleton<GameController>.Instance.IsPlaying);
+                Script(world, "goal");
+                world.Run("wait 31");
+                world.Run("collide ball_2D floor");
                 Assert.Equal("CHALLENGE\nFAILED", Result(world));
                 Assert.False(CommonDataManager.Instance.GetPassPlayAdventureLevel(1));
 

@@ -59,6 +59,11 @@ namespace Game.Tests
         {
             using (World world = new World())
             {
+                TeamManager.Instance.CurrentTeamName = "Sharks";
+                GameRecordManager records = Singleton<GameRecordManager>.Instance;
+                Assert.Null(records.TopClassicGameRecord());
+                records.SaveClassicGameRecord(new ClassicGameRecord { PlayScore = 20 });
+                records.SaveClassicGameRecord(new ClassicGameRecord { PlayScore = 5 });
                 StartClassic(world);
                 Goal(world);
                 Goal(world);
@@ -69,13 +74,72 @@ namespace Game.Tests
                 world.Run("wait 10");
                 Assert.True(MonoSingleton<GameController>.Instance.IsCompelete());
                 world.Run("collide ball_2D floor");
-                Assert.Contains("ClassicTimeOutView", world.Screen());
-
-                world.Run("event GameController ChangeStateToPlay");
+                world.Run("click ClassicTimeOutView/BtnContinue");
+                world.Run("frames 2");
+                Assert.Null(world.Find("ClassicTimeOutView"));
+                Assert.True(MonoSingleton<GameController>.Instance.IsPlaying);
+                Goal(world);
+                world.Run("wait 10");
                 world.Run("collide ball_2D floor");
-                Assert.Contains("ClassicScoreView", world.Screen());
-                Assert.DoesNotContain("ClassicView", world.Screen());
-                Assert.Equal(8, Singleton<GameRecordManager>.Instance.TopClassicGameRecord().PlayScore);
+                Assert.Null(world.Find("ClassicView"));
+                Assert.Equal("16", Text(world, "ClassicScoreView/_ScoreText"));
+                Assert.Equal("16", Text(world, "ClassicScoreView/_BestScoreText"));
+                Assert.Equal(new[] { 20, 16 }, records.LoadClassicGameRecord().ConvertAll(r => r.PlayScore));
+                Assert.Equal(20, records.TopClassicGameRecord().PlayScore);
+                Assert.True(File.Exists(Path.Combine(world.DataFolder, "classic", "classic_record")));
+
+                world.Run("click BtnHome");
+                world.Run("frames 10");
+                Assert.Equal("16", Text(world, "_WorldRecordText"));
+            }
+        }
+
+        [Fact]
+        public void SkipEndsTheRoundAtOnceAndReplayStartsAnother()
+        {
+            using (World world = new World())
+            {
+                StartClassic(world);
+                Goal(world);
+                world.Run("wait 10");
+                world.Run("collide ball_2D floor");
+                world.Run("click ClassicTimeOutView/BtnSkip");
+                world.Run("frames 1");
+                Assert.Null(world.Find("ClassicView"));
+                Assert.Equal("4", Text(world, "ClassicScoreView/_ScoreText"));
+
+                world.Run("click BtnReplay");
+                world.Run("frames 5");
+                Assert.Null(world.Find("ClassicScoreView"));
+                Goal(world);
+                Assert.Equal("4", Text(world, "SelfScore"));
+            }
+        }
+
+        [Fact]
+        public void PauseResumesWithTheScoreOrGoesHome()
+        {
+            using (World world = new World())
+            {
+                TeamManager.Instance.CurrentTeamName = "Sharks";
+                StartClassic(world);
+                Goal(world);
+                world.Run("click ButtonPause");
+                world.Run("wait 20");
+                Assert.False(MonoSingleton<GameController>.Instance.IsPlaying);
+                world.Run("click PauseView/BtnResume");
+                world.Run("frames 1");
+                Assert.Null(world.Find("PauseView"));
+                Assert.True(MonoSingleton<GameController>.Instance.IsPlaying);
+                Goal(world);
+                Assert.Equal("8", Text(world, "SelfScore"));
+
+                world.Run("click ButtonPause");
+                world.Run("click PauseView/BtnHome");
+                world.Run("frames 5");
+                Assert.Null(world.Find("ClassicView"));
+                Assert.Null(world.Find("ShootView"));
+                Assert.NotNull(world.Find("StartView"));
             }
         }
 
@@ -141,21 +205,6 @@ namespace Game.Tests
                 rules.OnGoal(ball);
                 Assert.False(rules.isGoalBeyondNormal());
                 Assert.Equal("GOOD", rules.GoalPoupText());
-            }
-        }
-
-        [Fact]
-        public void ClassicRecordsKeepTheBest()
-        {
-            using (World world = new World())
-            {
-                GameRecordManager records = Singleton<GameRecordManager>.Instance;
-                Assert.Null(records.TopClassicGameRecord());
-                foreach (int score in new[] { 10, 5, 3 })
-                    records.SaveClassicGameRecord(new ClassicGameRecord { PlayScore = score });
-                Assert.Equal(new[] { 10, 3 }, records.LoadClassicGameRecord().ConvertAll(r => r.PlayScore));
-                Assert.Equal(10, records.TopClassicGameRecord().PlayScore);
-                Assert.True(File.Exists(Path.Combine(world.DataFolder, "classic", "classic_record")));
             }
         }
     }
