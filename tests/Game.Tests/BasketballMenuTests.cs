@@ -16,6 +16,7 @@ namespace Game.Tests
         {
             World world = new World();
             CommonDataManager.Instance.HadShowGuide = true;
+            TeamManager.Instance.CurrentTeamName = "Sharks";
             Reload();
             return world;
         }
@@ -137,20 +138,74 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChosenTeamIsSavedAndTheHomeScreenOpens()
+        public void AnUnlockedSkinChosenInTheSkinViewIsTheBallsAfterARestart()
         {
             using (World world = AtHome())
             {
-                BSKUtil.WindowUtil.ShowNormalWindow("ChooseTeamView");
+                CommonDataManager.Instance.GoalsNum = 20;
+                BallSkinManager.Instance.CheckHadUnlockBall(SkinUnlockType.GoalNum);
+                world.Run("click SkinBtn");
+                Assert.Equal(7, world.Find("SkinView/ScrollRect/Viewport/Content/Grid").transform.childCount);
+                Assert.Null(world.Find("Ice/TxtSkinDesc"));
+                Assert.Equal("Use 3 skins", Text(world, "Rainbow/TxtSkinDesc"));
+                world.Run("click Ice/BtnSkin");
+                world.Run("click Rainbow/BtnSkin");
+                world.Run("click BtnBack");
+                world.Run("frames 1");
+                Assert.Null(world.Find("SkinView"));
+                Assert.Equal("ball_ice", world.Find("_CurrentSkin").GetComponent<Image>().sprite.name);
+
+                world.Restart();
+                Assert.Null(world.Find("_RedDot"));
+                Assert.Equal("ball_ice", world.Find("_CurrentSkin").GetComponent<Image>().sprite.name);
+                world.Run("click StartBtn");
+                world.Run("frames 5");
+                Assert.Equal("ball_ice", world.Find("ball_2D/figure").GetComponent<Image>().sprite.name);
+            }
+        }
+
+        [Fact]
+        public void ALockedSkinIsTriedForOneRoundAfterAnAd()
+        {
+            using (World world = AtHome())
+            {
+                world.Run("click SkinBtn");
+                world.Run("click Fire/BtnTry");
                 world.Run("frames 2");
+                world.Run("click BtnBack");
+                world.Run("click AdventureBtn");
+                world.Run("click EnterGame");
+                world.Run("click StartGame");
+                world.Run("frames 20");
+                Assert.Equal("ball_fire", world.Find("ball_2D/figure").GetComponent<Image>().sprite.name);
+                world.Run("tap");
+                for (int i = 0; i < 3; i++) BasketballPlayTests.Goal(world);
+                world.Run("wait 3");
+                Assert.Equal(1, PlayerPrefs.GetInt("TrySkinTimes"));
+                Assert.Equal("ball_classic", world.Find("_CurrentSkin").GetComponent<Image>().sprite.name);
+            }
+        }
+
+        [Fact]
+        public void UntilATeamIsChosenTheMenuOpensTheTeamListThenHome()
+        {
+            using (World world = new World())
+            {
+                CommonDataManager.Instance.HadShowGuide = true;
+                Reload();
+                Assert.Null(world.Find("StartView"));
                 Assert.Equal("Tigers", Text(world, "ChooseTeamView/TxtTeamName"));
                 world.Run("click Sharks/BtnTeam");
                 world.Run("click BtnChoose");
                 world.Run("click BtnYes");
                 world.Run("frames 2");
-                Assert.Equal("Sharks", TeamManager.Instance.CurrentTeamName);
                 Assert.Null(world.Find("ChooseTeamView"));
                 Assert.NotNull(world.Find("StartView"));
+
+                world.Restart();
+                Assert.Equal("Sharks", TeamManager.Instance.CurrentTeamName);
+                Assert.NotNull(world.Find("StartView"));
+                Assert.Null(world.Find("ChooseTeamView"));
             }
         }
 
@@ -185,7 +240,7 @@ namespace Game.Tests
             using (World world = new World(country: "de"))
             {
                 // A team is chosen, so the tutorial's end opens the home screen.
-                CommonDataManager.Instance.CurrentTeamName = "Sharks";
+                TeamManager.Instance.CurrentTeamName = "Sharks";
                 for (int i = 0; i < 3; i++) BasketballPlayTests.Goal(world);
                 Assert.Equal("https://example.com/privacy", Text(world, "TxtPrivacyUrl"));
                 world.Run("click BtnConfirm");
