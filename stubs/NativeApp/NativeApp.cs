@@ -1,11 +1,15 @@
 // Stand-in for the native app (Android/iOS) around the Unity game: the other side of the bridges'
-// CallNative. It answers each method the bridges call from the request and a little state of its
-// own (the logged-in user, wallet cards and codes, bonus chests, the best score), shows dialogs and
-// ads as shown and closed, and logs analytics. Its answers, like the native side's messages, reach
-// Unity on the main loop.
+// CallNative. It answers each method the bridges call from the request and a little state of its own
+// (the logged-in user, wallet cards and codes, bonus chests, the best score), shows dialogs and ads
+// as shown and closed (an ad only hidden as hidden), gives the style of a place's next ad going round
+// the styles with each ad there, and logs analytics. The cards, chests and best score are kept in a
+// file of the data folder, so a restart finds them again. Its answers, like the native side's
+// messages, reach Unity on the main loop.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
@@ -28,8 +32,9 @@ namespace Native
         public static string Country = "US";
         public static string Clipboard = "";
         public static int GameDay, BestScore;
-        static readonly List<JsonObject> redeemedCards = new List<JsonObject>();
-        static readonly Dictionary<string, long> chestReadyAt = new Dictionary<string, long>();
+        static List<JsonObject> redeemedCards = new List<JsonObject>();
+        static Dictionary<string, long> chestReadyAt = new Dictionary<string, long>();
+        static string stateFile;
 
         /// <summary>How long a claimed card cools down before its code can be had.</summary>
         public static long CardCooldownMs = 60 * 1000;
@@ -37,15 +42,30 @@ namespace Native
         static readonly int[] ChestRewards = { 50, 100, 200 };
         static readonly string[] CardWorths = { "0.1", "1", "5", "10" };
         static readonly int[] CardPrices = { 1000, 10000, 50000, 100000 };
+        static readonly string[] AdStyles = { "video", "interstitial", "big_win" };
+        static readonly Dictionary<string, int> adsAt = new Dictionary<string, int>();
 
-        /// <summary>A new device: nothing logged in, no cards, no chests.</summary>
-        public static void Reset()
+        /// <summary>
+        /// A start of the app on the data folder: nothing logged in, the player's country, and the
+        /// wallet cards, bonus chests and best score the folder keeps.
+        /// </summary>
+        public static void UseData(string dataFolder, string country)
         {
             Analytics.Clear(); Toasts.Clear(); Reminders.Clear(); Shown.Clear();
             User = Config = LoginFailure = null;
-            GameCenterData = ""; Country = "US"; Clipboard = "";
-            GameDay = BestScore = 0;
-            redeemedCards.Clear(); chestReadyAt.Clear();
+            GameCenterData = ""; Country = country; Clipboard = "";
+            GameDay = 0;
+            adsAt.Clear();
+            stateFile = Path.Combine(Path.GetFullPath(dataFolder), "native.json");
+            JsonNode state = JsonNode.Parse(File.Exists(stateFile) ? File.ReadAllText(stateFile) : "{\"cards\":[],\"chests\":{},\"best_score\":0}");
+            redeemedCards = state["cards"].Deserialize<List<JsonObject>>();
+            chestReadyAt = state["chests"].Deserialize<Dictionary<string, long>>();
+            BestScore = (int)state["best_score"];
+        }
+
+        static void Save()
+        {
+            File.WriteAllText(stateFile, JsonSerializer.Serialize(new { cards = redeemedCards, chests = chestReadyAt, best_score = BestScore }));
         }
 
         /// <summary>
@@ -138,6 +158,11 @@ namespace Native
                 case "getGameCenterData":
                     return GameCenterData;
                 case "refreshWalletStatus":
+                    foreach (string worth in GameServer.GiftServer.TakeWonCards(UserId()))
+                    {
+                        AddCard(worth, "USD", "amazon");
+                        Say("card " + worth + " won in the gift grab");
+                    }
                     Answer(answer, 0, "", Wallet());
                     return null;
                 case "claimCard":
@@ -159,7 +184,14 @@ namespace Native
                     return null;
                 case "syncScore":
                     BestScore = Math.Max(BestScore, int.Parse(Arg(arg, 0)));
+                    Save();
                     return null;
+            }
+            if (method == "nextAdStyleAtPlace") return NextAdStyle(Arg(arg, 0));
+            if (method.StartsWith("hide"))
+            {
+                Say("ad " + method + " hidden");
+                return null;
             }
             if (method.Contains("Ad"))
             {
@@ -248,14 +280,33 @@ namespace Native
             string worth = Str(req, "worth");
             int card = Array.IndexOf(CardWorths, worth);
             if (card < 0) { Answer(answer, 1, "no card worth " + worth, null); return; }
-            string user = User == null ? "" : Str(JsonNode.Parse(User), "user_id");
-            if (!GameServer.GiftServer.SpendCoins(user, CardPrices[card])) { Answer(answer, 3, "not enough coins for the card worth " + worth, null); return; }
+            if (!GameServer.GiftServer.SpendCoins(UserId(), CardPrices[card])) { Answer(answer, 3, "not enough coins for the card worth " + worth, null); return; }
+            AddCard(worth, Str(req, "currency"), Str(req, "card_type"));
+            Say("card " + worth + " claimed");
+            Answer(answer, 0, "", Wallet());
+        }
+
+        /// <summary>The style of the next ad at the place, going round the styles with each ad native readies there.</summary>
+        static string NextAdStyle(string place)
+        {
+            int count;
+            adsAt.TryGetValue(place, out count);
+            adsAt[place] = count + 1;
+            Say("next ad at " + place + ": " + AdStyles[count % AdStyles.Length]);
+            return AdStyles[count % AdStyles.Length];
+        }
+
+        static string UserId() { return User == null ? "" : Str(JsonNode.Parse(User), "user_id"); }
+
+        /// <summary>A card of the user's, claimed or won: it cools down from now, then gets its code.</summary>
+        static void AddCard(string worth, string currency, string cardType)
+        {
             long stamp = Now() + redeemedCards.Count;
             redeemedCards.Add(new JsonObject
             {
                 ["worth"] = worth,
-                ["currency"] = Str(req, "currency"),
-                ["card_type"] = Str(req, "card_type"),
+                ["currency"] = currency,
+                ["card_type"] = cardType,
                 ["card_timestamp"] = stamp,
                 ["status"] = "cooling_down",
                 ["cool_down_remain_time"] = CardCooldownMs,
@@ -263,8 +314,7 @@ namespace Native
             });
             // The end of the card's cool-down, kept in the app's prefs under its timestamp, where the wallet reads it.
             PlayerPrefs.SetString(stamp.ToString(), (stamp + CardCooldownMs).ToString());
-            Say("card " + worth + " claimed");
-            Answer(answer, 0, "", Wallet());
+            Save();
         }
 
         static void GetCode(JsonObject req, Action<string> answer)
@@ -278,6 +328,7 @@ namespace Native
             {
                 card["status"] = "complete";
                 card["claim_code"] = "GC" + stamp.ToString("X");
+                Save();
             }
             Answer(answer, 0, "", CardNow(card));
         }
@@ -297,11 +348,13 @@ namespace Native
             {
                 chestReadyAt[placement] = readyAt = Now() + ChestUnlockMs;
                 unlocking = true;
+                Save();
             }
             else if (method == "doBonusChest")
             {
                 if (!unlocking || readyAt > Now()) { Answer(answer, 1, "the chest is not ready", null); return; }
                 chestReadyAt.Remove(placement);
+                Save();
                 Answer(answer, 0, "", new JsonObject { ["placement_id"] = placement, ["status"] = "opened", ["reward"] = reward });
                 return;
             }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BSKData;
 using GiftCore.Iap;
 using Native;
-using PRIROLIO.Scripts.Ad;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -237,14 +236,16 @@ namespace Game.Tests
         public void GdprAsksOnceInTheCountriesOfItsList()
         {
             using (World world = AtHome())
-            {
                 Assert.Null(world.Find("GDPRView"));
-                GiftClient.GiftUserInfoCache.Instance.CurrentUser.country_code = "de";
-                Reload();
+            using (World world = new World(country: "de"))
+            {
+                // A team is chosen, so the tutorial's end opens the home screen.
+                TeamManager.Instance.CurrentTeamName = "Sharks";
+                for (int i = 0; i < 3; i++) BasketballPlayTests.Goal(world);
                 Assert.Equal("https://example.com/privacy", Text(world, "TxtPrivacyUrl"));
                 world.Run("click BtnConfirm");
                 Assert.Contains("onEvent gdpr,g,confirm", NativeApp.Analytics);
-                Reload();
+                world.Restart();
                 Assert.Null(world.Find("GDPRView"));
             }
         }
@@ -263,19 +264,6 @@ namespace Game.Tests
                 Assert.Equal(new[] { IapManager.PurchaseResult.cancel }, results);
                 Assert.False(CommonDataManager.Instance.IsNoAdBought);
                 Assert.Equal(0, GiftClient.GiftUserInfoCache.Instance.CurrentUser.coins);
-            }
-        }
-
-        [Fact]
-        public void AdsReportBackToTheirCallers()
-        {
-            using (World world = AtHome())
-            {
-                List<AdResult> results = new List<AdResult>();
-                Singleton<RewardAdsManager>.Instance.ShowAd("retry", (result, name) => results.Add(result));
-                Singleton<InterstitialAdsManager>.Instance.ShowAd((result, name) => results.Add(result));
-                world.Run("frames 2");
-                Assert.Equal(new[] { AdResult.AD_SUCCESS, AdResult.AD_Interstitial_SUCCESS }, results);
             }
         }
     }

@@ -78,11 +78,12 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>A tenth of a second; a first day's guide that shows is tapped away.</summary>
+        /// <summary>A tenth of a second; a first day's guide or a big win that shows is tapped away.</summary>
         static void Step(World world)
         {
             world.Run("wait 0.1");
             if (world.Find("UIGuideWindow/LockPanel/LockSprite") != null) world.Run("click LockSprite");
+            if (world.Find("UIBigWinWindow") != null) world.Run("click CollectButton");
         }
 
         static string Label(World world, string path) { return world.Find(path).GetComponent<UILabel>().text; }
@@ -243,6 +244,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BoxesOpenedInARowFollowTheAdStylesInTurn()
+        {
+            using (World world = new World(userType: "m"))
+            {
+                Open(world);
+                PlayTo(world, 2);
+                // The second box's ad is an interstitial, shown after the reward; the third's a big win, whose window comes first.
+                world.Run("click GiftGrabBoxItem_Idle");
+                world.Run("wait 3");
+                Assert.Null(world.Find("UIBigWinWindow"));
+                Settle(world);
+                PlayTo(world, 3);
+                world.Run("click GiftGrabBoxItem_Idle");
+                world.Run("wait 3");
+                Assert.NotNull(world.Find("UIBigWinWindow"));
+            }
+        }
+
+        [Fact]
         public void BackGivesUpClaimingWhatWasWonOrForfeitingWithoutIt()
         {
             using (World world = new World(userType: "m"))
@@ -264,7 +284,7 @@ namespace Game.Tests
             {
                 GiftGrabRefreshStatusAPIOutput status = Open(world);
                 int coins = GameManager.getInstance().Coins;
-                int stage = Enumerable.Range(1, 30).First(s => Hit(status, s).reward_type == "coin");
+                int stage = new[] { "coin", "card" }.Max(type => Enumerable.Range(1, 30).First(s => Hit(status, s).reward_type == type));
                 PlayTo(world, stage + 1);
                 world.Run("click BackBtn");
                 world.Run("click GiveUpBtn");
@@ -273,6 +293,14 @@ namespace Game.Tests
                 int won = Enumerable.Range(1, stage).Select(s => Hit(status, s)).Where(r => r.reward_type == "coin").Sum(r => int.Parse(r.reward));
                 Assert.Equal(coins + won, GameManager.getInstance().Coins);
                 Assert.NotNull(world.Find("UIGiftGrabYouWonWindow"));
+
+                // The cards won add up to one card, which the wallet lists.
+                double card = Enumerable.Range(1, stage).Select(s => Hit(status, s)).Where(r => r.reward_type == "card").Sum(r => double.Parse(r.reward, CultureInfo.InvariantCulture));
+                for (int i = 0; i <= Grab.TotlalUserReward.Count; i++) { world.Run("wait 1"); world.Run("click Mask"); }
+                world.Run("wait 8");
+                world.Run("click Wallet");
+                world.Run("click MyWallet");
+                Assert.Equal(card.ToString(CultureInfo.InvariantCulture), Label(world, "CoolDownCardItem(Clone)/worthLabel"));
             }
         }
     }
