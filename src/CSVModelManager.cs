@@ -36,6 +36,11 @@ public class CSVModelManager : Singleton<CSVModelManager>
         return Load<TAdventureSetting>("Data/TAdventureSetting");
     }
 
+    public List<TAILevelModel> GetTAILevelModels()
+    {
+        return Load<TAILevelModel>("Data/TAILevel");
+    }
+
     private List<T> Load<T>(string path) where T : new()
     {
         object cached;

@@ -9,15 +9,15 @@ using UnityEngine.UI;
 /// </summary>
 public class ClassicScoreView : MonoBehaviour
 {
-    [SerializeField] private Text _ScoreText;
-    [SerializeField] private Text _BestScoreText;
+    [SerializeField] protected Text _ScoreText;
+    [SerializeField] protected Text _BestScoreText;
 
     private void Awake()
     {
         MonoSingleton<GameController>.Instance.ChangeStateToGameOver();
     }
 
-    private void Start()
+    protected virtual void Start()
     {
         _ScoreText.text = Singleton<ScoreController>.Instance.CurrentScore.ToString();
         _BestScoreText.text = Singleton<CommonDataManager>.Instance.BestScore.ToString();

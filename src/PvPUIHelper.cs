@@ -36,6 +36,7 @@ public class PvPUIHelper
     private Image _StaticBackground;
 
     private GameObject _SelfScoreTxt;
+    private Text _OpponentScoreTxt;
     private Text _DeltaTxt;
     private Text _SelfComboTxt;
 
@@ -110,6 +111,7 @@ public class PvPUIHelper
         _StaticBackground = allObjects["StaticBg"].GetComponent<Image>();
 
         _SelfScoreTxt = allObjects["SelfScore"];
+        _OpponentScoreTxt = allObjects["OpponentScore"].GetComponent<Text>();
         _DeltaTxt = allObjects["TextDeltaScore"].GetComponent<Text>();
         _SelfComboTxt = allObjects["SelfCombo"].GetComponent<Text>();
 
@@ -308,6 +310,7 @@ public class PvPUIHelper
 
     public void UpdateOpponentScore()
     {
+        _OpponentScoreTxt.text = aiGoalSetting.currentScore.ToString();
     }
 
 }

@@ -77,6 +77,18 @@ namespace BSKData
             string data = JsonMapper.ToJson(records);
             PlayerPrefs.SetString(KEY_AI_RECORD, data);
         }
+
+        /// <summary>
+        /// The level the AI plays at: the lowest whose AI win rate is under one half, so a new
+        /// player meets level 1; the top level once the AI wins half or more at every level.
+        /// </summary>
+        public int CurrentAILevel()
+        {
+            Init();
+            List<AILevelRecord> records = JsonMapper.ToObject<List<AILevelRecord>>(PlayerPrefs.GetString(KEY_AI_RECORD));
+            AILevelRecord record = records.Find(r => r.winRate < 0.5);
+            return record != null ? record.aiLevel : records.Count;
+        }
     }
 
 }

@@ -37,9 +37,11 @@ namespace BSKData
         public int TotalPlayCount { get { return GetInt("TotalPlayCount"); } set { SetInt("TotalPlayCount", value); } }
         public int ChallengePlayCount { get { return GetInt("ChallengePlayCount"); } set { SetInt("ChallengePlayCount", value); } }
         public int AdventurePlayCount { get { return GetInt("AdventurePlayCount"); } set { SetInt("AdventurePlayCount", value); } }
+        public int PvPPlayCount { get { return GetInt("PvPPlayCount"); } set { SetInt("PvPPlayCount", value); } }
         public int DailyTotalPlayCount { get { return GetInt("DailyTotalPlayCount"); } set { SetInt("DailyTotalPlayCount", value); } }
         public int DailyChallengeCount { get { return GetInt("DailyChallengeCount"); } set { SetInt("DailyChallengeCount", value); } }
         public int DailyAdventureCount { get { return GetInt("DailyAdventureCount"); } set { SetInt("DailyAdventureCount", value); } }
+        public int DailyPvPCount { get { return GetInt("DailyPvPCount"); } set { SetInt("DailyPvPCount", value); } }
         public bool HadShowGuide { get { return GetBool("HadShowGuide", false); } set { SetBool("HadShowGuide", value); } }
         public bool HasNewSkin { get { return GetBool("HasNewSkin", false); } set { SetBool("HasNewSkin", value); } }
         public bool IsNoAdBought { get { return GetBool("IsNoAdBought", false); } set { SetBool("IsNoAdBought", value); } }
@@ -76,6 +78,7 @@ namespace BSKData
             DailyTotalPlayCount = 0;
             DailyChallengeCount = 0;
             DailyAdventureCount = 0;
+            DailyPvPCount = 0;
         }
 
         /// <summary>

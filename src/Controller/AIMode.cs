@@ -8,5 +8,9 @@ namespace Controller
     [CreateAssetMenu(menuName = "Config/AI Mode")]
     public class AIMode : ScriptableObject
     {
+        /// <summary>
+        /// Seconds the AI takes over a shot while it plays this way.
+        /// </summary>
+        public float shootInterval;
     }
 }

@@ -82,29 +82,59 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PvPDisplaysAndAIRecordsWork()
+        public void PvPRoundsFromTheHomeAreRecordedAndSetTheNextAILevel()
         {
             using (World world = AtHome())
             {
-                GameObject view = Object.Instantiate(Resources.Load<GameObject>("Prefabs/PvPView"));
-                PvPUIHelper helper = new PvPUIHelper(GameUIUtils.CollectAllGameObjects(view));
-                helper.playerGoalSetting = MonoSingleton<GameController>.Instance.playerGoalSetting;
-                helper.ResetTime(60);
-                helper.ReduceTime(15);
-                Assert.Equal(45, view.transform.Find("TimeSlider").GetComponent<Slider>().value);
-                helper.ShowTimeText(75);
-                Assert.Equal("01:15", view.transform.Find("TextTime").GetComponent<Text>().text);
-                helper.playerGoalSetting.currentScore = 7;
-                helper.RefreshScore();
-                Assert.Equal("7", view.transform.Find("SelfScore").GetComponent<Text>().text);
-                Assert.Equal("ball_fire", view.transform.Find("AISkin").GetComponent<Image>().sprite.name);
+                UnityEngine.Random.InitState(14);
+                CommonDataManager.Instance.BestScore = 20;
+                Reload();
+                world.Run("click PvPBtn");
+                world.Run("frames 1");
+                Assert.Equal("AI LEVEL 1", Text(world, "PVPLoadingView/_AILevelText"));
+                world.Run("wait 2");
+                Assert.Equal("01:00", Text(world, "PvPView/TextTime"));
+                Assert.Equal("ball_fire", world.Find("PvPView/AISkin").GetComponent<Image>().sprite.name);
+                Assert.Equal("0", Text(world, "OpponentScore"));
+                for (int i = 0; i < 8; i++) BasketballPlayTests.Goal(world);
+                string playerScore = Text(world, "SelfScore");
+                int aiScore = int.Parse(Text(world, "OpponentScore"));
+                world.Run("wait 40");
+                string aiFinalScore = Text(world, "OpponentScore");
+                Assert.InRange(int.Parse(aiFinalScore), System.Math.Max(1, aiScore), int.Parse(playerScore) - 1);
+                world.Run("collide ball_2D floor");
+                Assert.Null(world.Find("PvPView"));
+                Assert.Equal("WIN", Text(world, "PVPScoreView/_ResultText"));
+                Assert.Equal(playerScore, Text(world, "PVPScoreView/_ScoreText"));
+                Assert.Equal(aiFinalScore, Text(world, "PVPScoreView/_AIScoreText"));
+                Assert.Contains("\"aiLevel\":1,\"winCount\":0,\"failCount\":1,\"winRate\":0.0", PlayerPrefs.GetString("ai_record"));
+                world.Run("click BtnHome");
+                world.Run("frames 10");
 
-                AILevelRecord records = Singleton<AILevelRecord>.Instance;
-                records.Init();
-                records.UpdateAILevelRecord(3, 1);
-                records.UpdateAILevelRecord(3, 1);
-                records.UpdateAILevelRecord(3, 0);
-                Assert.Contains("\"winRate\":0.6666", PlayerPrefs.GetString("ai_record"));
+                world.Run("click PvPBtn");
+                world.Run("frames 1");
+                Assert.Equal("AI LEVEL 1", Text(world, "PVPLoadingView/_AILevelText"));
+                world.Run("wait 64");
+                world.Run("collide ball_2D floor");
+                Assert.Equal("LOST", Text(world, "PVPScoreView/_ResultText"));
+                Assert.Equal("0", Text(world, "PVPScoreView/_ScoreText"));
+                Assert.Equal(playerScore, Text(world, "PVPScoreView/_BestScoreText"));
+                Assert.Contains("\"aiLevel\":1,\"winCount\":1,\"failCount\":1,\"winRate\":0.5", PlayerPrefs.GetString("ai_record"));
+                List<PvPGameRecord> records = GameRecordManager.Instance.LoadPvPGameRecord();
+                Assert.Equal(new[] { GameResult.Win, GameResult.Lost }, records.ConvertAll(r => r.Result));
+                Assert.All(records, r => Assert.Equal(1, r.AILevel));
+                Assert.Single(world.Log.FindAll(l => l == "Event pvp_first_time action=start"));
+                Assert.Single(world.Log.FindAll(l => l.StartsWith("Event first_result_pvp")));
+                Assert.Contains("Event first_result_pvp result=win", world.Log);
+                Assert.Contains("Event pvp_result result=1_lost", world.Log);
+                Assert.Contains("Event lifetime_play_pvp action=2", world.Log);
+                Assert.Contains("Event daily_play_pvp action=2", world.Log);
+
+                world.Run("click BtnHome");
+                world.Run("frames 10");
+                world.Run("click PvPBtn");
+                world.Run("frames 1");
+                Assert.Equal("AI LEVEL 2", Text(world, "PVPLoadingView/_AILevelText"));
             }
         }
 
