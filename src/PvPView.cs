@@ -33,7 +33,8 @@ public class PvPView : MonoBehaviour
     private TAILevelModel aiLevel;
 
     /// <summary>
-    /// The AI's ball, kept off the court: the AI's goal setting reads each shot from it.
+    /// The AI's ball, kept off the court, in the AI's skin and effects: the AI's goal setting reads
+    /// each shot from it.
     /// </summary>
     private Ball aiBall;
 
@@ -78,6 +79,8 @@ public class PvPView : MonoBehaviour
         int level = Singleton<AILevelRecord>.Instance.CurrentAILevel();
         aiLevel = Singleton<CSVModelManager>.Instance.GetTAILevelModels().Find(model => model.aiLevel == level);
         aiBall = allObjects["AIBall"].GetComponent<Ball>();
+        aiBall.Init();
+        aiBall.SetupAIBallPerfmence();
     }
 
     private void InitView()
