@@ -7,20 +7,26 @@ using g3_lib.MoneyUser;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Config;
+using NorsaRia.Scripts;
 
 /// <summary>
 /// The app's start. Native is told the game starts; with the device it answers, the user logs in to
 /// the game server, which fills the user and config caches, and native hears LoginSucceed or
-/// LoginFail. A money user ("m") then goes to the gift app's scene, whose CommonController opens the
-/// home window; any other user goes to the basketball game's GameController.
+/// LoginFail. A money user ("m") then goes to the gift app's scene, where the first launch shows the
+/// starter spin and the home follows its end (1001); the CommonController opens the home window. Any
+/// other user goes to the basketball game's GameController.
 /// </summary>
 public class GiftAppLaunchControl : MonoSingleton<GiftAppLaunchControl>
 {
     public const string GIFT_SCENE = "G3";
     private const string DEBUG_USER_TYPE = "debug_user_type";
+    private const uint LOADING_ADS_COMPLETED = 1000u;
+    private const uint FINISH_STARTER_SPIN = 1001u;
     private const uint TRY_LOGIN_AGAIN = 1002u;
 
     private bool _loggedIn;
+    private GameObject _starterSpin;
 
     void Awake()
     {
@@ -28,12 +34,16 @@ public class GiftAppLaunchControl : MonoSingleton<GiftAppLaunchControl>
         // launch event.
         _ = MonoSingleton<AppUnityBridge>.Instance;
         Singleton<NotificationController>.Instance.AddNotificationListener(TRY_LOGIN_AGAIN, OnTryLoginAgain);
+        Singleton<NotificationController>.Instance.AddNotificationListener(LOADING_ADS_COMPLETED, OnLoadingAdsCompleted);
+        Singleton<NotificationController>.Instance.AddNotificationListener(FINISH_STARTER_SPIN, OnFinishStarterSpin);
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
     void OnDestroy()
     {
         Singleton<NotificationController>.Instance.RemoveEventListener(TRY_LOGIN_AGAIN, OnTryLoginAgain);
+        Singleton<NotificationController>.Instance.RemoveEventListener(LOADING_ADS_COMPLETED, OnLoadingAdsCompleted);
+        Singleton<NotificationController>.Instance.RemoveEventListener(FINISH_STARTER_SPIN, OnFinishStarterSpin);
         SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
@@ -143,8 +153,49 @@ public class GiftAppLaunchControl : MonoSingleton<GiftAppLaunchControl>
         // The scene's camera, which the basketball game inside the gift app (UIBSKWindow) plays under.
         GameObject camera = new GameObject("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
+        EnterGiftApp();
+    }
+
+    /// <summary>
+    /// The gift app's first page, once a scene: the starter spin until its end has been heard once,
+    /// then the home, which the CommonController opens. Native's end of its loading ads (1000) comes
+    /// here too, after which the launch goes on the same way.
+    /// </summary>
+    private void EnterGiftApp()
+    {
+        if (SceneManager.GetActiveScene().name != GIFT_SCENE || _starterSpin != null || FindObjectOfType<CommonController>() != null)
+        {
+            return;
+        }
+        if (PlayerPrefs.GetInt(PlayerPrefsConstant.HAS_FINISH_STARTER_SPIN) != 1)
+        {
+            _starterSpin = Instantiate(Resources.Load<GameObject>("Prefabs/UIStartupSpinWindow"));
+            _starterSpin.name = "UIStartupSpinWindow";
+            Singleton<Gift3LaunchEventHelper>.Instance.LogEnterStarterSpin();
+            return;
+        }
         GameObject commonController = Instantiate(Resources.Load<GameObject>("Prefabs/CommonController"));
         commonController.name = "CommonController";
+    }
+
+    private void OnLoadingAdsCompleted(Notification notification)
+    {
+        EnterGiftApp();
+    }
+
+    /// <summary>The starter spin's end: logged once, kept, and the home follows.</summary>
+    private void OnFinishStarterSpin(Notification notification)
+    {
+        if (_starterSpin == null)
+        {
+            return;
+        }
+        Singleton<Gift3LaunchEventHelper>.Instance.LogFinishStarterSpin(Singleton<GiftUserInfoCache>.Instance.CurrentUser.ut);
+        PlayerPrefs.SetInt(PlayerPrefsConstant.HAS_FINISH_STARTER_SPIN, 1);
+        PlayerPrefs.Save();
+        Destroy(_starterSpin);
+        _starterSpin = null;
+        EnterGiftApp();
     }
 
     /// <summary>Keeps the user type for the next logins and launches again.</summary>

@@ -22,6 +22,8 @@ namespace Config
         public static string HAS_SHOWN_GUIDEFINGER_AFTER_SPIN = "has_shown_guidefinger_after_spin";
 
         public static string HAS_FINISH_DUOFFER = "has_finish_duoffer";
+
+        public static string HAS_FINISH_STARTER_SPIN = "has_finish_starter_spin";
     }
 
 }

@@ -33,7 +33,8 @@ namespace Native
 
         /// <summary>How long a claimed card cools down before its code can be had.</summary>
         public static long CardCooldownMs = 60 * 1000;
-        const long ChestUnlockMs = 30 * 60 * 1000;
+        /// <summary>How long a bonus chest takes to unlock.</summary>
+        public static long ChestUnlockMs = 30 * 60 * 1000;
         static readonly int[] ChestRewards = { 50, 100, 200 };
         static readonly string[] CardWorths = { "0.1", "1", "5", "10" };
         static readonly int[] CardPrices = { 1000, 10000, 50000, 100000 };
@@ -118,11 +119,17 @@ namespace Native
                 case "feedback":
                 case "deviceShake":
                 case "showCoolDownDialog":
-                case "ShowNegativeNativeDialog":
                 case "onG3SceneLoaded":
                 case "Exit":
                     Shown.Add(method);
                     Say(method + (arg == null ? "" : " " + arg.ToJsonString()));
+                    return null;
+                case "ShowNegativeNativeDialog":
+                    // The negative chest's offer: the user takes it and its app is downloaded.
+                    Shown.Add(method);
+                    Say("offer for " + Arg(arg, 0) + " coins shown, clicked and its app downloaded");
+                    SendToUnity("Gift3Bridge", "OnClickedAdForNegativeChest", "");
+                    SendToUnity("Gift3Bridge", "OnDownloadedAdForNegativeChest", "");
                     return null;
                 case "showNativeDialog":
                 case "showBoxRewardDialog":
@@ -312,6 +319,8 @@ namespace Native
                 ["status"] = status,
                 ["reward"] = reward,
                 ["remain_time"] = unlocking ? Math.Max(0, readyAt - Now()) : 0,
+                // Every ad of this stand-in shows, so the video that unlocks a chest is always ready.
+                ["video_ready"] = true,
             });
         }
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Bridge.Data;
@@ -7,7 +8,6 @@ using Module.Game;
 using Native;
 using NorsaRia.Scripts;
 using NorsaRia.Scripts.Bridge;
-using NorsaRia.Scripts.Module.BonusChest;
 using UIFrameWork;
 using UnityEngine;
 using View.Holder;
@@ -102,6 +102,7 @@ namespace Game.Tests
                 Host.Launch.MakeFirstScene(world.DataFolder, "m");
                 NativeApp.GameCenterData = "{\"game_calendar\":[{\"day\":4,\"status\":\"playing\",\"collected_star\":2,\"star_count\":5}]}";
                 world.Run("frames 60");
+                world.PassStarterSpin();
                 Assert.Equal("2/5", world.Find("CurrentDay(Clone)/rate").GetComponent<UILabel>().text);
                 Assert.Null(world.Find("NextDay(Clone)"));
             }
@@ -110,18 +111,36 @@ namespace Game.Tests
         [Fact]
         public void BoxRewardSplitsTheCoinsForTheDialogThenAddsThem()
         {
-            using (World world = new World(userType: "m"))
+            // Each box's dialog parts for native's rewards of 50, 100 and 200 coins.
+            var splits = new Dictionary<string, string[]>
             {
-                int coins = GameManager.getInstance().Coins;
-                string[] splits = { "20,30,51", "40,61", "101" };
-                HomeBox.BoxType[] boxes = { HomeBox.BoxType.Golden, HomeBox.BoxType.Silver, HomeBox.BoxType.Negative };
-                for (int i = 0; i < boxes.Length; i++)
+                { "Golden", new[] { "10,15,25", "20,30,50", "40,60,100" } },
+                { "Silver", new[] { "20,30", "40,60", "80,120" } },
+                { "Negative", new[] { "50", "100", "200" } },
+            };
+            long unlockMs = NativeApp.ChestUnlockMs;
+            NativeApp.ChestUnlockMs = 0;
+            try
+            {
+                using (World world = new World(userType: "m"))
                 {
-                    NotificationController.Instance.SendNotification(UIHomeWindow.EVENT_BOX_REWARD, new BonusChestInfo { reward = 101 }, boxes[i].ToString());
-                    world.Run("wait 2");
-                    Assert.Contains(world.Log, line => line.StartsWith("native: showBoxRewardDialog") && line.Contains("\"reward_list\":\"" + splits[i] + "\""));
-                    Assert.Equal(coins + 101 * (i + 1), GameManager.getInstance().Coins);
+                    foreach (var box in splits)
+                    {
+                        world.Run("click " + box.Key + "Box");
+                        world.Run("click UnlockBtn");
+                        world.Run("frames 2");
+                        int coins = GameManager.getInstance().Coins;
+                        world.Run("click " + box.Key + "Box");
+                        world.Run("wait 2");
+                        int reward = GameManager.getInstance().Coins - coins;
+                        string split = box.Value[System.Array.IndexOf(new[] { 50, 100, 200 }, reward)];
+                        Assert.Contains(world.Log, line => line.StartsWith("native: showBoxRewardDialog") && line.Contains("\"reward_list\":\"" + split + "\"") && line.Contains("\"box_style\":\"" + box.Key + "\""));
+                    }
                 }
+            }
+            finally
+            {
+                NativeApp.ChestUnlockMs = unlockMs;
             }
         }
 

@@ -3,6 +3,7 @@ using System.Threading;
 using GiftClient;
 using Native;
 using NorsaRia.Scripts;
+using GiftCore.General;
 using NorsaRia.Scripts.View.HomeBox;
 using UIFrameWork;
 using UIFrameWork.Model;
@@ -15,6 +16,9 @@ namespace Game.Tests
     public class GiftBonusTests
     {
         static string Text(World world, string path) { return world.Find(path).GetComponent<UILabel>().text; }
+
+        // A path's missing child would be made by the lookup under a placeholder, so the countdown is looked for by its script.
+        static CooldownHolder Countdown(World world, string box) { return world.Find(box).GetComponentInChildren<CooldownHolder>(); }
 
         [Fact]
         public void RateUsShowsOnItsDayAndPaysTheLikeBonusOnReturnFromTheStore()
@@ -47,66 +51,101 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StartupSpinTurnsOnceThenOpensBigWin()
+        public void StartupSpinShowsOnTheFirstLaunchTurnsOnceAndPaysThroughBigWinBeforeTheHome()
         {
-            using (World world = new World(userType: "m"))
+            using (World world = new World(start: false, userType: "m"))
             {
-                GameObject spin = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UIStartupSpinWindow"));
+                world.Start();
+                Assert.Null(world.Find("UIHomeWindow"));
+                // Native's end of its loading ads finds the launch already at the spin.
+                NativeApp.SendToUnity("GiftAccountBridge", "_OnLoadingAdsShowingCompleted", "");
                 world.Run("click SpinButton");
                 world.Run("click SpinButton");
-                Assert.Single(spin.GetComponentsInChildren<TweenRotation>());
+                Assert.Single(world.Find("UIStartupSpinWindow").GetComponentsInChildren<TweenRotation>());
                 world.Run("wait 2");
                 Assert.NotEqual(0f, world.Find("spinContainer").transform.localEulerAngles.z);
                 Assert.Null(world.Find("UIBigWinWindow"));
-                world.Run("wait 3.5");
+                world.Run("wait 6");
                 Assert.Equal(0f, world.Find("spinContainer").transform.localEulerAngles.z, 2);
-                Assert.NotNull(world.Find("UIBigWinWindow"));
+                Assert.Equal("StarterReward", Text(world, "NoAdHolder/fromLabel"));
+                Assert.Null(world.Find("UIHomeWindow"));
+
+                world.Run("click CoolButton");
+                world.Run("wait 1");
+                Assert.Null(world.Find("UIStartupSpinWindow"));
+                Assert.NotNull(world.Find("UIHomeWindow"));
+                Assert.Contains("onEvent tutorial_step,resultinfo,Enter Spin", NativeApp.Analytics);
+                Assert.Contains("onEvent tutorial_step,resultinfo,Finish Spin", NativeApp.Analytics);
+
+                world.Restart();
+                Assert.Null(world.Find("UIStartupSpinWindow"));
+                Assert.NotNull(world.Find("UIHomeWindow"));
             }
         }
 
         [Fact]
-        public void BoxUnlockWindowsShowTheRewardAndUnlockThroughTheCallback()
+        public void BoxUnlockWindowsShowNativesRewardAndUnlockTheirOwnChest()
         {
             using (World world = new World(userType: "m"))
             {
-                int unlocked = 0;
-                UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_NormalBoxUnlock, new ShowWindowData
-                {
-                    contextData = new DataBonusChestUnlock { BoxType = DataBonusChestUnlock.BonusChestUnlockType.Gold, reward = 1000, videoIsReady = true, unlockCallback = () => unlocked++ }
-                });
-                Assert.Equal("1000-5100", Text(world, "UINormalBoxUnlockWindow/RewardLabel"));
-                Assert.Equal("goldenBg@3x", world.Find("UINormalBoxUnlockWindow/Bg").GetComponent<UISprite>().spriteName);
-                world.Run("click UnlockBtn");
-                Assert.Equal(1, unlocked);
+                world.Run("click SilverBox");
+                Assert.Equal("silveryBg@3x", world.Find("UINormalBoxUnlockWindow/Bg").GetComponent<UISprite>().spriteName);
                 world.Run("click CloseButton");
-                Assert.Null(world.Find("UINormalBoxUnlockWindow"));
-
-                // No video ready: the button doesn't unlock.
-                UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_NegativeBoxUnlock, new ShowWindowData
-                {
-                    contextData = new DataBonusChestUnlock { reward = 50, videoIsReady = false, unlockCallback = () => unlocked++ }
-                });
-                Assert.Equal("+50", Text(world, "UINegativeBoxUnlockWindow/RewardLabel"));
+                world.Run("click GoldenBox");
+                Assert.Equal("goldenBg@3x", world.Find("UINormalBoxUnlockWindow/Bg").GetComponent<UISprite>().spriteName);
+                Assert.Contains(Text(world, "UINormalBoxUnlockWindow/RewardLabel"), new[] { "100-300", "100-600", "200-1100" });
                 world.Run("click UnlockBtn");
-                Assert.Equal(1, unlocked);
+                world.Run("frames 2");
+                Assert.Null(world.Find("UINormalBoxUnlockWindow"));
+                Assert.Matches("^00:(29:59|30:00)$", Countdown(world, "GoldenBox").Desc.text);
+                Assert.Null(Countdown(world, "SilverBox"));
+                RemindLocalNotifyInfo reminder = LitJson.JsonMapper.ToObject<RemindLocalNotifyInfo>(Assert.Single(NativeApp.Reminders));
+                Assert.Equal("chest_full", reminder.remind_type);
+                Assert.Equal(RemindLocalNotifyConstant.type_chest_full_desc, reminder.desc);
+                Assert.InRange(reminder.time - TimeUtils.GetTimeStamp(), 29 * 60 * 1000, 30 * 60 * 1000);
+
+                // The negative chest unlocks through native's offer: taken, its window goes; done, the chest unlocks.
+                world.Run("click NegativeBox");
+                Assert.Matches("^\\+(50|100|200)$", Text(world, "UINegativeBoxUnlockWindow/RewardLabel"));
+                world.Run("click UnlockBtn");
+                world.Run("frames 2");
+                Assert.Contains("ShowNegativeNativeDialog", NativeApp.Shown);
+                Assert.Null(world.Find("UINegativeBoxUnlockWindow"));
+                Assert.NotNull(Countdown(world, "NegativeBox"));
+                Assert.Equal(2, NativeApp.Reminders.Count);
             }
         }
 
         [Fact]
-        public void ChestHolderCountsDownItsCooldown()
+        public void UnlockingChestCountsDownThenOpensForItsReward()
         {
-            using (World world = new World(userType: "m"))
+            long unlockMs = NativeApp.ChestUnlockMs;
+            NativeApp.ChestUnlockMs = 1500;
+            try
             {
-                CooldownHolder chest = Object.Instantiate(Resources.Load<GameObject>("Prefabs/CooldownHolder")).GetComponent<CooldownHolder>();
-                bool finished = false;
-                chest.doWhenCountFinish = () => finished = true;
-                chest.SetCooldownTime(1500);
-                world.Run("frames 2");
-                Assert.Equal("00:00:01", chest.Desc.text);
-                Thread.Sleep(1600);
-                world.Run("wait 1.1");
-                Assert.Equal("", chest.Desc.text);
-                Assert.True(finished);
+                using (World world = new World(userType: "m"))
+                {
+                    world.Run("click SilverBox");
+                    world.Run("click UnlockBtn");
+                    world.Run("frames 2");
+                    Assert.Equal("00:00:01", Countdown(world, "SilverBox").Desc.text);
+                    Assert.Null(world.Find("SilverBox/ClickUnlockHolder"));
+                    Thread.Sleep(1600);
+                    world.Run("wait 1.1");
+                    Assert.Null(Countdown(world, "SilverBox"));
+                    Assert.NotNull(world.Find("SilverBox/ClickUnlockHolder"));
+
+                    int coins = GameManager.getInstance().Coins;
+                    world.Run("click SilverBox");
+                    world.Run("wait 2");
+                    Assert.Contains(world.Log, line => line.StartsWith("native: showBoxRewardDialog") && line.Contains("\"box_style\":\"Silver\""));
+                    Assert.Contains(GameManager.getInstance().Coins - coins, new[] { 50, 100, 200 });
+                    Assert.Null(world.Find("SilverBox/ClickUnlockHolder"));
+                }
+            }
+            finally
+            {
+                NativeApp.ChestUnlockMs = unlockMs;
             }
         }
 

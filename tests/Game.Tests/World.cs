@@ -36,6 +36,16 @@ namespace Game.Tests
             ForgetSingletons();
             Debug.Sink = Log.Add;
             if (start) Start();
+            if (start && userType == "m") PassStarterSpin();
+        }
+
+        /// <summary>A money user's first launch: spins the starter spin and closes its Big Win, as a user does.</summary>
+        public void PassStarterSpin()
+        {
+            Run("click SpinButton");
+            Run("wait 8");
+            Run("click CoolButton");
+            Run("wait 1");
         }
 
         public void Start()
