@@ -345,7 +345,7 @@ namespace Native
         {
             long readyAt;
             bool unlocking = chestReadyAt.TryGetValue(placement, out readyAt);
-            int reward = ChestRewards[Math.Abs(placement.GetHashCode()) % ChestRewards.Length];
+            int reward = ChestRewards[placement.Sum(c => c) % ChestRewards.Length];
             if (method == "getWatchViewReward")
             {
                 Shown.Add("video " + placement);
