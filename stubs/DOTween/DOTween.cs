@@ -43,7 +43,7 @@ namespace DG.Tweening
 
     public enum PathType { Linear, CatmullRom }
 
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D }
 
     /// <summary>The tween manager: every root tween (not inside a sequence) is ticked here once a frame.</summary>
     public static class DOTween
@@ -51,11 +51,6 @@ namespace DG.Tweening
         static readonly List<Tween> tweens = new List<Tween>();
 
         public static global::DG.Tweening.Sequence Sequence() { return new global::DG.Tweening.Sequence(); }
-
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return Make(getter.Invoke, setter.Invoke, endValue, duration, null, (a, b, f) => a + (b - a) * f, (a, b) => a + b);
-        }
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {

@@ -246,14 +246,6 @@ namespace DG.Tweening
             foreach (var t in list) t.Pause();
             return list.Count;
         }
-
-        /// <summary>Restarts the tweens on this target (and the sequences holding one); returns how many.</summary>
-        public static int DORestart(this Component target, bool includeDelay = true)
-        {
-            var list = DOTween.Matching(target);
-            foreach (var t in list) t.Restart(includeDelay);
-            return list.Count;
-        }
     }
 
     /// <summary>The editor-made tween component; it holds no tween here.</summary>

@@ -116,8 +116,6 @@ namespace DG.Tweening
         }
 
         public bool IsPlaying() { return !killed && playing && !completed; }
-
-        public void PlayForward() { if (!killed) playing = true; }
     }
 
     /// <summary>A tween of one value, from the value it finds when it starts to its end value.</summary>

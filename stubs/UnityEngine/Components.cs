@@ -8,38 +8,17 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Texture2D texture { get { return null; } }
-        public Rect rect { get { return new Rect(0, 0, 100, 100); } }
     }
-    public class Texture : Object { public int width { get { return 100; } } public int height { get { return 100; } } }
+    public class Texture : Object { }
     public class Texture2D : Texture { }
-    public class Material : Object { public Color color { get; set; } = Color.white; }
+    public class Material : Object { }
     public class Font : Object { }
-    public class AudioClip : Object { public float length { get { return 1f; } } }
+    public class AudioClip : Object { }
     public class TextAsset : Object
     {
         public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; } = "";
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
-    }
-
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-        public Material material { get; set; } = new Material();
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        protected internal override string ScreenText() { return sprite != null ? "sprite " + sprite.name : null; }
     }
 
     public class Camera : Behaviour
@@ -49,7 +28,6 @@ namespace UnityEngine
             get { return Engine.AllSceneObjects().Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera")); }
         }
         public float orthographicSize { get; set; } = 6.4f;
-        public Color backgroundColor { get; set; }
         /// <summary>An orthographic camera at the transform's place: the screen spans 2*orthographicSize units high.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
@@ -69,14 +47,6 @@ namespace UnityEngine
     {
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public Camera worldCamera { get; set; }
-    }
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     /// <summary>Keeps its parameters and the state it was asked to play; no clip runs.</summary>
@@ -84,27 +54,9 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public readonly List<string> Triggers = new List<string>();
-        public float speed { get; set; } = 1f;
-        public string CurrentState { get; private set; }
         public void SetTrigger(string name) { Triggers.Add(name); parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
         public void SetBool(string name, bool v) { parameters[name] = v; }
         public void SetInteger(string name, int v) { parameters[name] = v; }
-        public void SetFloat(string name, float v) { parameters[name] = v; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0; }
-        public void Play(string state) { CurrentState = state; }
-        public void Play(string state, int layer) { CurrentState = state; }
-        public void Play(string state, int layer, float time) { CurrentState = state; }
-    }
-
-    public class Animation : Behaviour
-    {
-        public bool isPlaying { get; private set; }
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { isPlaying = true; return true; }
-        public void Stop() { isPlaying = false; }
     }
 
     /// <summary>Plays nothing; keeps clip, volume and whether it is playing.</summary>
@@ -114,14 +66,8 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; }
         public bool isPlaying { get; private set; }
-        public float time { get; set; }
         public void Play() { isPlaying = clip != null; }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
-        public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
@@ -131,36 +77,13 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
         public void Play() { isPlaying = true; }
-        public void Play(bool withChildren) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Stop(bool withChildren) { isPlaying = false; }
         public int maxParticles { get; set; } = 1000;
-        public void Clear() { }
-        public void Emit(int count) { }
-        public MainModule main { get { return new MainModule(this); } }
-        public struct MainModule
-        {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public MinMaxGradient startColor { get { return ps.startColorValue; } set { ps.startColorValue = value; } }
-            public bool loop { get { return ps.loopValue; } set { ps.loopValue = value; } }
-            public float duration { get { return 1f; } }
-        }
-        internal MinMaxGradient startColorValue = new MinMaxGradient(Color.white);
-        internal bool loopValue;
-        public struct MinMaxGradient
-        {
-            public Color color;
-            public MinMaxGradient(Color c) { color = c; }
-            public static implicit operator MinMaxGradient(Color c) { return new MinMaxGradient(c); }
-        }
     }
 
     // ---- 2D physics: bodies move by velocity, gravity and drag; the host says when triggers and collisions happen.
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -172,24 +95,16 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         public bool simulated { get; set; } = true;
         public RigidbodyType2D bodyType { get; set; }
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
-        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-        public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0, 0, value); } }
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
             velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
         }
-        public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
         public void AddTorque(float torque, ForceMode2D mode)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
             angularVelocity += mode == ForceMode2D.Impulse ? torque / mass : torque / mass * Time.fixedDeltaTime;
         }
-        public void MovePosition(Vector2 p) { position = p; }
-        public void Sleep() { velocity = Vector2.zero; angularVelocity = 0; }
-        public void WakeUp() { }
 
         internal void Step(float dt)
         {
@@ -208,24 +123,16 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
-    public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
-    public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
-    public class PolygonCollider2D : Collider2D { }
-    public class EdgeCollider2D : Collider2D { }
+    public class CircleCollider2D : Collider2D { }
 
-    public class SphereCollider : Behaviour { public float radius { get; set; } = 0.5f; }
+    public class SphereCollider : Behaviour { }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public Vector2 relativeVelocity { get; internal set; }
     }
 
@@ -286,7 +193,6 @@ namespace UnityEngine
             Debug.Log("AndroidJava " + className + "." + call);
         }
         public T Call<T>(string method, params object[] args) { Call(method, args); return default(T); }
-        public T Get<T>(string field) { return default(T); }
         public T GetStatic<T>(string field)
         {
             Debug.Log("AndroidJava " + className + "." + field);
@@ -304,6 +210,5 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(className) { }
         public T CallStatic<T>(string method, params object[] args) { Call(method, args); return Named<T>(className + "." + method + "(" + string.Join(", ", args) + ")"); }
-        public void CallStatic(string method, params object[] args) { Call(method, args); }
     }
 }

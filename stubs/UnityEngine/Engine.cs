@@ -16,7 +16,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Object> pendingDestroy = new List<Object>();
-        static readonly List<KeyValuePair<Object, float>> laterDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static bool CreatingAsset;
         /// <summary>Every exception a script threw inside a message, a coroutine or a callback; it was logged too.</summary>
@@ -24,14 +23,14 @@ namespace UnityEngine
         /// <summary>Work queued from other threads (network answers) to run on the main loop.</summary>
         static readonly Queue<Action> mainThreadQueue = new Queue<Action>();
 
-        class InvokeEntry { public MonoBehaviour owner; public string method; public float at, repeat; }
+        class InvokeEntry { public MonoBehaviour owner; public string method; public float at; }
 
         /// <summary>Starts a new world: no objects, time at zero, prefs read from the data folder.</summary>
         public static void Reset(string dataFolder)
         {
             foreach (GameObject go in roots.ToList()) DestroyNow(go);
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
-            pendingDestroy.Clear(); laterDestroy.Clear(); Exceptions.Clear();
+            pendingDestroy.Clear(); Exceptions.Clear();
             lock (mainThreadQueue) mainThreadQueue.Clear();
             Time.ResetClock();
             Input.Clear();
@@ -69,8 +68,6 @@ namespace UnityEngine
             Broadcast("OnGUI");
             DG.Tweening.DOTween.ManualTick(Time.deltaTime, Time.unscaledDeltaTime);
             RunCoroutines(true);
-            foreach (KeyValuePair<Object, float> d in laterDestroy.ToList())
-                if (Time.time >= d.Value) { laterDestroy.Remove(d); Destroy(d.Key, false); }
             FlushDestroy();
             SceneManagement.SceneManager.ProcessPending();
         }
@@ -249,8 +246,6 @@ namespace UnityEngine
             else if (!pendingDestroy.Contains(obj)) pendingDestroy.Add(obj);
         }
 
-        internal static void DestroyLater(Object obj, float t) { laterDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
-
         static void FlushDestroy()
         {
             while (pendingDestroy.Count > 0)
@@ -293,7 +288,7 @@ namespace UnityEngine
                 if (disable && mb.awoken && mb.enabled) Message(mb, "OnDisable");
                 if (mb.awoken) Message(mb, "OnDestroy");
                 StopCoroutines(mb, null);
-                CancelInvoke(mb, null);
+                CancelInvoke(mb);
                 behaviours.Remove(mb);
             }
             c.destroyed = true;
@@ -370,7 +365,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToList())
             {
                 if (co.owner != owner) continue;
-                if (which == null || co.root == which || (which is string s && co.root.GetType().Name.Contains("<" + s + ">")))
+                if (which == null || co.root == which)
                 {
                     co.stopped = true;
                     coroutines.Remove(co);
@@ -379,25 +374,21 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time)
         {
-            invokes.Add(new InvokeEntry { owner = mb, method = method, at = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = mb, method = method, at = Time.time + time });
         }
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
+        internal static void CancelInvoke(MonoBehaviour mb)
         {
-            invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(i => i.owner == mb && i.method == method);
+            invokes.RemoveAll(i => i.owner == mb);
         }
         static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.ToList())
             {
                 if (!invokes.Contains(i) || Time.time < i.at) continue;
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
+                invokes.Remove(i);
+                if (i.owner.destroyed) continue;
                 MethodInfo m = FindMethod(i.owner.GetType(), i.method);
                 if (m != null) Call(i.owner, m);
             }

@@ -28,12 +28,6 @@ namespace UnityEngine.Networking
             this.method = method;
         }
 
-        public void SetRequestHeader(string name, string value)
-        {
-            if (name.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) return;
-            message.Headers.TryAddWithoutValidation(name, value);
-        }
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation(this);

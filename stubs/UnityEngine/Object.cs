@@ -7,16 +7,13 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None, DontSave = 52 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum Space { World, Self }
 
     public class Object
     {
         internal bool destroyed;
         string objName = "";
         public virtual string name { get { return objName; } set { objName = value; } }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
         static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
@@ -33,9 +30,7 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj, false); }
-        public static void Destroy(Object obj, float t) { Engine.DestroyLater(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.Destroy(obj, true); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.Destroy(obj, true); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -44,7 +39,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Instantiate(original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Instantiate(original, parent); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             T copy = (T)Engine.Instantiate(original, null);
@@ -52,14 +46,6 @@ namespace UnityEngine
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
         }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T copy = Instantiate(original, parent);
-            Transform t = copy as Transform ?? (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-        public static Object Instantiate(Object original) { return Engine.Instantiate(original, null); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type)
@@ -81,7 +67,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -95,17 +80,14 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public bool CompareTag(string t) { return gameObject.tag == t; }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(method, value, o); }
-        public void SendMessage(string method, SendMessageOptions o) { gameObject.SendMessage(method, null, o); }
 
         /// <summary>What the host's `screen` prints for this component: a label's text, a sprite's name.</summary>
         protected internal virtual string ScreenText() { return null; }
@@ -167,9 +149,7 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool CompareTag(string t) { return tag == t; }
         public void SetActive(bool value) { Engine.SetActive(this, value); }
-        public bool HasComponentOfType(Type t) { return components.Any(t.IsInstanceOfType); }
 
         internal Component AddRaw(Type type)
         {
@@ -207,10 +187,6 @@ namespace UnityEngine
             if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !destroyed)
                 return AddComponent(type);
             return null;
-        }
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -260,11 +236,6 @@ namespace UnityEngine
         {
             return Engine.AllSceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.AllSceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -272,25 +243,18 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1;
         public RequireComponent(Type t) { m_Type0 = t; }
-        public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
     }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string s) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenu : Attribute { public string fileName, menuName; public int order; }
+    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenu : Attribute { public string menuName; }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string h) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string s) { } }
 }
 
 namespace UnityEngine.Serialization
 {
+    // The namespace that src's using lines name; nothing in it is called.
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string s) { } }
+    public class FormerlySerializedAsAttribute : Attribute { }
 }

@@ -32,14 +32,13 @@ namespace UnityEngine
         internal static void LevelLoaded() { levelLoadTime = time; }
     }
 
-    public enum KeyCode { None, Escape, Home, Menu, Space, Return, Backspace, A, D, S, W, UpArrow, DownArrow, LeftArrow, RightArrow }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape, Home }
+    public enum TouchPhase { Began, Ended }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
         public int tapCount { get; set; }
     }
@@ -53,19 +52,10 @@ namespace UnityEngine
         static readonly List<Touch> touchList = new List<Touch>();
         static int queuedTouches, releaseTouches;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), queuedKeys = new HashSet<KeyCode>();
-
-        public static bool multiTouchEnabled { get; set; }
-        public static Vector3 mousePosition { get { return pointer; } }
         public static bool GetMouseButtonDown(int b) { return b == 0 && down; }
-        public static bool GetMouseButton(int b) { return b == 0 && held; }
-        public static bool GetMouseButtonUp(int b) { return b == 0 && up; }
         public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
-        public static bool GetKeyUp(KeyCode k) { return false; }
-        public static bool GetKey(KeyCode k) { return keysDown.Contains(k); }
         public static int touchCount { get { return touchList.Count; } }
         public static Touch GetTouch(int i) { return touchList[i]; }
-        public static Touch[] touches { get { return touchList.ToArray(); } }
-        public static bool anyKeyDown { get { return down || keysDown.Count > 0; } }
 
         /// <summary>A tap at a screen point; the middle of the screen when none is given.</summary>
         public static void Tap(float x, float y) { pointer = new Vector3(x, y, 0); queuedTaps++; }
@@ -123,22 +113,11 @@ namespace UnityEngine
         }
         static void Set(string key, JsonNode v) { values[key] = v; Save(); }
         public static void SetInt(string key, int v) { Set(key, JsonValue.Create(v)); }
-        public static void SetFloat(string key, float v) { Set(key, JsonValue.Create(v)); }
         public static void SetString(string key, string v) { Set(key, JsonValue.Create(v ?? "")); }
         public static int GetInt(string key, int def = 0)
         {
             JsonNode v;
             return values.TryGetValue(key, out v) && v is JsonValue j && j.TryGetValue(out int i) ? i : def;
-        }
-        public static float GetFloat(string key, float def = 0)
-        {
-            JsonNode v;
-            if (values.TryGetValue(key, out v) && v is JsonValue j)
-            {
-                if (j.TryGetValue(out float f)) return f;
-                if (j.TryGetValue(out int i)) return i;
-            }
-            return def;
         }
         public static string GetString(string key, string def = "")
         {
@@ -147,40 +126,24 @@ namespace UnityEngine
         }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (values.Remove(key)) Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
     }
-
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsEditor, OSXEditor }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { English, Chinese, Unknown }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
         public static string persistentDataPath { get; private set; } = Path.GetFullPath(".gamedata");
-        public static string temporaryCachePath { get { return persistentDataPath; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static int targetFrameRate { get; set; }
         public static string version { get { return "1.0.0"; } }
         public static string identifier { get { return "com.interlinked.games.slam.dunk"; } }
-        public static string productName { get { return "Basketball"; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool runInBackground { get; set; }
         internal static void SetDataFolder(string folder)
         {
             persistentDataPath = Path.GetFullPath(folder);
             Directory.CreateDirectory(persistentDataPath);
         }
-        /// <summary>Opening a store or web page: this build has no browser, so it is logged.</summary>
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         public static event Action<string, string, LogType> logMessageReceived;
         internal static void RaiseLog(string msg, string stack, LogType type) { logMessageReceived?.Invoke(msg, stack, type); }
-        public static void Quit() { Debug.Log("Application.Quit"); QuitRequested = true; }
         public static bool QuitRequested { get; private set; }
     }
 
@@ -188,18 +151,11 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
-        public static float dpi { get { return 320; } }
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return "headless-device"; } }
-        public static string deviceModel { get { return "headless"; } }
-        public static string operatingSystem { get { return "Linux"; } }
     }
 
     public static class Handheld
@@ -207,7 +163,7 @@ namespace UnityEngine
         public static void Vibrate() { Debug.Log("Vibrate"); }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log, Exception }
 
     public class UnityException : Exception
     {
@@ -218,7 +174,6 @@ namespace UnityEngine
     {
         /// <summary>Where log lines go; the host prints them, tests may read them.</summary>
         public static Action<string> Sink = Console.WriteLine;
-        public static bool isDebugBuild { get { return true; } }
         static void Write(LogType type, string prefix, object message)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -226,19 +181,8 @@ namespace UnityEngine
             Application.RaiseLog(text, "", type);
         }
         public static void Log(object message) { Write(LogType.Log, "", message); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarning(object message) { Write(LogType.Warning, "Warning: ", message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, "Error: ", message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e) { Write(LogType.Exception, "Exception: ", e); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     /// <summary>Data assets read from the Resources folder beside the program; prefabs and art are blank placeholders.</summary>
@@ -318,8 +262,5 @@ namespace UnityEngine
             JsonUtility.Fill(so, json);
             return so;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static void UnloadUnusedAssets() { }
     }
 }

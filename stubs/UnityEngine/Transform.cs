@@ -49,7 +49,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public int GetChildCount() { return childCount; }
         public Transform GetChild(int i) { return children[i]; }
-        public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
         public void SetSiblingIndex(int i)
         {
             if (parentT == null) return;
@@ -58,7 +57,6 @@ namespace UnityEngine
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         /// <summary>Finds a child by name or by a path with '/'; on a placeholder a missing child is made.</summary>
@@ -77,7 +75,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
 
         public Vector3 lossyScale
         {
@@ -112,22 +109,7 @@ namespace UnityEngine
             set { localRotation = parentT == null ? value : Quaternion.Euler(value.eulerAngles - parentT.rotation.eulerAngles); }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 up { get { return Rotate(Vector3.up, rotation.eulerAngles.z); } }
-        public Vector3 right { get { return Rotate(Vector3.right, rotation.eulerAngles.z); } }
-        public Vector3 TransformPoint(Vector3 p)
-        {
-            return position + Rotate(Vector3.Scale(p, lossyScale), rotation.eulerAngles.z);
-        }
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            Vector3 d = Rotate(p - position, -rotation.eulerAngles.z), s = lossyScale;
-            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
-        }
-        public void Translate(Vector3 d) { position = position + d; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 euler) { localEulerAngles = localEulerAngles + euler; }
-        public void Rotate(Vector3 euler, Space s) { Rotate(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         /// <summary>Turns about the point, in the plane (the axis' z gives the sense).</summary>
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -135,26 +117,16 @@ namespace UnityEngine
             position = point + Rotate(position - point, a);
             rotation = Quaternion.Euler(rotation.eulerAngles + new Vector3(0, 0, a));
         }
-        public void LookAt(Transform t) { }
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null); }
     }
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
         internal override void MakeRect() { }
-        public enum Axis { Horizontal, Vertical }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction a) { listeners.Add(a); }
-        public void RemoveListener(UnityAction a) { listeners.Remove(a); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToList()) Engine.Guard(() => a()); }
     }
@@ -26,9 +25,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> a) { listeners.Add(a); }
-        public void RemoveListener(UnityAction<T0> a) { listeners.Remove(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 v) { foreach (UnityAction<T0> a in listeners.ToList()) Engine.Guard(() => a(v)); }
     }
 }
@@ -38,9 +34,7 @@ namespace UnityEngine.EventSystems
     public class BaseEventData { }
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position { get; set; }
         public GameObject pointerPress { get; set; }
-        public int clickCount { get; set; } = 1;
     }
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData e); }
@@ -48,13 +42,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData e); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData e); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData e); }
-
-    public class EventSystem : MonoBehaviour
-    {
-        public static EventSystem current { get; set; }
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int id) { return false; }
-    }
 
     /// <summary>How the host's `click` reaches an object: press, release and click as a finger would.</summary>
     public static class Clicks
@@ -81,47 +68,31 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-        public Material material { get; set; }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
             Color c = color; c.a = alpha; color = c;
         }
-        public void CrossFadeColor(Color c, float duration, bool ignoreTimeScale, bool useAlpha) { color = c; }
-        public virtual void SetNativeSize() { }
     }
     public class MaskableGraphic : Graphic { }
 
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-        public Font font { get; set; }
-        public TextAnchor alignment { get; set; }
         protected internal override string ScreenText() { return "\"" + text + "\""; }
     }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public float fillAmount { get; set; } = 1f;
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
-        public bool preserveAspect { get; set; }
         protected internal override string ScreenText() { return sprite != null ? "sprite " + sprite.name : null; }
     }
-    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
 
     public class Selectable : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
-        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -143,15 +114,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        public class ToggleEvent : Events.UnityEvent<bool> { }
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        bool on;
-        public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-        public void OnPointerClick(PointerEventData e) { if (interactable) isOn = !isOn; }
-    }
-
     public class Slider : Selectable
     {
         public class SliderEvent : Events.UnityEvent<float> { }
@@ -160,7 +122,6 @@ namespace UnityEngine.UI
         public float maxValue { get; set; } = 1f;
         float v;
         public float value { get { return v; } set { float c = Mathf.Clamp(value, minValue, maxValue); if (c == v) return; v = c; onValueChanged.Invoke(c); } }
-        public float normalizedValue { get { return maxValue == minValue ? 0 : (v - minValue) / (maxValue - minValue); } }
     }
 
     public class ScrollRect : MonoBehaviour
@@ -169,35 +130,17 @@ namespace UnityEngine.UI
         /// <summary>On a placeholder the usual Viewport/Content children stand in.</summary>
         public RectTransform viewport { get { return viewportT ?? (gameObject.isPlaceholder ? transform.Find("Viewport").GetComponent<RectTransform>() : null); } set { viewportT = value; } }
         public RectTransform content { get { return contentT ?? (gameObject.isPlaceholder ? transform.Find("Viewport/Content").GetComponent<RectTransform>() : null); } set { contentT = value; } }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public Vector2 normalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
-        public Vector2 velocity { get; set; }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
-
-    public class Mask : MonoBehaviour { public bool showMaskGraphic { get; set; } = true; }
-    public class Outline : MonoBehaviour { public Color effectColor { get; set; } }
-    public class Shadow : MonoBehaviour { public Color effectColor { get; set; } }
-    public class LayoutGroup : MonoBehaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class VerticalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { }
-    public class ContentSizeFitter : MonoBehaviour { }
-    public static class LayoutRebuilder { public static void ForceRebuildLayoutImmediate(RectTransform r) { } }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
 
     /// <summary>Scenes have no content here: a load destroys what is not kept and raises sceneLoaded, and the
@@ -209,9 +152,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return active; }
         public static void LoadScene(string name) { pending = name; }
-        public static void LoadScene(string name, LoadSceneMode mode) { pending = name; }
-        public static void LoadScene(int index) { pending = index.ToString(); }
-        public static AsyncOperation LoadSceneAsync(string name) { pending = name; return new AsyncOperation(); }
         internal static void ResetScenes() { active = new Scene { name = "Launch" }; pending = null; }
 
         /// <summary>The load happens at the end of the frame that asked for it.</summary>
@@ -231,11 +171,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-        public static void IsTrue(bool c) { if (!c) throw new Exception("Assertion failed"); }
-        public static void IsTrue(bool c, string m) { if (!c) throw new Exception("Assertion failed: " + m); }
-        public static void IsNotNull(object o) { if (o == null) throw new Exception("Assertion failed: value is null"); }
-        public static void IsNotNull(object o, string m) { if (o == null) throw new Exception("Assertion failed: " + m); }
-    }
+    // The namespace that src's using lines name; nothing in it is called.
+    public static class Assert { }
 }
