@@ -95,6 +95,18 @@ namespace GameServer
             }
         }
 
+        /// <summary>Pays the coins into the user's account, as native's opening of a ready bonus chest does.</summary>
+        public static void AddCoins(string userId, int coins)
+        {
+            lock (gate)
+            {
+                JsonObject user = users[userId] as JsonObject;
+                if (user == null) return;
+                user["coins"] = Int(user, "coins") + coins;
+                Save();
+            }
+        }
+
         /// <summary>Hands the gift cards the user won in gift grab rounds over to native's wallet, once.</summary>
         public static List<string> TakeWonCards(string userId)
         {

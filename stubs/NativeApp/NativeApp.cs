@@ -362,6 +362,7 @@ namespace Native
                 if (!unlocking || readyAt > Now()) { Answer(answer, 1, "the chest is not ready", null); return; }
                 chestReadyAt.Remove(placement);
                 Save();
+                GameServer.GiftServer.AddCoins(UserId(), reward);
                 Answer(answer, 0, "", new JsonObject { ["placement_id"] = placement, ["status"] = "opened", ["reward"] = reward });
                 return;
             }

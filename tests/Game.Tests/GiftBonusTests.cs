@@ -141,6 +141,9 @@ namespace Game.Tests
                     Assert.Contains(world.Log, line => line.StartsWith("native: showBoxRewardDialog") && line.Contains("\"box_style\":\"Silver\""));
                     Assert.Contains(GameManager.getInstance().Coins - coins, new[] { 50, 100, 200 });
                     Assert.Null(world.Find("SilverBox/ClickUnlockHolder"));
+                    coins = GameManager.getInstance().Coins;
+                    world.Restart();
+                    Assert.Equal(coins, GameManager.getInstance().Coins);
                 }
             }
             finally
