@@ -83,27 +83,19 @@ namespace GameServer
         }
 
         /// <summary>Takes the coins from the user's account, as native's claim of a gift card does; false when too few.</summary>
-        public static bool SpendCoins(string userId, int coins)
-        {
-            lock (gate)
-            {
-                JsonObject user = users[userId] as JsonObject;
-                if (user == null || Int(user, "coins") < coins) return false;
-                user["coins"] = Int(user, "coins") - coins;
-                Save();
-                return true;
-            }
-        }
+        public static bool SpendCoins(string userId, int coins) { return AddCoins(userId, -coins); }
 
-        /// <summary>Pays the coins into the user's account, as native's opening of a ready bonus chest does.</summary>
-        public static void AddCoins(string userId, int coins)
+        /// <summary>Pays the coins into the user's account, as native's opening of a ready bonus chest does;
+        /// false, with nothing changed, when that would leave the account below zero.</summary>
+        public static bool AddCoins(string userId, int coins)
         {
             lock (gate)
             {
                 JsonObject user = users[userId] as JsonObject;
-                if (user == null) return;
+                if (user == null || Int(user, "coins") + coins < 0) return false;
                 user["coins"] = Int(user, "coins") + coins;
                 Save();
+                return true;
             }
         }
 
