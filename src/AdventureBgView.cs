@@ -53,6 +53,8 @@ public class AdventureBgView : MonoBehaviour
 
 	private float longStartTime;
 
+	private double timeLimit;
+
 	private float currentTime;
 
 	private float countTime;
@@ -118,6 +120,7 @@ public class AdventureBgView : MonoBehaviour
 			PlayTime = DateTime.Now,
 			Type = adventureLevel.AdventureSetting.Type
 		};
+		timeLimit = adventureLevel.AdventureSetting.TimeLimit;
 		ResetTime();
 		InitShootView();
 		uiHelper.InitTargetValue("/" + adventureLevel.AdventureSetting.TargetValue);
@@ -205,6 +208,7 @@ public class AdventureBgView : MonoBehaviour
 		// of 270 lasts 9 seconds.
 		countTime = TimeSliderValue / (float)timerSpeed;
 		startTime = 0f;
+		deltaTime = 0f;
 		if (adventureLevel.AdventureSetting.Type == 3 || adventureLevel.AdventureSetting.Type == 7 || adventureLevel.AdventureSetting.Type == 8)
 		{
 			uiHelper.ActiveTimeText();
@@ -220,9 +224,8 @@ public class AdventureBgView : MonoBehaviour
 		ResetCountableBallCount();
 		ResetTime();
 		endLock = false;
-		// Every retry halves the long-timer limit. The change is made on the shared level setting
-		// itself.
-		adventureLevel.AdventureSetting.TimeLimit /= 2.0;
+		// Every retry halves this round's long-timer limit; the shared level setting keeps its own.
+		timeLimit /= 2.0;
 		longStartTime = 0f;
 	}
 
@@ -340,7 +343,10 @@ public class AdventureBgView : MonoBehaviour
 		Singleton<SoundController>.Instance.StopEnvrionmentAudio();
 		if (Singleton<CommonDataManager>.Instance.IsNoAdBought && Singleton<UserDataManager>.Instance.UserConfig != null && Singleton<UserDataManager>.Instance.UserConfig.IsLadyUser)
 		{
-			ShowScoreView();
+			if (!hasShowScore)
+			{
+				ShowScoreView();
+			}
 		}
 		else if (_TempRecord.isWin && !hasShowScore)
 		{
@@ -458,8 +464,8 @@ public class AdventureBgView : MonoBehaviour
 		float num = Time.time - startTime;
 		if (num <= countTime)
 		{
-			// deltaTime holds background seconds charged through OnApplicationFocus, so time spent
-			// away still counts against the timer.
+			// deltaTime holds background seconds charged through OnApplicationFocus during this
+			// timer, so time spent away still counts against it.
 			currentTime = countTime - deltaTime - Time.time + startTime;
 		}
 		// Ends the round once time runs out or less than one frame remains. endLock is not set in
@@ -487,9 +493,9 @@ public class AdventureBgView : MonoBehaviour
 		}
 		double num = Time.time - longStartTime;
 		double num2 = 0.0;
-		if (num <= adventureLevel.AdventureSetting.TimeLimit)
+		if (num <= timeLimit)
 		{
-			num2 = adventureLevel.AdventureSetting.TimeLimit - num;
+			num2 = timeLimit - num;
 			uiHelper.ShowLongTimeText(num2);
 		}
 		if (!endLock && (num2 < 0.0 || num2 < (double)Time.deltaTime))
@@ -512,6 +518,7 @@ public class AdventureBgView : MonoBehaviour
 		else if (intervalTime > 0f)
 		{
 			int num = (int)(Time.realtimeSinceStartup - intervalTime);
+			intervalTime = 0f;
 			currentTime -= num;
 			deltaTime += num;
 			int randomNumber = RandomUtil.GetRandomNumber(num / 2, num * 2);

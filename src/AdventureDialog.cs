@@ -48,7 +48,6 @@ public class AdventureDialog : MonoBehaviour
 	{
 		Singleton<SoundController>.Instance.PlayButtonPress();
 		animator.SetBool("Disappear", true);
-		Singleton<SoundController>.Instance.PlayButtonPress();
 		Invoke("CloseDialog", 0.3f);
 		Singleton<AdventureManager>.Instance.CurrentLevel = null;
 	}

@@ -178,10 +178,8 @@ public class AdventureScoreView : MonoBehaviour
     public void AdClick(GameObject gameObject)
     {
         Singleton<BSKEventLogger>.Instance.LogEvent(TAG, "action", "ClickWatch");
-        // ShowAd already returns to the menu, so the following call closes and loads a second
-        // time.
+        // ShowAd returns to the menu itself.
         ShowAd();
-        ReturnToMenu();
     }
 
     private void ReturnToMenu()

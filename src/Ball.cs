@@ -109,7 +109,7 @@ public class Ball : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		Singleton<NotificationController>.Instance.RemoveEventListener(NotificationType.NT_CHECK_COMPLETE);
+		Singleton<NotificationController>.Instance.RemoveEventListener(NotificationType.NT_CHECK_COMPLETE, CheckIsComplete);
 	}
 
 	public void Init()

@@ -28,8 +28,9 @@ public class GetIapCoins_BackUp : MonoBehaviour
         if (list != null) {
             for (int i = 0; i < list.Count; i++) {
                 // Row i of the list goes to the child named "Coin" plus i+1, so list[0] fills
-                // "Coin1". The indexer throws if the list has more entries than there are rows.
-                GameObject gameObjCoin = allObjects["Coin" + (i + 1)];
+                // "Coin1". Entries past the last row are skipped.
+                GameObject gameObjCoin;
+                allObjects.TryGetValue("Coin" + (i + 1), out gameObjCoin);
                 if (gameObjCoin != null) {
                     IapCoinLine iapCoinLine = gameObjCoin.GetComponent<IapCoinLine>();
                     iapCoinLine.RewardCount.text = list[i].reward_count + " Coins";

@@ -48,11 +48,6 @@ public class NotificationController : Singleton<NotificationController>
         }
     }
 
-    public void RemoveEventListener(uint id)
-    {
-        listeners.Remove(id);
-    }
-
     public void SendNotification(uint id)
     {
         Send(id, new Notification(null, new object[0]));

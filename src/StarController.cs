@@ -66,7 +66,7 @@ public class StarController : MonoBehaviour {
         {
             // The position passed here is overwritten below once the star is parented, so only the
             // local position set afterwards counts.
-            star = Instantiate(StarPrefab, RandomStarPosition(), new Quaternion(0, 0, 0, 0));
+            star = Instantiate(StarPrefab, RandomStarPosition(), Quaternion.identity);
             star.AddComponent<SelfHide>();
         }
         star.transform.SetParent(gameObject.transform);

@@ -257,9 +257,6 @@ public abstract class BaseShootController : MonoBehaviour {
         ScorePluseTxt.gameObject.SetActive(false);
         BallPluseTxt.gameObject.SetActive(false);
         dropSystem.gameObject.SetActive(false);
-
-        NotificationController.Instance.SendNotification(Notifications.PLAYER_UPDATE_ATTACK_NOTIFIC, new object[] { AIConst.MSG_GOAL });
-        NotificationController.Instance.SendNotification(Notifications.AI_UPDATE_SCORE_NOTIFIC, new object[] { AIConst.MSG_GOAL });
     }
 
     Color ResetAlpha(Color color)

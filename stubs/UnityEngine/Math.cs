@@ -54,14 +54,6 @@ namespace UnityEngine
     {
         public Vector3 euler;
         public static Quaternion identity { get { return new Quaternion(); } }
-        /// <summary>From the components x, y, z, w, kept as the Euler angles (Z, X, Y order) they turn by.</summary>
-        public Quaternion(float x, float y, float z, float w)
-        {
-            euler = Normalize(new Vector3(
-                (float)Math.Asin(Mathf.Clamp(2f * (w * x - y * z), -1f, 1f)) * Mathf.Rad2Deg,
-                Mathf.Atan2(2f * (w * y + x * z), 1f - 2f * (x * x + y * y)) * Mathf.Rad2Deg,
-                Mathf.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z)) * Mathf.Rad2Deg));
-        }
         public Vector3 eulerAngles { get { return euler; } set { euler = Normalize(value); } }
         public static Quaternion Euler(float x, float y, float z) { return new Quaternion { euler = Normalize(new Vector3(x, y, z)) }; }
         public static Quaternion Euler(Vector3 v) { return Euler(v.x, v.y, v.z); }
@@ -105,7 +97,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int f) { return Math.Abs(f); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
@@ -125,7 +116,6 @@ namespace UnityEngine
         public static float Log(float f) { return (float)Math.Log(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Floor(float f) { return (float)Math.Floor(f); }

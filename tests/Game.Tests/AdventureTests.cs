@@ -173,6 +173,48 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TimeAwayCountsOnceAgainstTheShotTimerOnly()
+        {
+            using (World world = Menu())
+            {
+                Play(world, 1);
+                Script(world, "goal");
+                world.Run("focus false");
+                world.Run("wait 3");
+                world.Run("focus true");
+                Script(world, "goal");
+                world.Run("wait 5");
+                world.Run("collide ball_2D floor");
+                Assert.Null(world.Find("AdventureTimeOutView"));
+                Assert.True(MonoSingleton<GameController>.Instance.IsPlaying);
+
+                world.Run("focus true");
+                Assert.Null(world.Find("AdventureTimeOutView"));
+            }
+        }
+
+        [Fact]
+        public void ARetryHalvesTheTimeLimitOfThatRoundOnly()
+        {
+            using (World world = Menu())
+            {
+                Play(world, 3);
+                Script(world, "goal");
+                world.Run("wait 31");
+                world.Run("collide ball_2D floor");
+                world.Run("click AdventureTimeOutView/BtnContinue");
+                world.Run("wait 16");
+                world.Run("collide ball_2D floor");
+                Assert.Equal("CHALLENGE\nFAILED", Result(world));
+
+                world.Run("wait 3");
+                OpenList();
+                world.Run("click EnterGame#3");
+                Assert.Equal("Score 20 points in 30 seconds", world.Find("AdventureDialog/Desc").GetComponent<Text>().text);
+            }
+        }
+
+        [Fact]
         public void TripleTreatHoopsGrowToGiantSize()
         {
             using (World world = Menu())

@@ -95,6 +95,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGoalTellsTheOpponentOnce()
+        {
+            using (World world = new World())
+            {
+                StartClassic(world);
+                int attacks = 0, scores = 0;
+                NotificationController.Instance.AddNotificationListener(Notifications.PLAYER_UPDATE_ATTACK_NOTIFIC, n => attacks++);
+                NotificationController.Instance.AddNotificationListener(Notifications.AI_UPDATE_SCORE_NOTIFIC, n => scores++);
+                Goal(world);
+                Assert.Equal(1, attacks);
+                Assert.Equal(1, scores);
+            }
+        }
+
+        [Fact]
         public void SkipEndsTheRoundAtOnceAndReplayStartsAnother()
         {
             using (World world = new World())
