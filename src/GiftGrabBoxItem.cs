@@ -436,6 +436,7 @@ public class GiftGrabBoxItem : MonoBehaviour
         StartCoroutine(DelayAction(1.5f, () =>
         {
             IsPlayingBeforeOpenSuperBoxAnim = false;
+            beforeOpenSuperBoxEffect.SetActive(false);
             CloseBg.GetComponent<ShakeAnim>().enabled = false;
             if (endAction != null) endAction();
         }));

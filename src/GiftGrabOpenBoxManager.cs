@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BaseCore.Singleton;
@@ -465,10 +466,10 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
             boxColors.Add(GiftGrabBoxItem.GiftGrabBoxColorStyle.Purple);
         }
 
-        // Shuffles the four colours by sorting with a comparer that returns a random value from -2
-        // to 0 for each comparison, so the colour order changes per call; on jackpot stages all
-        // four are Super and the shuffle changes nothing visible.
-        boxColors.Sort((GiftGrabBoxItem.GiftGrabBoxColorStyle a, GiftGrabBoxItem.GiftGrabBoxColorStyle b) => { return new System.Random().Next(-2, 1); });
+        // Shuffles the four colours by ordering them on a random key each, so the colour order
+        // changes per call; on jackpot stages all four are Super and the shuffle changes nothing
+        // visible.
+        boxColors = boxColors.OrderBy(color => UnityEngine.Random.value).ToList();
 
         // A null container means the boxes were never created; instantiate the four box views
         // once, one per position.
@@ -806,7 +807,7 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
             // The first reward of each type is stored with letters and "$" stripped and re-parsed
             // as a number, so AddReward later receives plain numbers; for example, "$100" becomes
             // "100". This changes the RewardInfo object itself.
-            rewardInfo.reward = double.Parse(Regex.Replace(rewardInfo.reward, @"[a-zA-Z\$]", string.Empty, RegexOptions.IgnoreCase)).ToString();
+            rewardInfo.reward = double.Parse(Regex.Replace(rewardInfo.reward, @"[a-zA-Z\$]", string.Empty, RegexOptions.IgnoreCase), CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
 
             TotlalUserReward.Add(rewardType, rewardInfo);
         }

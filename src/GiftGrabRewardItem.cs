@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using GiftClient;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 /// <summary>
 /// 抢红包动画的单个体力、KEY、金币类型
@@ -50,7 +51,7 @@ public class GiftGrabRewardItem : MonoBehaviour
     /// </summary>
     public static string AddReward(string reward1, string reward2)
     {
-        return (RewardToDouble(reward1) + RewardToDouble(reward2)).ToString();
+        return (RewardToDouble(reward1) + RewardToDouble(reward2)).ToString(CultureInfo.InvariantCulture);
     }
     /// <summary>
     /// 红包动画内部投影用
@@ -62,8 +63,8 @@ public class GiftGrabRewardItem : MonoBehaviour
             return 0;
         }
         // Double.Parse throws if anything is left besides a number, such as a comma or a currency
-        // sign other than "$".
-        return Double.Parse(Regex.Replace(reward, @"[a-zA-Z\$]", string.Empty, RegexOptions.IgnoreCase));
+        // sign other than "$". The point is the decimal point whatever the device's culture.
+        return Double.Parse(Regex.Replace(reward, @"[a-zA-Z\$]", string.Empty, RegexOptions.IgnoreCase), CultureInfo.InvariantCulture);
     }
 
 

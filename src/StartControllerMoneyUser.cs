@@ -91,8 +91,11 @@ public class StartControllerMoneyUser : MonoBehaviour {
         };
 
         adventureView.onFail = () => {
-            // Dims the heart lit on entry, at the same _collectedStar index.
-            HeartsContainer.GetChild(_collectedStar).GetComponent<Heart>().Off();
+            // Dims the heart lit on entry, at the same _collectedStar index; with every star
+            // collected none was lit.
+            if (_collectedStar < HeartsContainer.childCount) {
+                HeartsContainer.GetChild(_collectedStar).GetComponent<Heart>().Off();
+            }
             if (onFail != null) {
                 onFail();
             }

@@ -73,10 +73,9 @@ public class UIGiftGrabYouWonWindow : UIFrameWork.UIWindowBase
         // The loop reveals at most one reward per call, the first type whose flag is still false.
         // Dictionary order decides which reward shows next, and the coin, card and heart flags
         // stop any type from being shown twice.
+        UIFrameWork.AudioController.Instance.SoundPlay("gift_grab_collect_reward");
         foreach (var item in rewardList)
         {
-            UIFrameWork.AudioController.Instance.SoundPlay("gift_grab_collect_reward");
-
             GiftGrabSingleStageReward reward = item.Value;
 
             if (reward.reward_type == "coin" && !coinAnim)

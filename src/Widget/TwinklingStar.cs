@@ -44,7 +44,7 @@ namespace Widget
             DOTween.Sequence()
                 .AppendInterval(waitTime)
                 .Append(fadeOut)
-                .Append(scaleOut).SetAutoKill(false).AppendCallback(PlayOut);
+                .Append(scaleOut).AppendCallback(PlayOut);
         }
 
         private void PlayOut()
@@ -55,7 +55,7 @@ namespace Widget
 
             DOTween.Sequence()
                 .Append(fadeOut)
-                .Append(scaleOut).SetAutoKill(false).AppendCallback(PlayIn);
+                .Append(scaleOut).AppendCallback(PlayIn);
         }
     }
 }

@@ -106,10 +106,12 @@ namespace Game.Tests
 
                 // The negative chest unlocks through native's offer: taken, its window goes; done, the chest unlocks.
                 world.Run("click NegativeBox");
+                world.Run("click CloseButton");
+                world.Run("click NegativeBox");
                 Assert.Matches("^\\+(50|100|200)$", Text(world, "UINegativeBoxUnlockWindow/RewardLabel"));
                 world.Run("click UnlockBtn");
                 world.Run("frames 2");
-                Assert.Contains("ShowNegativeNativeDialog", NativeApp.Shown);
+                Assert.Single(NativeApp.Shown, "ShowNegativeNativeDialog");
                 Assert.Null(world.Find("UINegativeBoxUnlockWindow"));
                 Assert.NotNull(Countdown(world, "NegativeBox"));
                 Assert.Equal(2, NativeApp.Reminders.Count);

@@ -14,7 +14,9 @@ namespace Game.Tests
     /// <summary>The gift grab: the daily bonus of a day whose stars are all collected, with the remote switch on.</summary>
     public class GiftGrabTests : IDisposable
     {
-        public void Dispose() { GiftServer.GiftGrab = false; }
+        readonly CultureInfo culture = CultureInfo.CurrentCulture;
+
+        public void Dispose() { GiftServer.GiftGrab = false; CultureInfo.CurrentCulture = culture; }
 
         static GiftGrabOpenBoxManager Grab { get { return MonoSingleton<GiftGrabOpenBoxManager>.Instance; } }
 
@@ -280,6 +282,8 @@ namespace Game.Tests
                 Assert.Null(world.Find("UIGiftGrabMainWindow"));
                 Assert.Null(world.Find("UIMapWindow"));
             }
+            // A device that writes decimals with a comma.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             using (World world = new World(userType: "m"))
             {
                 GiftGrabRefreshStatusAPIOutput status = Open(world);
@@ -294,9 +298,16 @@ namespace Game.Tests
                 Assert.Equal(coins + won, GameManager.getInstance().Coins);
                 Assert.NotNull(world.Find("UIGiftGrabYouWonWindow"));
 
-                // The cards won add up to one card, which the wallet lists.
+                // The cards won add up to one card: You Won shows it with a decimal point, the wallet lists it.
                 double card = Enumerable.Range(1, stage).Select(s => Hit(status, s)).Where(r => r.reward_type == "card").Sum(r => double.Parse(r.reward, CultureInfo.InvariantCulture));
-                for (int i = 0; i <= Grab.TotlalUserReward.Count; i++) { world.Run("wait 1"); world.Run("click Mask"); }
+                List<string> shown = new List<string>();
+                for (int i = 0; i <= Grab.TotlalUserReward.Count; i++)
+                {
+                    world.Run("wait 1");
+                    if (world.Find("GiftGrabGetRewardItem(Clone)/reward") != null) shown.Add(Label(world, "GiftGrabGetRewardItem(Clone)/reward"));
+                    world.Run("click Mask");
+                }
+                Assert.Contains("$ " + card.ToString(CultureInfo.InvariantCulture), shown);
                 world.Run("wait 8");
                 world.Run("click Wallet");
                 world.Run("click MyWallet");

@@ -57,10 +57,10 @@ namespace View.Holder
 
 		void OnDisable()
 		{
-			// Only pauses the sequence, so each enable makes a new one.
+			// Kills the sequence, as each enable makes a new one.
 			if (_EnterBtnAnimSequence != null)
 			{
-				_EnterBtnAnimSequence.Pause();
+				_EnterBtnAnimSequence.Kill();
 			}
 		}
 

@@ -262,6 +262,7 @@ namespace View.Window
                     DayTable.Reposition();
                 }
             }
+            DayTable.Reposition();
 
             // A fresh grid starts a new unlock cycle, so both flags are cleared here.
             _removedLastDay = false;

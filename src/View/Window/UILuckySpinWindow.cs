@@ -141,6 +141,10 @@ namespace View.Window
             Gift3Network.PlayGame(playGameRequest, succUnlockAction, onFail =>
             {
                 starsBar.Subtract();
+                if (null != _StartBtnPunchAnim)
+                {
+                    this._StartBtnPunchAnim.Restart(true);
+                }
                 HideLockCollider();//点击请求失败,动画播放前,解锁碰撞区域
             });
 

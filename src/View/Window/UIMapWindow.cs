@@ -65,8 +65,7 @@ namespace View.Window
         {
             // 监听引导事件
             Singleton<NotificationController>.Instance.AddNotificationListener(28001, HideGuide);
-            // The three guide notifications all just close a showing guide, but OnDisable removes
-            // only 28005 and 28027, so these stay registered on each enable.
+            // The three guide notifications all just close a showing guide.
             Singleton<NotificationController>.Instance.AddNotificationListener(28003, HideGuide);
             Singleton<NotificationController>.Instance.AddNotificationListener(28002, HideGuide);
             Singleton<NotificationController>.Instance.AddNotificationListener(28005, GameReward);
@@ -76,6 +75,9 @@ namespace View.Window
         void OnDisable()
         {
             //移除监听
+            Singleton<NotificationController>.Instance.RemoveEventListener(28001, HideGuide);
+            Singleton<NotificationController>.Instance.RemoveEventListener(28003, HideGuide);
+            Singleton<NotificationController>.Instance.RemoveEventListener(28002, HideGuide);
             Singleton<NotificationController>.Instance.RemoveEventListener(28005, GameReward);
             Singleton<NotificationController>.Instance.RemoveEventListener(28027, OnGameClick);
         }

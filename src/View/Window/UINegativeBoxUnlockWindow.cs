@@ -45,8 +45,8 @@ namespace View.Window
             // The button can only be used when a video is ready; the punch animation runs only in
             // that case.
             UnlockBtn.isEnabled = showData.videoIsReady;
-            // onClick.Add appends, so each ShowWindow on the same instance adds another unlock
-            // callback.
+            // The last show's unlock callback is dropped, so one click unlocks this chest once.
+            UnlockBtn.onClick.Clear();
             UnlockBtn.onClick.Add(new EventDelegate(showData.unlockCallback));
             if (UnlockBtn.isEnabled)
             {

@@ -53,6 +53,7 @@ namespace View.Window
             // Shows a range from 0.9x to 5x the reward, each bound raised to the next hundred.
             RewardLabel.text = AdjustRewardShow(showData.reward, 0.9f) + "-" + AdjustRewardShow(showData.reward, 5f);
             UnlockBtn.isEnabled = showData.videoIsReady;
+            UnlockBtn.onClick.Clear();
             UnlockBtn.onClick.Add(new EventDelegate(showData.unlockCallback));
             if (UnlockBtn.isEnabled)
             {

@@ -69,7 +69,7 @@ namespace View.Window
                 DOTween.Sequence().Append(this.CommonBars.TitleBar.transform.DOLocalMoveY(TitleBarOrginalPostion.y + 220, 1))
                     .Insert(0,this.CommonBars.BackButton.transform.DOLocalMoveY(BackButtonOrginalPostion.y - 220, 1))
                     .Insert(0, StartButton.transform.DOLocalMoveY(StartButton.transform.localPosition.y - 600, 1))
-                    .Insert(0, StarBar.transform.DOLocalMoveY(StartButton.transform.localPosition.y - 600, 1))
+                    .Insert(0, StarBar.transform.DOLocalMoveY(StarBar.transform.localPosition.y - 600, 1))
                     .AppendCallback(() =>
                 {
                     HideLockCollider();

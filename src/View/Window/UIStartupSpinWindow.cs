@@ -43,6 +43,8 @@ namespace View.Window
 
         public void onFinishSpin()
         {
+            // The finished spin's tween is removed, so each spin runs on a tween of its own.
+            Destroy(spinContainer.GetComponent<TweenRotation>());
             // The coin balance is read when the wheel stops and shown as the starter reward.
             int number = Singleton<GiftUserInfoCache>.Instance.CurrentUser.coins;
             StartCoroutine(DelayAction(0.3f, () =>

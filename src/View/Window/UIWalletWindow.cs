@@ -289,7 +289,12 @@ namespace View.Window
         /// </summary>
         private void DoClaimedTween(ActivedCardHolder activedCardHolder, Action doWhenTweenFinish)
         {
+            // A hidden window skips the animation but still takes the claim's result.
             if (!isShown) {
+                if (doWhenTweenFinish != null)
+                {
+                    doWhenTweenFinish();
+                }
                 return;
             }
             var cardTransform = activedCardHolder.transform;

@@ -102,8 +102,6 @@ namespace NorsaRia.Scripts.Module.BonusChest
             }
             if (_chest.status == "locked")
             {
-                // A kept window still holds the last chest's unlock callback, so each chest gets a new one.
-                UICenterMasterManager.Instance.CloseWindow(UnlockWindow);
                 UICenterMasterManager.Instance.ShowWindow(UnlockWindow, new ShowWindowData
                 {
                     contextData = new DataBonusChestUnlock

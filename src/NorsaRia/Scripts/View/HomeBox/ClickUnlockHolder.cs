@@ -12,7 +12,7 @@ namespace NorsaRia.Scripts.View.HomeBox
 
 		private void OnDisable()
 		{
-			TopRec.transform.DOPause();
+			DOTween.Kill(TopRec.transform);
 		}
 
 		void OnEnable()
@@ -21,8 +21,8 @@ namespace NorsaRia.Scripts.View.HomeBox
 		}
 		
 		/// <summary>
-		/// Bobs between y 155 and 165 forever; OnDisable only pauses it, so enabling again adds
-		/// another sequence.
+		/// Bobs between y 155 and 165 forever; OnDisable kills it, and enabling again starts a new
+		/// sequence.
 		/// </summary>
 		void doAnim()
 		{

@@ -26,6 +26,7 @@ namespace NorsaRia.Scripts.View.HomeBox
 		{
 			// time is a duration in milliseconds added to now.
 			endTimeStamp = TimeUtils.GetTimeStamp() + time;
+			CountFinish = false;
 			ChangeDescText();
 		}
 		
@@ -105,11 +106,12 @@ namespace NorsaRia.Scripts.View.HomeBox
 		}
 		
 		/// <summary>
-		/// Pauses before hiding. ShowTopRec builds a new looping sequence each time it is called.
+		/// Kills the bob before hiding, as ShowTopRec builds a new looping sequence each time it is
+		/// called.
 		/// </summary>
 		public void HideTopRec()
 		{
-			TopRec.transform.DOPause();
+			DOTween.Kill(TopRec.transform);
 			TopRec.SetActive( false );
 		}
 
