@@ -83,24 +83,24 @@ public class AdventureBgView : MonoBehaviour
 	{
 		get
 		{
-			float num = 0f;
+			float result = 0f;
 			if (countableBallCount < 13)
 			{
-				num = 281.8f - 11.8f * (float)countableBallCount;
+				result = 281.8f - 11.8f * countableBallCount;
 			}
 			else if (countableBallCount < 51)
 			{
-				num = 301f - 65f * Mathf.Log(countableBallCount);
+				result = 301f - 65f * Mathf.Log(countableBallCount);
 			}
 			else
 			{
-				num = 301f - 65f * Mathf.Log(50f);
+				result = 301f - 65f * Mathf.Log(50f);
 			}
 			if (countableBallCount < 61 && !countDic.ContainsKey(countableBallCount.ToString()))
 			{
-				countDic.Add(countableBallCount.ToString(), num);
+				countDic.Add(countableBallCount.ToString(), result);
 			}
-			return num;
+			return result;
 		}
 	}
 
@@ -170,33 +170,33 @@ public class AdventureBgView : MonoBehaviour
 	/// </summary>
 	private void ResetCountableBallCount()
 	{
-		int num = 0;
+		int shorterCount = 0;
 		float timeSliderValue = TimeSliderValue;
 		for (int i = 1; i < countableBallCount; i++)
 		{
 			if (countDic[i.ToString()] < timeSliderValue * 2f)
 			{
-				num = i;
+				shorterCount = i;
 				break;
 			}
 		}
-		countableBallCount = (short)Math.Max(1, num - 1);
+		countableBallCount = (short)Math.Max(1, shorterCount - 1);
 	}
 
 	private void RegisterListener()
 	{
-		Singleton<NotificationController>.Instance.AddNotificationListener(27u, OnGoal);
-		Singleton<NotificationController>.Instance.AddNotificationListener(8u, TimeOut);
-		Singleton<NotificationController>.Instance.AddNotificationListener(12u, ContinueToPlay);
-		Singleton<NotificationController>.Instance.AddNotificationListener(14u, OnUnlock);
+		Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.ADVENTURE_SCORED, OnGoal);
+		Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.TIME_OUT, TimeOut);
+		Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.CONTINUE_TO_PLAY, ContinueToPlay);
+		Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.UNLOCK_NEW_BALL, OnUnlock);
 	}
 
 	private void RemoveEventListener()
 	{
-		Singleton<NotificationController>.Instance.RemoveEventListener(27u, OnGoal);
-		Singleton<NotificationController>.Instance.RemoveEventListener(8u, TimeOut);
-		Singleton<NotificationController>.Instance.RemoveEventListener(12u, ContinueToPlay);
-		Singleton<NotificationController>.Instance.RemoveEventListener(14u, OnUnlock);
+		Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.ADVENTURE_SCORED, OnGoal);
+		Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.TIME_OUT, TimeOut);
+		Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.CONTINUE_TO_PLAY, ContinueToPlay);
+		Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.UNLOCK_NEW_BALL, OnUnlock);
 	}
 
 	private void ResetTime()
@@ -206,7 +206,7 @@ public class AdventureBgView : MonoBehaviour
 		uiHelper.ScaleNormalEnd();
 		// countTime is in seconds: the slider drains at timerSpeed units per second, so a slider
 		// of 270 lasts 9 seconds.
-		countTime = TimeSliderValue / (float)timerSpeed;
+		countTime = TimeSliderValue / timerSpeed;
 		startTime = 0f;
 		deltaTime = 0f;
 		if (adventureLevel.AdventureSetting.Type == 3 || adventureLevel.AdventureSetting.Type == 7 || adventureLevel.AdventureSetting.Type == 8)
@@ -241,7 +241,7 @@ public class AdventureBgView : MonoBehaviour
 	{
 		_ShootView = WindowUtil.ShowThreeDWindow("ShootView");
 		BaseShootController baseShootController = _ShootView.AddComponent<AdventureShootController>();
-		if ((bool)baseShootController)
+		if (baseShootController)
 		{
 			baseShootController.InitView();
 			baseShootController.ScorePluseTxt = GameObject.Find("TextPlusScore").GetComponent<Text>();
@@ -310,14 +310,14 @@ public class AdventureBgView : MonoBehaviour
 		if (_TempRecord.isWin)
 		{
 			GameController.Instance.ChangeStateToComplete();
-			Singleton<NotificationController>.Instance.SendNotification(8u);
+			Singleton<NotificationController>.Instance.SendNotification(NotificationConst.TIME_OUT);
 		}
 		if (_TempRecord.QuickLose)
 		{
 			GameController.Instance.ChangeStateToComplete();
 			// Setting isSecondTime means TimeOut skips the ad-retry popup after a quick lose.
 			isSecondTime = true;
-			Singleton<NotificationController>.Instance.SendNotification(8u);
+			Singleton<NotificationController>.Instance.SendNotification(NotificationConst.TIME_OUT);
 		}
 	}
 
@@ -369,7 +369,7 @@ public class AdventureBgView : MonoBehaviour
 	{
 		hasShowScore = true;
 		WindowUtil.ShowPopUpWindow("AdventureScoreView");
-		Singleton<NotificationController>.Instance.SendNotification(31u);
+		Singleton<NotificationController>.Instance.SendNotification(NotificationConst.HIDE);
 	}
 
 	/// <summary>
@@ -407,62 +407,61 @@ public class AdventureBgView : MonoBehaviour
 
 	private void UpdateScore()
 	{
-		string text = string.Empty;
-		string text2 = playerGoalSetting.currentScore.ToString();
-		string text3 = "/" + adventureLevel.AdventureSetting.TargetValue;
+		string scoreText = string.Empty;
+		string score = playerGoalSetting.currentScore.ToString();
 		uiHelper.ShowDescription(string.Empty);
 		switch (adventureLevel.AdventureSetting.Type)
 		{
 		case 1:
-			text = "<color=#00C1EAFF>" + text2 + "</color>";
+			scoreText = "<color=#00C1EAFF>" + score + "</color>";
 			break;
 		case 2:
 			uiHelper.ShowDescription("END WITH");
-			text = "<color=#00C1EAFF>" + text2 + "</color>";
+			scoreText = "<color=#00C1EAFF>" + score + "</color>";
 			break;
 		case 3:
-			text = "<color=#00C1EAFF>" + text2 + "</color>";
+			scoreText = "<color=#00C1EAFF>" + score + "</color>";
 			break;
 		case 4:
-			text2 = (int)playerGoalSetting.goalState.maxHeight + "M";
-			text = "<color=#00C1EAFF>" + text2 + "</color>";
+			score = (int)playerGoalSetting.goalState.maxHeight + "M";
+			scoreText = "<color=#00C1EAFF>" + score + "</color>";
 			break;
 		case 5:
 			uiHelper.ShowDescription("COMBO");
-			text2 = playerGoalSetting.MaxCleanCount.ToString();
+			score = playerGoalSetting.MaxCleanCount.ToString();
 			uiHelper.RefreshCombo(playerGoalSetting.CleanCount);
-			text = "<color=#00C1EAFF>" + text2 + "</color>";
+			scoreText = "<color=#00C1EAFF>" + score + "</color>";
 			break;
 		case 6:
-			text2 = playerGoalSetting.HighDropCount.ToString();
+			score = playerGoalSetting.HighDropCount.ToString();
 			uiHelper.ShowDescription("FROM DOWNTOWN");
-			text = "<color=#00C1EAFF>" + text2 + "</color>";
+			scoreText = "<color=#00C1EAFF>" + score + "</color>";
 			break;
 		case 7:
-			text2 = collectStarNum.Value.ToString();
-			text = "<color=#00C1EAFF>" + text2 + "</color>";
+			score = collectStarNum.Value.ToString();
+			scoreText = "<color=#00C1EAFF>" + score + "</color>";
 			uiHelper.StarChallengeChangePos();
 			break;
 		case 8:
-			text2 = playerGoalSetting.TotalGoalCount.ToString();
-			text = "<color=#00C1EAFF>" + text2 + "</color>";
+			score = playerGoalSetting.TotalGoalCount.ToString();
+			scoreText = "<color=#00C1EAFF>" + score + "</color>";
 			break;
 		default:
 			throw new UnityException("未定义的AdventureType");
 		}
-		uiHelper.RefreshScore(text);
+		uiHelper.RefreshScore(scoreText);
 	}
 
 	private void UpdateTime()
 	{
 		// The slider moves by real frame time even when the clock value below lags behind it.
-		uiHelper.ReduceTime(Time.deltaTime * (float)timerSpeed);
+		uiHelper.ReduceTime(Time.deltaTime * timerSpeed);
 		if (startTime == 0f)
 		{
 			startTime = Time.time;
 		}
-		float num = Time.time - startTime;
-		if (num <= countTime)
+		float elapsed = Time.time - startTime;
+		if (elapsed <= countTime)
 		{
 			// deltaTime holds background seconds charged through OnApplicationFocus during this
 			// timer, so time spent away still counts against it.
@@ -470,14 +469,14 @@ public class AdventureBgView : MonoBehaviour
 		}
 		// Ends the round once time runs out or less than one frame remains. endLock is not set in
 		// this method, so it is left to other code to keep notification 11 from repeating.
-		if (!endLock && (currentTime < 0f || countTime - num <= Time.deltaTime))
+		if (!endLock && (currentTime < 0f || countTime - elapsed <= Time.deltaTime))
 		{
 			GameController.Instance.ChangeStateToComplete();
-			Singleton<NotificationController>.Instance.SendNotification(11u);
+			Singleton<NotificationController>.Instance.SendNotification(NotificationConst.CHECK_TIME_OUT);
 		}
 		// Warning phase in the last 20% of the timer: with countTime 9, it starts below 1.8
 		// seconds.
-		if (!hasShowScore && currentTime < TimeSliderValue / (float)timerSpeed * 0.2f && !hasShowScore)
+		if (!hasShowScore && currentTime < TimeSliderValue / timerSpeed * 0.2f && !hasShowScore)
 		{
 			uiHelper.DOTimeSliderShake();
 			uiHelper.SetImgFillToRed();
@@ -491,17 +490,17 @@ public class AdventureBgView : MonoBehaviour
 		{
 			longStartTime = Time.time;
 		}
-		double num = Time.time - longStartTime;
-		double num2 = 0.0;
-		if (num <= timeLimit)
+		double elapsed = Time.time - longStartTime;
+		double remaining = 0.0;
+		if (elapsed <= timeLimit)
 		{
-			num2 = timeLimit - num;
-			uiHelper.ShowLongTimeText(num2);
+			remaining = timeLimit - elapsed;
+			uiHelper.ShowLongTimeText(remaining);
 		}
-		if (!endLock && (num2 < 0.0 || num2 < (double)Time.deltaTime))
+		if (!endLock && (remaining < 0.0 || remaining < Time.deltaTime))
 		{
 			GameController.Instance.ChangeStateToComplete();
-			Singleton<NotificationController>.Instance.SendNotification(11u);
+			Singleton<NotificationController>.Instance.SendNotification(NotificationConst.CHECK_TIME_OUT);
 		}
 	}
 
@@ -517,11 +516,11 @@ public class AdventureBgView : MonoBehaviour
 		}
 		else if (intervalTime > 0f)
 		{
-			int num = (int)(Time.realtimeSinceStartup - intervalTime);
+			int secondsAway = (int)(Time.realtimeSinceStartup - intervalTime);
 			intervalTime = 0f;
-			currentTime -= num;
-			deltaTime += num;
-			int randomNumber = RandomUtil.GetRandomNumber(num / 2, num * 2);
+			currentTime -= secondsAway;
+			deltaTime += secondsAway;
+			int randomNumber = RandomUtil.GetRandomNumber(secondsAway / 2, secondsAway * 2);
 			if (currentTime < 0f)
 			{
 				TimeOut(null);
