@@ -53,7 +53,7 @@ public class AdventureScoreView : MonoBehaviour
     {
         if (pauseStatus)
         {
-            Singleton<BSKEventLogger>.Instance.LogEvent(" pause_game", "action", TAG);
+            Singleton<BSKEventLogger>.Instance.LogEvent(EventConst.PAUSE_GAME, "action", TAG);
         }
     }
 
@@ -81,7 +81,7 @@ public class AdventureScoreView : MonoBehaviour
     {
         _ResultText.text = "CHALLENGE\nCOMPLETED";
         _ResultText.color = _SuccessColor;
-        Singleton<NotificationController>.Instance.SendNotification(34);
+        Singleton<NotificationController>.Instance.SendNotification(NotificationConst.ADVENTURE_AUTHORESED_SUCCESS);
         Singleton<SoundController>.Instance.PlayWin();
     }
 
@@ -124,15 +124,15 @@ public class AdventureScoreView : MonoBehaviour
     private void LogEvent()
     {
         Singleton<BSKEventLogger>.Instance.LogEvent(TAG, "action", "show");
-        Singleton<BSKEventLogger>.Instance.LogEvent("internet_when_result", "result", Application.internetReachability == NetworkReachability.NotReachable ? "0" : "1");
+        Singleton<BSKEventLogger>.Instance.LogEvent(EventConst.RESULT_NETWORK_STATE, "result", Application.internetReachability == NetworkReachability.NotReachable ? "0" : "1");
         BSKEventLogger.ReportAdStatus(TAG);
-        Singleton<BSKEventLogger>.Instance.LogEvent("solo_challenge_result", "result", adventureLevel.AdventureSetting.ID + "_" + (adventureLevel.GameRecord.isWin ? "completed" : "failed"));
+        Singleton<BSKEventLogger>.Instance.LogEvent(EventConst.RESULT_CHALLENGE, "result", adventureLevel.AdventureSetting.ID + "_" + (adventureLevel.GameRecord.isWin ? "completed" : "failed"));
 
         // Read after LoadData has already stored this run, so the first-play check sees the saved
         // state.
         if (gameRecord.AdventurePoint > 0 && Singleton<CommonDataManager>.Instance.IsFirstPlayAdventureLevel(gameRecord.LevelIndex))
         {
-            Singleton<BSKEventLogger>.Instance.LogEvent(" play_challenge", "action", string.Empty + gameRecord.LevelIndex);
+            Singleton<BSKEventLogger>.Instance.LogEvent(EventConst.PLAY_ADVENTURE, "action", string.Empty + gameRecord.LevelIndex);
         }
     }
 
@@ -157,10 +157,10 @@ public class AdventureScoreView : MonoBehaviour
             switch (adResult)
             {
                 case PRIROLIO.Scripts.Ad.AdResult.AD_SUCCESS:
-                    Singleton<BSKEventLogger>.Instance.LogEvent("watch_video", "action", "adventure_end-" + name);
+                    Singleton<BSKEventLogger>.Instance.LogEvent(EventConst.WATCH_VIDEO, "action", "adventure_end-" + name);
                     break;
                 case PRIROLIO.Scripts.Ad.AdResult.AD_Interstitial_SUCCESS:
-                    Singleton<BSKEventLogger>.Instance.LogEvent("interstitial_ad_show", "action", "adventure_end-" + name);
+                    Singleton<BSKEventLogger>.Instance.LogEvent(EventConst.INTERSTITIAL_AD_SHOW, "action", "adventure_end-" + name);
                     break;
             }
         }
