@@ -32,12 +32,12 @@ public class AdventureDialog : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		Singleton<NotificationController>.Instance.AddNotificationListener(35u, Escape);
+		Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.ESCAPE, Escape);
 	}
 
 	private void OnDisable()
 	{
-		Singleton<NotificationController>.Instance.RemoveEventListener(35u, Escape);
+		Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.ESCAPE, Escape);
 	}
 
 	/// <summary>

@@ -41,12 +41,12 @@ public class AdventureView : BaseDialog
 
     void OnEnable()
     {
-        NotificationController.Instance.AddNotificationListener((uint)NotificationConst.ESCAPE, Escape);
+        NotificationController.Instance.AddNotificationListener(NotificationConst.ESCAPE, Escape);
     }
 
     void OnDisable()
     {
-        NotificationController.Instance.RemoveEventListener((uint)NotificationConst.ESCAPE, Escape);
+        NotificationController.Instance.RemoveEventListener(NotificationConst.ESCAPE, Escape);
     }
 
     #endregion

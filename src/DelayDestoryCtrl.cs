@@ -24,13 +24,13 @@ public class DelayDestoryCtrl : MonoBehaviour
     private void RegisterListener()
     {
 
-        NotificationController.Instance.AddNotificationListener((uint)NotificationConst.START_DELAY_DESTROY, StartDelayDestroy);
+        NotificationController.Instance.AddNotificationListener(NotificationConst.START_DELAY_DESTROY, StartDelayDestroy);
     }
 
     private void RemoveEventListener()
     {
 
-        NotificationController.Instance.RemoveEventListener((uint)NotificationConst.START_DELAY_DESTROY, StartDelayDestroy);
+        NotificationController.Instance.RemoveEventListener(NotificationConst.START_DELAY_DESTROY, StartDelayDestroy);
     }
 
     public void StartDelayDestroy(Notification notification)

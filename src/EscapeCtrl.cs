@@ -7,7 +7,7 @@ public class EscapeCtrl : MonoBehaviour
         // Escape or Home broadcasts notification 35 with this object as the payload.
         if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Home))
         {
-            Singleton<NotificationController>.Instance.SendNotification(35u, gameObject);
+            Singleton<NotificationController>.Instance.SendNotification(NotificationConst.ESCAPE, gameObject);
         }
     }
 }
