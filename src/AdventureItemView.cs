@@ -36,18 +36,18 @@ public class AdventureItemView : MonoBehaviour
 	{
 		this.level = level;
 		TAdventureSetting adventureSetting = level.AdventureSetting;
-		Color colorFromString = ColorUtils.GetColorFromString(adventureSetting.IdleColor);
-		Color colorFromString2 = ColorUtils.GetColorFromString(adventureSetting.ActiveColor);
+		Color idleColor = ColorUtils.GetColorFromString(adventureSetting.IdleColor);
+		Color activeColor = ColorUtils.GetColorFromString(adventureSetting.ActiveColor);
 		LevelIndex.text = level.AdventureSetting.ID.ToString();
 		bool passPlayAdventureLevel = Singleton<CommonDataManager>.Instance.GetPassPlayAdventureLevel(level.AdventureSetting.ID);
 		if (passPlayAdventureLevel)
 		{
-			Background.color = colorFromString;
+			Background.color = idleColor;
 			LevelIndex.color = PassColor;
 		}
 		else
 		{
-			Background.color = colorFromString2;
+			Background.color = activeColor;
 			LevelIndex.color = NoPassColor;
 		}
 	}
@@ -59,9 +59,9 @@ public class AdventureItemView : MonoBehaviour
 	public void ShowAdventureDialog()
 	{
 		Singleton<SoundController>.Instance.PlayButtonPress();
-		GameObject gameObject = WindowUtil.ShowPopUpWindow("AdventureDialog");
-		AdventureDialog component = gameObject.GetComponent<AdventureDialog>();
-		component.ShowDialog(level);
+		GameObject window = WindowUtil.ShowPopUpWindow("AdventureDialog");
+		AdventureDialog dialog = window.GetComponent<AdventureDialog>();
+		dialog.ShowDialog(level);
 		AdventureGameRecord adventureGameRecord = Singleton<GameRecordManager>.Instance.TopAdventureGameRecord(level.AdventureSetting.ID);
 	}
 }

@@ -99,7 +99,7 @@ public class ChooseTeamView : MonoBehaviour
             string teamName = Singleton<TeamManager>.Instance.TeamNameDic [i];
             GameObject _CurrentItem = GameUIUtils.AddViewByPrefab (_ChooseTeamItem, _GridView);
             var _CurrentAllObjects = GameUIUtils.CollectAllGameObjects (_CurrentItem);
-            // The item is named after its team because OnClickTeam uses obj.name as the key into
+            // The item is named after its team because OnClickTeam uses item.name as the key into
             // selectedImgDic.
             _CurrentItem.name = teamName;
             var _NameText = _CurrentAllObjects ["TxtTeamName"].GetComponent<Text> ();
@@ -120,14 +120,14 @@ public class ChooseTeamView : MonoBehaviour
         GameUIUtils.AddViewByPrefab (_EmptyItem, _GridView);
     }
 
-    private void OnClickTeam(GameObject obj)
+    private void OnClickTeam(GameObject item)
     {
         if (!string.IsNullOrEmpty (currentTeamName)) {
-            CenterToSelected (obj);
+            CenterToSelected (item);
             // The old highlight is hidden before the name changes, which keeps exactly one
             // ImgChoosen active.
             selectedImgDic [currentTeamName].SetActive (false);
-            currentTeamName = obj.name;
+            currentTeamName = item.name;
             selectedImgDic [currentTeamName].SetActive (true);
             // CommonDataManager gets the selection on every click. TeamManager only gets it in
             // OnChoose.
@@ -142,19 +142,19 @@ public class ChooseTeamView : MonoBehaviour
         float scorllWidth = this._ScrollRect.gameObject.GetComponent<RectTransform> ().sizeDelta.x * this._ScrollRect.gameObject.transform.lossyScale.x;
         RectTransform _CurrentItemRT = _SelectedGo.GetComponent<RectTransform> ();
 
-        Vector3 p1 = this._ViewPointTransform.localPosition + (Vector3)this._ViewPointTransform.rect.center;
-        Vector3 p2 = _CurrentItemRT.position;
+        Vector3 viewCenter = this._ViewPointTransform.localPosition + (Vector3)this._ViewPointTransform.rect.center;
+        Vector3 itemPos = _CurrentItemRT.position;
         // Folds the item's world x into one viewport width. With width 8, x = 19 gives 3. The sign
         // of x is kept.
-        p2.x = p2.x % scorllWidth;
+        itemPos.x = itemPos.x % scorllWidth;
 
-        Vector3 delta = p1 - p2;
+        Vector3 delta = viewCenter - itemPos;
         delta.z = 0;
 
         Vector3 finishPosition = _ContentTransform.position + delta;
 
         // Only the horizontal offset is used. The content's y is taken from the item's y.
-        finishPosition.y = p2.y;
+        finishPosition.y = itemPos.y;
 
         DOTween.To (()=> _ContentTransform.position , x=> _ContentTransform.position = x , finishPosition, 1f);
     }

@@ -39,7 +39,7 @@ public class ConfirmView : MonoBehaviour
         // Closes every window, including the team list, before logging the choice and opening
         // StartView.
         BSKUtil.WindowUtil.CloseAllWindow ();
-        Singleton<BSKEventLogger>.Instance.LogEvent("choose_team", "action", "TeamName : " + Singleton<TeamManager>.Instance.CurrentTeamName);
+        Singleton<BSKEventLogger>.Instance.LogEvent(EventConst.CHOOSEN_TEAM, "action", "TeamName : " + Singleton<TeamManager>.Instance.CurrentTeamName);
         BSKUtil.WindowUtil.ShowNormalWindow ("StartView");
     }
 
