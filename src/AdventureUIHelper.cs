@@ -283,9 +283,9 @@ public class AdventureUIHelper : MonoBehaviour
         if (unlockTweenSequence == null)
         {
             unlockTweenSequence = DOTween.Sequence();
-            Tween tween1 = _UnlockRoot.transform.DOLocalMoveX(300, 0.5f).SetEase(Ease.OutQuad).SetRelative();
-            Tween tween2 = _UnlockRoot.transform.DOLocalMoveX(-300, 0.5f).SetEase(Ease.InQuad).SetRelative();
-            unlockTweenSequence.Append(tween1).AppendInterval(0.5f).Append(tween2).SetAutoKill(false).Pause();
+            Tween slideOut = _UnlockRoot.transform.DOLocalMoveX(300, 0.5f).SetEase(Ease.OutQuad).SetRelative();
+            Tween slideBack = _UnlockRoot.transform.DOLocalMoveX(-300, 0.5f).SetEase(Ease.InQuad).SetRelative();
+            unlockTweenSequence.Append(slideOut).AppendInterval(0.5f).Append(slideBack).SetAutoKill(false).Pause();
         }
         _UnlockSkinImg.sprite = unlockSkinSprite;
         unlockTweenSequence.Restart(true);

@@ -94,8 +94,8 @@ public class ClassicUIHelper
     {
         // Removes a fraction of the full bar; for example maxtime 60 and reduceTime 1.5 take off
         // 0.025 of the fill.
-        var m = reduceTime / maxtime;
-        _ImgFill.fillAmount -= m;
+        var change = reduceTime / maxtime;
+        _ImgFill.fillAmount -= change;
     }
 
     public void SetImgFillToNormal()
@@ -153,11 +153,11 @@ public class ClassicUIHelper
         if (unlockTweenSequence == null)
         {
             unlockTweenSequence = DOTween.Sequence();
-            var appendCallback1 = _UnlockRoot.transform.DOLocalMoveX(300f, 0.5f).SetEase(Ease.OutQuad).SetRelative();
-            var appendCallback2 = _UnlockRoot.transform.DOLocalMoveX(-300f, 0.5f).SetEase(Ease.InQuad).SetRelative();
-            unlockTweenSequence.Append(appendCallback1)
+            var slideOut = _UnlockRoot.transform.DOLocalMoveX(300f, 0.5f).SetEase(Ease.OutQuad).SetRelative();
+            var slideBack = _UnlockRoot.transform.DOLocalMoveX(-300f, 0.5f).SetEase(Ease.InQuad).SetRelative();
+            unlockTweenSequence.Append(slideOut)
                .AppendInterval(0.5f)
-               .Append(appendCallback2)
+               .Append(slideBack)
                .SetAutoKill(false)
                .Pause();
         }
@@ -208,12 +208,12 @@ public class ClassicUIHelper
             scoreTweenSequence = DOTween.Sequence();
             // Rise of 60 over 0.8s, then fade out over 0.5s. The completion callback resets
             // position, alpha and visibility so the next Restart starts from a clean state.
-            var appendCallback1 = _DeltaTxt.transform.DOLocalMoveY(60, 0.8f);
+            var rise = _DeltaTxt.transform.DOLocalMoveY(60, 0.8f);
 
-            var appendCallback2 = _DeltaTxt.DOFade(0.0f, 0.5f);
+            var fadeOut = _DeltaTxt.DOFade(0.0f, 0.5f);
 
-            scoreTweenSequence.Append(appendCallback1)
-                  .Append(appendCallback2)
+            scoreTweenSequence.Append(rise)
+                  .Append(fadeOut)
                   .SetAutoKill(false)
                   .OnComplete(OnDeltaTxtComplete)
                   .Pause();
