@@ -59,14 +59,14 @@ public class GuideView : MonoBehaviour
     void OnEnable()
     {
         // Listeners follow enable state so a hidden view ignores goals and hand-close notices.
-        Singleton<NotificationController>.Instance.AddNotificationListener(7u, OnGoal);
-        Singleton<NotificationController>.Instance.AddNotificationListener(21u, CloseHand);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationType.NT_GAME_GOAL, OnGoal);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.SHOW_GUIDE_HAND, CloseHand);
     }
 
     void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(7u, OnGoal);
-        Singleton<NotificationController>.Instance.RemoveEventListener(21u, CloseHand);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationType.NT_GAME_GOAL, OnGoal);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.SHOW_GUIDE_HAND, CloseHand);
     }
 
     void OnDestroy()

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Keeps a single star instance alive and moves it to a new random spot each time notification 28
-/// arrives; notification 31 hides it and blocks further placement.
+/// Keeps a single star instance alive and moves it to a new random spot each time REFRESH_STAR
+/// arrives; HIDE hides it and blocks further placement.
 /// </summary>
 public class StarController : MonoBehaviour {
 
@@ -19,14 +19,14 @@ public class StarController : MonoBehaviour {
     }
     private void OnEnable()
     {
-        Singleton<NotificationController>.Instance.AddNotificationListener(28u, CreateStar);
-        Singleton<NotificationController>.Instance.AddNotificationListener(31u, StopCreating);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.REFRESH_STAR, CreateStar);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.HIDE, StopCreating);
     }
 
     private void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(28u, CreateStar);
-        Singleton<NotificationController>.Instance.RemoveEventListener(31u, StopCreating);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.REFRESH_STAR, CreateStar);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.HIDE, StopCreating);
     }
 
 
