@@ -39,7 +39,7 @@ public class HomeView : MonoBehaviour
     /// Null until LoadUnlockState runs; OnClickPvP treats null as unlocked and enters versus
     /// directly.
     /// </summary>
-    private UnlockResult isPvpLocked;
+    private UnlockResult pvpUnlockResult;
 
     private Coroutine coroutine = null;
 
@@ -70,7 +70,7 @@ public class HomeView : MonoBehaviour
         _TapBtn = allObjects["BtnTap"];
         BSKEventListener.Get(_TapBtn).onClick = OnClickTap;
         _RedDot = allObjects["RedDot"];
-        // InitView must run before any versus click, since it is what sets isPvpLocked and the
+        // InitView must run before any versus click, since it is what sets pvpUnlockResult and the
         // button handlers.
         InitView();
         ShowRecord();
@@ -116,15 +116,15 @@ public class HomeView : MonoBehaviour
 
     private void OnEnable()
     {
-        // Listens on notification 26 while enabled so the versus lock state is reloaded; the
+        // Listens for LOGIN_COMPLETE while enabled so the versus lock state is reloaded; the
         // listener is removed in OnDisable to match.
-        Singleton<NotificationController>.Instance.AddNotificationListener(26u, ReloadUnlockCondition);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.LOGIN_COMPLETE, ReloadUnlockCondition);
         Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.UNLOCK_NEXT, UnLockNext);
     }
 
     private void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(26u, ReloadUnlockCondition);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.LOGIN_COMPLETE, ReloadUnlockCondition);
         Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.UNLOCK_NEXT, UnLockNext);
     }
 
@@ -197,7 +197,7 @@ public class HomeView : MonoBehaviour
     {
         // Only an explicit locked result shows the toast; if no condition is configured any more,
         // the click does nothing.
-        if(isPvpLocked != null && isPvpLocked.Unlocked == false)
+        if(pvpUnlockResult != null && pvpUnlockResult.Unlocked == false)
         {
             UnlockCondition unlockCondition = UnlockUtils.PvPModeUnlockCondiction();
             if(unlockCondition != null)
@@ -256,7 +256,7 @@ public class HomeView : MonoBehaviour
         PvPLockIcon.gameObject.SetActive(true);
         // The condition's desc is a format string; {0} is filled with the player's current
         // progress value.
-        PvPLockText.text = string.Format(unlockCondition.desc, isPvpLocked.CurrentValue);
+        PvPLockText.text = string.Format(unlockCondition.desc, pvpUnlockResult.CurrentValue);
     }
 
     private void LoadUnLockPvpBtn()
@@ -292,9 +292,9 @@ public class HomeView : MonoBehaviour
 
         yield return new WaitForSeconds(1.0f);
 
-        // Overwrites the toast with the progress description again, using the stored isPvpLocked
+        // Overwrites the toast with the progress description again, using the stored pvpUnlockResult
         // value.
-        PvPLockText.text = string.Format(unlockCondition.desc, isPvpLocked.CurrentValue);
+        PvPLockText.text = string.Format(unlockCondition.desc, pvpUnlockResult.CurrentValue);
 
     }
 
@@ -322,13 +322,13 @@ public class HomeView : MonoBehaviour
         UnlockCondition unlockCondition = UnlockUtils.PvPModeUnlockCondiction();
         if (unlockCondition == null)
         {
-            isPvpLocked = UnlockResult.unlock;
+            pvpUnlockResult = UnlockResult.unlock;
             LoadUnLockPvpBtn();
         }
         else
         {
-            isPvpLocked = UnlockUtils.SatisfyCondition(unlockCondition);
-            if (isPvpLocked.Unlocked)
+            pvpUnlockResult = UnlockUtils.SatisfyCondition(unlockCondition);
+            if (pvpUnlockResult.Unlocked)
             {
                 LoadUnLockPvpBtn();
             }

@@ -31,7 +31,7 @@ public class StartController : MonoBehaviour {
     /// is only an initial size.
     /// </summary>
     private Queue<BallSkinModel> skinDialogQueue = new Queue<BallSkinModel>(1);
-    UnlockResult isPvpLocked;
+    UnlockResult pvpUnlockResult;
 
     [SerializeField]
     Button PvPBtn;
@@ -53,7 +53,7 @@ public class StartController : MonoBehaviour {
 
     /// <summary>
     /// The PvP lock state has to be loaded before any click can reach OnClickPvP, which reads
-    /// isPvpLocked.
+    /// pvpUnlockResult.
     /// </summary>
     void Start () {
         LoadUnlockState();
@@ -97,17 +97,17 @@ public class StartController : MonoBehaviour {
 
     void OnEnable()
     {
-        Singleton<NotificationController>.Instance.AddNotificationListener(26u, OnLoginComplete);
-        Singleton<NotificationController>.Instance.AddNotificationListener(32u, ShowCurrentSkin);
-        Singleton<NotificationController>.Instance.AddNotificationListener(36u, CheckIAPStatus);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.LOGIN_COMPLETE, OnLoginComplete);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.UPDATESKIN, ShowCurrentSkin);
+        Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.NO_ADS_BOUGHT, CheckIAPStatus);
         Singleton<NotificationController>.Instance.AddNotificationListener(NotificationConst.UNLOCK_NEXT, UnLockNext);
     }
 
     void OnDisable()
     {
-        Singleton<NotificationController>.Instance.RemoveEventListener(26u, OnLoginComplete);
-        Singleton<NotificationController>.Instance.RemoveEventListener(32u, ShowCurrentSkin);
-        Singleton<NotificationController>.Instance.RemoveEventListener(36u, CheckIAPStatus);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.LOGIN_COMPLETE, OnLoginComplete);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.UPDATESKIN, ShowCurrentSkin);
+        Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.NO_ADS_BOUGHT, CheckIAPStatus);
         Singleton<NotificationController>.Instance.RemoveEventListener(NotificationConst.UNLOCK_NEXT, UnLockNext);
     }
 
@@ -244,19 +244,19 @@ public class StartController : MonoBehaviour {
         UnlockCondition pvpCondition = UnlockUtils.PvPModeUnlockCondiction();
         if (pvpCondition == null)
         {
-            isPvpLocked = UnlockResult.unlock;
+            pvpUnlockResult = UnlockResult.unlock;
             StartView.ShowPvpBtn();
         }
         else
         {
-            isPvpLocked = UnlockUtils.SatisfyCondition(pvpCondition);
-            if (isPvpLocked.Unlocked)
+            pvpUnlockResult = UnlockUtils.SatisfyCondition(pvpCondition);
+            if (pvpUnlockResult.Unlocked)
             {
                 StartView.ShowPvpBtn();
             }
             else
             {
-                StartView.ShowLockedPvp(string.Format(pvpCondition.desc, isPvpLocked.CurrentValue));
+                StartView.ShowLockedPvp(string.Format(pvpCondition.desc, pvpUnlockResult.CurrentValue));
             }
         }
         // The click handler is bound on every call, including after login. Assigning replaces the
@@ -271,8 +271,8 @@ public class StartController : MonoBehaviour {
 
         LogEveryFirstClick("pvp");
 
-        // A null isPvpLocked falls through to entering PvP.
-        if (isPvpLocked != null && !isPvpLocked.Unlocked)
+        // A null pvpUnlockResult falls through to entering PvP.
+        if (pvpUnlockResult != null && !pvpUnlockResult.Unlocked)
         {
             UnlockCondition pvpCondition = UnlockUtils.PvPModeUnlockCondiction();
             if (pvpCondition != null)
@@ -285,7 +285,7 @@ public class StartController : MonoBehaviour {
                     StartView.DismissPopupUpWindow();
                 }
                
-                coroutine = StartCoroutine(AlertLockMessage(string.Format(pvpCondition.toast, isPvpLocked.CurrentValue)));
+                coroutine = StartCoroutine(AlertLockMessage(string.Format(pvpCondition.toast, pvpUnlockResult.CurrentValue)));
             }
         }
         else
