@@ -45,7 +45,7 @@ namespace Controller
             
             // Listener is added on enable and removed on disable, so a disabled controller ignores
             // the explode notification.
-            NotificationController.Instance.AddNotificationListener((uint)NotificationConst.ADVENTURE_AUTHORESED_SUCCESS, Explode);
+            NotificationController.Instance.AddNotificationListener(NotificationConst.ADVENTURE_AUTHORESED_SUCCESS, Explode);
             base.OnEnable();
         }
         
@@ -57,7 +57,7 @@ namespace Controller
         
         override protected void OnDisable()
         {
-            NotificationController.Instance.RemoveEventListener((uint)NotificationConst.ADVENTURE_AUTHORESED_SUCCESS, Explode);
+            NotificationController.Instance.RemoveEventListener(NotificationConst.ADVENTURE_AUTHORESED_SUCCESS, Explode);
             base.OnDisable();
         }
 
@@ -95,8 +95,8 @@ namespace Controller
         {
             // A goal in this mode only raises the two adventure notifications; dropped is sent
             // before scored.
-            NotificationController.Instance.SendNotification((uint)NotificationConst.ADVENTURE_DROPPED);
-            NotificationController.Instance.SendNotification((uint)NotificationConst.ADVENTURE_SCORED);
+            NotificationController.Instance.SendNotification(NotificationConst.ADVENTURE_DROPPED);
+            NotificationController.Instance.SendNotification(NotificationConst.ADVENTURE_SCORED);
         }
 
         override protected void RefreshRecord()
