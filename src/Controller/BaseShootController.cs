@@ -315,9 +315,9 @@ public abstract class BaseShootController : MonoBehaviour {
     public virtual void InitView()
     {
         InitSetting();
-        var parent = allObjects["ball_2D"];
-        playerBallRigidBody = parent.GetComponent<Rigidbody2D>();
-        playerBallScript = parent.GetComponent<Ball>();
+        var ballObject = allObjects["ball_2D"];
+        playerBallRigidBody = ballObject.GetComponent<Rigidbody2D>();
+        playerBallScript = ballObject.GetComponent<Ball>();
         dropSystem = allObjects["SpecialPartical"].GetComponent<ParticleSystem>();
         PlusUIRootTransForm = allObjects["PlusUI"].GetComponent<RectTransform>();
 
@@ -357,7 +357,7 @@ public abstract class BaseShootController : MonoBehaviour {
     /// </summary>
     protected void OnGoal(Notification notific)
     {
-        GameObject sender = ((GameObject)notific.sender);
+        GameObject sender = notific.sender;
         if ((Time.time - lastGoalTime.Value > NoGoalTime))
         {
             //中间球
