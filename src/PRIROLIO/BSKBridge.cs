@@ -8,13 +8,13 @@ namespace PRIROLIO {
     /// </summary>
     public class BSKBridge : BaseBridge<BSKBridge> {
         /// <summary>
-        /// Shares the cached remote config with GameManager before notification 26 goes out, so
+        /// Shares the cached remote config with GameManager before LOGIN_COMPLETE goes out, so
         /// listeners can read it.
         /// </summary>
         protected override void DoInitOnAwake() {
             GameManager.getInstance().RemoteConfig = Singleton<GiftClient.GiftConfigCache>.Instance.RemoteConfig;
 
-            Singleton<NotificationController>.Instance.SendNotification(26u);
+            Singleton<NotificationController>.Instance.SendNotification(NotificationConst.LOGIN_COMPLETE);
         }
 
         protected override string getBridgeName() {
