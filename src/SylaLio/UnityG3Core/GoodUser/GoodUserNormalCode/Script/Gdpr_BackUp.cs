@@ -19,12 +19,12 @@ namespace SylaLio.UnityG3Core.GoodUser.GoodUserNormalCode.Script
             // The "gdpr_operation" key is written before the dialog opens, so a later start never
             // shows it again, even if the user closed the app without answering.
             if (!PlayerPrefs.HasKey("gdpr_operation") && gdpr != null && gdpr.enable && !String.IsNullOrEmpty(gdpr.country_list)) {
-                string[] split = gdpr.country_list.Split(',');
+                string[] countries = gdpr.country_list.Split(',');
                 string country_code = Singleton<GiftUserInfoCache>.Instance.CurrentUser.country_code;
                 // List entries are compared exactly after only the user's code is upper-cased, so
                 // the list must hold upper-case codes with no spaces around the commas.
                 string upper = country_code.ToUpper();
-                if (Array.Exists(split, element => {
+                if (Array.Exists(countries, element => {
                     return element.Equals(upper);
                 })) {
                     PlayerPrefs.SetInt("gdpr_operation", 1);
