@@ -22,14 +22,14 @@ namespace View.Window {
         /// </summary>
         private void OnEnable() {
             base.OnEnable();
-            Singleton<NotificationController>.Instance.AddNotificationListener(3333u, OnPlayGame);
-            Singleton<NotificationController>.Instance.AddNotificationListener(3334u, OnEndGame);
+            Singleton<NotificationController>.Instance.AddNotificationListener(g3_lib.MoneyUser.NotificationId.AdventureAnulus, OnPlayGame);
+            Singleton<NotificationController>.Instance.AddNotificationListener(g3_lib.MoneyUser.NotificationId.AdventureAnulusClose, OnEndGame);
         }
 
         private void OnDisable() {
             base.OnDisable();
-            Singleton<NotificationController>.Instance.RemoveEventListener(3333u, OnPlayGame);
-            Singleton<NotificationController>.Instance.RemoveEventListener(3334u, OnEndGame);
+            Singleton<NotificationController>.Instance.RemoveEventListener(g3_lib.MoneyUser.NotificationId.AdventureAnulus, OnPlayGame);
+            Singleton<NotificationController>.Instance.RemoveEventListener(g3_lib.MoneyUser.NotificationId.AdventureAnulusClose, OnEndGame);
         }
 
         private void OnPlayGame(Notification notification) {

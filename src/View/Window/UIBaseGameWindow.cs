@@ -109,8 +109,7 @@ namespace View.Window
             if (null == CommonBars)
             {
                 GameObject commonBars = GameObject.Instantiate(CommonBarPrefab, transform);
-                UIPanel uiPanel = commonBars.GetComponent<UIPanel>();
-                uiPanel.depth = 10;
+                commonBars.GetComponent<UIPanel>().depth = 10;
                 CommonBars = commonBars.GetComponent<CommonBars>();
                 CommonBars.BackButton.doWhenButtonClick = OnBackButtonClicked;
             }

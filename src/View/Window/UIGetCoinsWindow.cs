@@ -33,8 +33,7 @@ namespace View.Window
         public override void ShowWindow(BaseWindowContextData contextData = null)
         {
             base.ShowWindow(contextData);
-            DataGetCoinsInfo getCoinsInfo = contextData as DataGetCoinsInfo;
-            initView(getCoinsInfo);
+            initView(contextData as DataGetCoinsInfo);
         }
 
         /// <summary>

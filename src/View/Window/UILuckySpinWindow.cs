@@ -122,23 +122,23 @@ namespace View.Window
             PlayGameRequest playGameRequest = new PlayGameRequest();
             playGameRequest.game_id = _GameInfo.game_id;
             playGameRequest.game_level = _GameInfo.game_level;
-            var succUnlockAction = new RequestSuccess<Module.Game.GameReward>(output =>
+            var playSuccessAction = new RequestSuccess<Module.Game.GameReward>(output =>
             {
                 curGameReward = output;
                 // If the reward value is not on the wheel, IndexOf returns -1 and that index goes
                 // into the angle helper as it is.
-                int output_index = rewardInts.IndexOf(output.reward);
-                float angle = NumberUtils.getClockwiseAngles(output_index, rewardInts.Count);
+                int rewardIndex = rewardInts.IndexOf(output.reward);
+                float angle = NumberUtils.getClockwiseAngles(rewardIndex, rewardInts.Count);
                 // The final spin starts from the current angle of the free spin and stops on the
                 // reward slot after five extra turns.
-                TweenRotation tweenRotation1 = getNewTween(-angle - Interval, 5);
+                TweenRotation tweenRotation = getNewTween(-angle - Interval, 5);
                 EventDelegate eventDelegate = new EventDelegate(this, "onFinishReward");
                 eventDelegate.mParameters = new EventDelegate.Parameter[1];
                 eventDelegate.mParameters[0] = new EventDelegate.Parameter(output);
-                tweenRotation1.onFinished.Add(eventDelegate);
-                tweenRotation1.Play(true);
+                tweenRotation.onFinished.Add(eventDelegate);
+                tweenRotation.Play(true);
             });
-            Gift3Network.PlayGame(playGameRequest, succUnlockAction, onFail =>
+            Gift3Network.PlayGame(playGameRequest, playSuccessAction, onFail =>
             {
                 starsBar.Subtract();
                 if (null != _StartBtnPunchAnim)
@@ -162,8 +162,8 @@ namespace View.Window
             }
             else
             {
-                TweenRotation tweenRotation1 = getNewTween(-Interval, 5);
-                tweenRotation1.Play(true);
+                TweenRotation tweenRotation = getNewTween(-Interval, 5);
+                tweenRotation.Play(true);
             }
         }
 

@@ -58,8 +58,7 @@ namespace View.Window
             var items = rewards.Split(',');
             foreach (var s in items)
             {
-                var result = int.Parse(s);
-                rewardInts.Add(result);
+                rewardInts.Add(int.Parse(s));
             }
         }
 
@@ -67,9 +66,9 @@ namespace View.Window
         {
             // The layout prefab is chosen by level, for example "Prefabs/SlotLevel2". Everything
             // looked up below must exist under that prefab by exact name.
-            var instantiatedPrefab =
+            var levelPrefab =
                 Resources.Load<GameObject>("Prefabs/SlotLevel" + gameInfoGameLevel);
-            Instantiate(instantiatedPrefab, gameObject.transform);
+            Instantiate(levelPrefab, gameObject.transform);
 
             var allGameObjects = GameUIUtils.CollectAllGameObjects(gameObject);
 
