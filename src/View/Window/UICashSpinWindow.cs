@@ -83,10 +83,10 @@ namespace View.Window
             
             for (int i = 0; i < _rewardList.Count; i++)
             {
-                UnityEngine.GameObject obj = Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>("Prefabs/BigRewardItem"), rewardContainer);
-                BigRewardItem bigRewardItem = obj.GetComponent<BigRewardItem>();
+                UnityEngine.GameObject rewardItem = Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>("Prefabs/BigRewardItem"), rewardContainer);
+                BigRewardItem bigRewardItem = rewardItem.GetComponent<BigRewardItem>();
                 bigRewardItem.UiSprite.spriteName = ResUtils.getCashSpinSpriteByType(_rewardList[i]);
-                obj.transform.localEulerAngles =
+                rewardItem.transform.localEulerAngles =
                     new UnityEngine.Vector3(0, 0, NumberUtils.getClockwiseAngles(i, _rewardList.Count));
             }
         }

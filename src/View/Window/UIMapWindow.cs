@@ -96,10 +96,10 @@ namespace View.Window
             {
                 if (playingGame is AdEntry)
                 {
-                    var gg = (AdEntry)playingGame;
+                    var adEntry = (AdEntry)playingGame;
                     // An ad entry reports back through OnRewarded, OnFail and OnClickAdEntry, so
                     // this window is set as its delegate before Play.
-                    gg.AdEntryDelegate = this;
+                    adEntry.AdEntryDelegate = this;
                 }
 
                 
@@ -112,8 +112,7 @@ namespace View.Window
 
         void GameReward(Notification notification)
         {
-            var gameRewardData = (GameReward)notification.param[0];
-            refreshUIWithGameReward(gameRewardData);
+            refreshUIWithGameReward((GameReward)notification.param[0]);
         }
 
         void HideGuide(Notification notification)
@@ -140,9 +139,9 @@ namespace View.Window
             // The bars are created once per window instance; later ShowWindow calls reuse them.
             if (null == CommonBars)
             {
-                var _CommonBars = Instantiate(CommonBarPrefab, transform);
-                _CommonBars.GetComponent<UIPanel>().depth = 4;
-                CommonBars = _CommonBars.GetComponent<CommonBars>();
+                var commonBar = Instantiate(CommonBarPrefab, transform);
+                commonBar.GetComponent<UIPanel>().depth = 4;
+                CommonBars = commonBar.GetComponent<CommonBars>();
                 CommonBars.BackButton.doWhenButtonClick = OnBackButtonClicked;
             }
 
@@ -243,7 +242,7 @@ namespace View.Window
                                 if (_gameInfos.Count > currentGameInfoIndex + 1)
                                 {
                                     nextGameInfo.is_playing = true;
-                                    _gameInfos[currentGameInfoIndex + 1] = (GameInfo)nextGameInfo;
+                                    _gameInfos[currentGameInfoIndex + 1] = nextGameInfo;
                                 }
                             }
 
@@ -333,22 +332,22 @@ namespace View.Window
             }
             else
             {
-                var spinDataHome = new DataMapToCashSpin
+                var cashSpinData = new DataMapToCashSpin
                 {
                     noMoreGame = true,
-                    doWhenCashSpinClosed = delegate (Module.Game.BigReward BigReward)
+                    doWhenCashSpinClosed = delegate (Module.Game.BigReward bigReward)
                     {
                         HideLockCollider();
                         // A null reward only unlocks the map; the map window stays open and the
                         // callback is not called.
-                        if (BigReward == null)
+                        if (bigReward == null)
                         {
                             return;
                         }
                         int reward;
                         // A big_reward that parses as an integer is passed on as the second flag;
                         // any other text gives false.
-                        bool isDoubleReward = int.TryParse(BigReward.big_reward, out reward); ;
+                        bool isDoubleReward = int.TryParse(bigReward.big_reward, out reward);
                         UICenterMasterManager.Instance.PopNavigationWindow();
                         if (_doWhenCashSpinClosed != null)
                         {
@@ -359,7 +358,7 @@ namespace View.Window
                 };
                 var showWindowData = new ShowWindowData
                 {
-                    contextData = spinDataHome
+                    contextData = cashSpinData
                 };
                 UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Cash_Spin, showWindowData);
             }

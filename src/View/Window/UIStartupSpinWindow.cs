@@ -46,14 +46,14 @@ namespace View.Window
             // The finished spin's tween is removed, so each spin runs on a tween of its own.
             Destroy(spinContainer.GetComponent<TweenRotation>());
             // The coin balance is read when the wheel stops and shown as the starter reward.
-            int number = Singleton<GiftUserInfoCache>.Instance.CurrentUser.coins;
+            int coins = Singleton<GiftUserInfoCache>.Instance.CurrentUser.coins;
             StartCoroutine(DelayAction(0.3f, () =>
             {
                 UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_BigWin, new ShowWindowData
                 {
                     contextData = new DataBigWin
                     {
-                        reward = number,
+                        reward = coins,
                         rewardFrom = "StarterReward",
                         doWhenWindowClosed = () =>
                         {
