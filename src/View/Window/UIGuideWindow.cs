@@ -45,10 +45,10 @@ namespace View.Window
             // is never shown again once it is set.
             if (PlayerPrefs.GetInt("guideStep" + (int)guideStep, 0) == 0)
             {
-                TextAsset t = Resources.Load("Data/guide_position") as TextAsset;
-                if (t != null)
+                TextAsset guideAsset = Resources.Load("Data/guide_position") as TextAsset;
+                if (guideAsset != null)
                 {
-                    string json = t.text;
+                    string json = guideAsset.text;
                     if (_guideStepList == null)
                     {
                         // The JSON is parsed only once and cached in a static. The insideTrigger
@@ -147,10 +147,9 @@ namespace View.Window
                 LockPanel.SetActive(false);
             }
             _curGuideStep = guideStep;
-            string highligthtname = _guideStep.highlightName;
             // GameObject.Find only finds active objects. If the target is missing or inactive, the
             // guide hides without being marked shown.
-            GameObject highlightObj = GameObject.Find(highligthtname);
+            GameObject highlightObj = GameObject.Find(_guideStep.highlightName);
             if (highlightObj == null)
             {
                 this.HideWindowDirectly();

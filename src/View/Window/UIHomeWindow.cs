@@ -167,8 +167,7 @@ namespace View.Window
                 return;
             }
 
-            WalletData walletData = JsonMapper.ToObject<WalletData>(platformResponse.data);
-            GameManager.getInstance().WalletData = walletData;
+            GameManager.getInstance().WalletData = JsonMapper.ToObject<WalletData>(platformResponse.data);
         }
 
         void onGameCenterData(GameCenterData gameCenterData)
@@ -278,13 +277,13 @@ namespace View.Window
             {
                 if (PlayerPrefs.GetInt(PlayerPrefsConstant.HAS_RATE_US) != 1)
                 {
-                    var likeBonus = GameManager.getInstance().RemoteConfig.bonus_config;
-                    if (likeBonus != null)
+                    var bonusConfig = GameManager.getInstance().RemoteConfig.bonus_config;
+                    if (bonusConfig != null)
                     {
-                        var reward = likeBonus.like_bonus;
-                        if (reward != null)
+                        var likeBonus = bonusConfig.like_bonus;
+                        if (likeBonus != null)
                         {
-                            if (reward.enable)
+                            if (likeBonus.enable)
                             {
                                 needShowReturn = true;
                             }
@@ -303,7 +302,7 @@ namespace View.Window
                         {
                             contextData = new DataRateUs
                             {
-                                LikeBonus = likeBonus.like_bonus,
+                                LikeBonus = bonusConfig.like_bonus,
                                 OnGetLikeBonus = reward =>
                                 {
                                     _commonBars.showRewardCoins(reward, () => GameManager.getInstance().AddCoins(reward));

@@ -47,13 +47,13 @@ namespace View.Window
         public override void ShowWindow(BaseWindowContextData contextData = null)
         {
             base.ShowWindow(contextData);
-            var cashTypeWindowData = contextData as DataRateUs;
-            if (cashTypeWindowData != null)
+            var rateUsData = contextData as DataRateUs;
+            if (rateUsData != null)
             {
-                this.RateUsInfo = cashTypeWindowData.LikeBonus;
+                this.RateUsInfo = rateUsData.LikeBonus;
                 // OnGetLikeBonus comes from the context data; RateUsInfo must be set before Start
                 // reads its title and message.
-                this.OnGetLikeBonus = ((DataRateUs)cashTypeWindowData).OnGetLikeBonus;
+                this.OnGetLikeBonus = rateUsData.OnGetLikeBonus;
             }
         }
 

@@ -131,8 +131,7 @@ namespace View.Window
             {
                 // The count label is only written when the count is above zero, so a count that
                 // drops to zero leaves the old text.
-                var label = String.Format("My Wallet({0})", _WalletInfo.redeemed_card_count);
-                redeemedCardLabel.text = label;
+                redeemedCardLabel.text = String.Format("My Wallet({0})", _WalletInfo.redeemed_card_count);
             }
 
             //Currency & Currency desc
@@ -422,20 +421,20 @@ namespace View.Window
         }
 
         /// <summary>
-        /// Runs callback1 count times, dTime seconds apart, then callback2 once. Each step starts a
+        /// Runs onStep count times, dTime seconds apart, then onDone once. Each step starts a
         /// new coroutine with count reduced by one.
         /// </summary>
-        private IEnumerator RepeatAction(float dTime, int count, Action callback1, Action callback2)
+        private IEnumerator RepeatAction(float dTime, int count, Action onStep, Action onDone)
         {
             if (count-- > 0)
             {
-                callback1();
+                onStep();
                 yield return new WaitForSeconds(dTime);
-                StartCoroutine(RepeatAction(dTime, count, callback1, callback2));
+                StartCoroutine(RepeatAction(dTime, count, onStep, onDone));
             }
             else
             {
-                callback2();
+                onDone();
             }
         }
     }
