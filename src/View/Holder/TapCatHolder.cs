@@ -50,8 +50,7 @@ namespace View.Holder
 
         void Start()
         {
-            UIEventListener listener = UIEventListener.Get(this.TapButton);
-            listener.onPress = onCatPressed;
+            UIEventListener.Get(this.TapButton).onPress = onCatPressed;
             UIEventListener.Get(TapCat.gameObject).onPress = onCatPressed;
             
             beginCountLabel.CountFinish = () =>
@@ -99,12 +98,11 @@ namespace View.Holder
             // s.
             for (int k = 0; k < 5; k++)
             {
-                var point = new System.Collections.Generic.List<Vector3>();
-                GameObject item = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/SingleSprite"), this.transform);
+                var path = new System.Collections.Generic.List<Vector3>();
+                GameObject item = Object.Instantiate(Resources.Load<GameObject>("Prefabs/SingleSprite"), this.transform);
                 item.transform.localPosition = new Vector3(0, 200);
                 UISprite sprite = item.GetComponent<UISprite>();
-                UIAtlas atlas = Resources.Load<UIAtlas>("Atlas/TapCat");
-                sprite.atlas = atlas;
+                sprite.atlas = Resources.Load<UIAtlas>("Atlas/TapCat");
                 sprite.spriteName = (UnityEngine.Random.Range(0, 2) == 0) ? "img_star@3x" : "img_triangle@3x";
                 sprite.MakePixelPerfect();
                 item.transform.localScale = new Vector3(1.2f, 1.2f);
@@ -115,14 +113,14 @@ namespace View.Holder
                 // 11 samples on the curve, from t = 0 to 1, give the CatmullRom path its points.
                 for (int i = 0; i <= 10; i++)
                 {
-                    point.Add(Cala(i / 10f, startPoint, midPoint, endPoint));
+                    path.Add(Cala(i / 10f, startPoint, midPoint, endPoint));
                 }
 
-                DOTween.Sequence().Append(item.transform.DOLocalPath(point.ToArray(), 1.5f, PathType.CatmullRom, PathMode.Full3D))
+                DOTween.Sequence().Append(item.transform.DOLocalPath(path.ToArray(), 1.5f, PathType.CatmullRom, PathMode.Full3D))
                     .OnComplete(() =>
                     {
                         NGUITools.Destroy(item);
-                        point.Clear();
+                        path.Clear();
                     });
                 TweenAlpha alpha = item.AddComponent<TweenAlpha>();
                 alpha.from = 1f;
@@ -130,11 +128,11 @@ namespace View.Holder
                 alpha.duration = 1.5f;
                 alpha.PlayForward();
             }
-            GameObject gameObject = Object.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/HitCoins"), this.transform);
+            GameObject hitCoins = Object.Instantiate(Resources.Load<GameObject>("Prefabs/HitCoins"), this.transform);
             int x = NGUITools.RandomRange(-100, 100);
-            gameObject.GetComponent<TweenPosition>().to = new Vector3(x, 800, 0);
-            gameObject.SetActive(true);
-            gameObject.GetComponent<Widget.HitCoins>().coinsCount.text = string.Format("+{0}", this.GameInfo.game_config.coin_count_for_one_hit);
+            hitCoins.GetComponent<TweenPosition>().to = new Vector3(x, 800, 0);
+            hitCoins.SetActive(true);
+            hitCoins.GetComponent<Widget.HitCoins>().coinsCount.text = string.Format("+{0}", this.GameInfo.game_config.coin_count_for_one_hit);
             // Each accepted tap adds coin_count_for_one_hit coins.
             this.coins += this.GameInfo.game_config.coin_count_for_one_hit;
             this.coinsAmount.text = "x " + this.coins;
@@ -150,13 +148,13 @@ namespace View.Holder
         /// </summary>
         Vector3 Cala(float t, Vector3 p0, Vector3 p1, Vector3 p2)
         {
-            float num = 1f - t;
-            float num2 = t * t;
-            float num3 = num * num;
-            Vector3 vector = num3 * p0;
-            vector += 2f * num * t * p1;
-            vector += num2 * p2;
-            return vector;
+            float u = 1f - t;
+            float tt = t * t;
+            float uu = u * u;
+            Vector3 point = uu * p0;
+            point += 2f * u * t * p1;
+            point += tt * p2;
+            return point;
         }
 
         IEnumerator CountDown(long TimeInMS)
