@@ -32,8 +32,7 @@ namespace View.Holder
             rate.text = dayInfo.collected_star + "/" + dayInfo.star_count;
             // Each day's cover is picked by its day number.
             cover.spriteName = ResUtils.getDayCoverNameByIndex(dayInfo.day);
-            string text = string.Format("Estimated income up to {0}", dayInfo.max_reward);
-            maxReward.text = text;
+            maxReward.text = string.Format("Estimated income up to {0}", dayInfo.max_reward);
 
             //存储的是当前时间+服务器返回的冷却时间
             endTimeStamp = long.Parse(PlayerPrefs.GetString("cooling_down_" + dayInfo.day));

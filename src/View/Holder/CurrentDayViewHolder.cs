@@ -33,8 +33,7 @@ namespace View.Holder
 			dayNumber.text = dayInfo.day.ToString();
 			RefreshStarsLabel();
 			cover.spriteName = ResUtils.getDayCoverNameByIndex(dayInfo.day);
-			string text = string.Format("Estimated income up to {0}",dayInfo.max_reward);
-			maxReward.text = text;
+			maxReward.text = string.Format("Estimated income up to {0}",dayInfo.max_reward);
 		}
 		
 		private void RefreshStarsLabel()

@@ -26,8 +26,7 @@ namespace View.Holder
         
 
         cover.spriteName = ResUtils.getDayCoverNameByIndex(dayInfo.day);
-        string text = string.Format("Estimated income up to {0}", dayInfo.max_reward);
-        maxReward.text = text;
+        maxReward.text = string.Format("Estimated income up to {0}", dayInfo.max_reward);
       }
     }
 }
