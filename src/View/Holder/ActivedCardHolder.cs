@@ -34,8 +34,7 @@ namespace View.Holder
         /// </summary>
         void Start()
         {
-            int userCoins = GameManager.getInstance().Coins;
-            int coins = userCoins;
+            int coins = GameManager.getInstance().Coins;
             // The coin check compares whole numbers, so a price of 99.6 becomes an integer through
             // NumberUtils.float2Int before the check.
             int needed = NumberUtils.float2Int(CardItem.price);
@@ -57,8 +56,7 @@ namespace View.Holder
         /// </summary>
         public void onClaimButtonClicked()
         {
-            int userCoins = GameManager.getInstance().Coins;
-            int coins = userCoins;
+            int coins = GameManager.getInstance().Coins;
             int needed = NumberUtils.float2Int(CardItem.price);
             var canGetCard = coins >= needed;
             if (canGetCard)

@@ -24,16 +24,16 @@ namespace View.Holder
 			// The end time is stored in PlayerPrefs under the card_timestamp text as its key.
 			if (PlayerPrefs.HasKey(_RedeemedCard.card_timestamp.ToString()))
 			{
-				var emmm = PlayerPrefs.GetString(_RedeemedCard.card_timestamp.ToString());
+				var storedEndTime = PlayerPrefs.GetString(_RedeemedCard.card_timestamp.ToString());
 				try
 				{
-					endTimeStamp = long.Parse(emmm);
+					endTimeStamp = long.Parse(storedEndTime);
 				}
 				catch (Exception e)
 				{
                     // When parsing fails, endTimeStamp stays 0, so the remaining time is negative
                     // and the countdown finishes on the first Update.
-                    GiftCore.General.AppUnityBridge.Instance.reportError(e.StackTrace + " : " + emmm);
+                    GiftCore.General.AppUnityBridge.Instance.reportError(e.StackTrace + " : " + storedEndTime);
 				}
 			}
 			else

@@ -25,10 +25,10 @@ namespace View.Holder
             {
                 card_timestamp = _RedeemedCard.card_timestamp
             };
-            Gift3Bridge.Instance.getCode(codeRequest, OnGotCallCallback);
+            Gift3Bridge.Instance.getCode(codeRequest, OnGotCodeCallback);
         }
 
-        void OnGotCallCallback(PlatformResponse platformResponse)
+        void OnGotCodeCallback(PlatformResponse platformResponse)
         {
             // A nonzero code or an empty body leaves the card unchanged and skips the callback.
             if (platformResponse.meta.code != 0 || string.IsNullOrEmpty(platformResponse.data))
