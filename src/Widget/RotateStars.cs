@@ -41,11 +41,11 @@ namespace Widget
                     var starSprite = star.GetComponent<UISprite>();
                     starSprite.depth = 100;
                     
-                    var localPath = star.transform.localPosition;
+                    var startPosition = star.transform.localPosition;
                     // The control point is the midpoint pushed 120 units right, which makes the
                     // path bow sideways.
                     star.transform.DOLocalPath(new[]
-                            {localPath, (localPath + endPosition) / 2 + new Vector3(120, 0, 0), endPosition}, 1.2f,
+                            {startPosition, (startPosition + endPosition) / 2 + new Vector3(120, 0, 0), endPosition}, 1.2f,
                         PathType.CatmullRom,PathMode.Full3D,10)
                         .OnComplete(() =>
                         {

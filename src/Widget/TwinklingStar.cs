@@ -32,10 +32,10 @@ namespace Widget
             starSprite.transform.localPosition = new Vector3(xOffset, yOffset);
             int rotateOffset = Random.Range(0, 90);
             starSprite.transform.localEulerAngles = new Vector3(0, 0, rotateOffset);
-            var fadeOut =
+            var fadeIn =
                 DOTween.ToAlpha(() => starSprite.color, color => starSprite.color = color, 1, Duration);
 
-            var scaleOut = transform.DOScale(new Vector3(1, 1), Duration);
+            var scaleIn = transform.DOScale(new Vector3(1, 1), Duration);
 
             // A random wait of 0.8 to 2.5 s keeps several stars out of step.
             var waitTime = Random.Range(0.8f, 2.5f);
@@ -43,8 +43,8 @@ namespace Widget
             // Fade and scale run one after the other, not side by side.
             DOTween.Sequence()
                 .AppendInterval(waitTime)
-                .Append(fadeOut)
-                .Append(scaleOut).AppendCallback(PlayOut);
+                .Append(fadeIn)
+                .Append(scaleIn).AppendCallback(PlayOut);
         }
 
         private void PlayOut()
