@@ -20,15 +20,15 @@ public class GiftAccountBridge : BaseBridge<GiftAccountBridge>
 	//由Unity主动获取信息
 	public string UserInfo()
 	{
-		string text = JsonMapper.ToJson(Singleton<GiftUserInfoCache>.Instance.CurrentUser);
+		string json = JsonMapper.ToJson(Singleton<GiftUserInfoCache>.Instance.CurrentUser);
 		// Native code gets an empty string instead of null when serialization yields nothing.
-		return (text == null) ? string.Empty : text;
+		return (json == null) ? string.Empty : json;
 	}
 
 	public string RemoteConfig()
 	{
-		string text = ConfigInfoSentToNative();
-		return (text == null) ? string.Empty : text;
+		string config = ConfigInfoSentToNative();
+		return (config == null) ? string.Empty : config;
 	}
 
 	public static string ConfigInfoSentToNative()
@@ -41,26 +41,24 @@ public class GiftAccountBridge : BaseBridge<GiftAccountBridge>
 		jsonData ["ow_config"] = JsonMapper.ToJson (remoteConfig.ow_config);
 
 		GiftSwitcherConfig switchers_config = remoteConfig.switchers_config;
-		string ss = JsonMapper.ToJson (switchers_config);
+		string switchersJson = JsonMapper.ToJson (switchers_config);
 		// Round-tripping through ToJson and ToObject turns each typed config into JsonData so it
 		// can be put into the tree.
-		jsonData ["switchers_config"] = JsonMapper.ToObject (ss);
+		jsonData ["switchers_config"] = JsonMapper.ToObject (switchersJson);
 
 		GiftUIParamsConfig ui_params_config = remoteConfig.ui_params_config;
-		string ss2 = JsonMapper.ToJson (ui_params_config);
-		jsonData ["ui_params_config"] = JsonMapper.ToObject (ss2);
+		string uiParamsJson = JsonMapper.ToJson (ui_params_config);
+		jsonData ["ui_params_config"] = JsonMapper.ToObject (uiParamsJson);
 
 		GiftMiscConfig misc_config = remoteConfig.misc_config;
-		string ss3 = JsonMapper.ToJson (misc_config);
-		jsonData ["misc_config"] = JsonMapper.ToObject (ss3);
+		string miscJson = JsonMapper.ToJson (misc_config);
+		jsonData ["misc_config"] = JsonMapper.ToObject (miscJson);
 
 		GiftIAPConfig iap_config = remoteConfig.iap_config;
-		string ss4 = JsonMapper.ToJson (iap_config);
-		jsonData ["iap_config"] = JsonMapper.ToObject (ss4);
+		string iapJson = JsonMapper.ToJson (iap_config);
+		jsonData ["iap_config"] = JsonMapper.ToObject (iapJson);
 
-        string js = jsonData.ToJson();
-
-        return js;
+        return jsonData.ToJson();
 	}
 
 	public void OnGameStart(Callback callback)
