@@ -259,15 +259,15 @@ public class GiftGrabBoxItem : MonoBehaviour
                 }
                 else if (ItemInfo.RewardInfo.hit)
                 {
-                    // A Super box shows OpenClickSuperBoxEffect through PlayOpenNormalBoxAnim, and
-                    // other boxes show OpenClickNormalBoxEffect.
+                    // A Super box shows OpenClickSuperBoxEffect, and other boxes show
+                    // OpenClickNormalBoxEffect.
                     if (ItemInfo.BoxStyle == GiftGrabBoxColorStyle.Super)
                     {
-                        PlayOpenNormalBoxAnim(() => { BoxRealOpen(); });
+                        PlayOpenSuperBoxAnim(() => { BoxRealOpen(); });
                     }
                     else
                     {
-                        PlayOpenSuperBoxAnim(() => { BoxRealOpen(); });
+                        PlayOpenNormalBoxAnim(() => { BoxRealOpen(); });
                     }
 
                     // A 0.5s pop runs alongside the effect and does not delay AfterBoxOpen.
@@ -402,7 +402,7 @@ public class GiftGrabBoxItem : MonoBehaviour
         if (callback != null) callback();
     }
 
-    void PlayOpenNormalBoxAnim(Action endAction)
+    void PlayOpenSuperBoxAnim(Action endAction)
     {
         _allobjects["ClickSuperBoxEffect"].SetActive(false);
         PlayAnimWithEndAction(_allobjects["OpenClickSuperBoxEffect"], 1.5f, endAction);
@@ -413,7 +413,7 @@ public class GiftGrabBoxItem : MonoBehaviour
         PlayAnimWithEndAction(_allobjects["OpenBoxGetXEffect"], 1f, endAction);
     }
 
-    void PlayOpenSuperBoxAnim(Action endAction)
+    void PlayOpenNormalBoxAnim(Action endAction)
     {
         PlayAnimWithEndAction(_allobjects["OpenClickNormalBoxEffect"], 1.5f, endAction);
     }
