@@ -173,8 +173,8 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
     {
         GameObject boxContainer = _allobjects["BoxContainer"];
 
-        GameObject perBox = AssetUtils.GetPrefabView("giftgrab/GiftGrabBoxItem");
-        var perBoxItem = AssetUtils.AddViewByPrefab(perBox, boxContainer).GetComponent<GiftGrabBoxItem>();
+        GameObject boxPrefab = AssetUtils.GetPrefabView("giftgrab/GiftGrabBoxItem");
+        var boxItem = AssetUtils.AddViewByPrefab(boxPrefab, boxContainer).GetComponent<GiftGrabBoxItem>();
 
         GiftGrabBoxItem.GiftGrabBoxItemInfo itemModel = new GiftGrabBoxItem.GiftGrabBoxItemInfo
         {
@@ -182,12 +182,12 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
             BoxStyle = Style
         };
 
-        perBoxItem.ItemInfo = itemModel;
-        perBoxItem.CurGiftGrabBoxState = GiftGrabBoxItem.GiftGrabBoxState.None;
+        boxItem.ItemInfo = itemModel;
+        boxItem.CurGiftGrabBoxState = GiftGrabBoxItem.GiftGrabBoxState.None;
 
-        UIEventListener.Get(perBoxItem.gameObject).onClick = OnBoxItemClick;
+        UIEventListener.Get(boxItem.gameObject).onClick = OnBoxItemClick;
 
-        return perBoxItem;
+        return boxItem;
     }
 
     void OnBoxItemClick(GameObject go)
@@ -252,12 +252,12 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
         {
             GameObject levelContainer = _allobjects["LevelChildLayout"];
 
-            GameObject perLevel = AssetUtils.GetPrefabView("giftgrab/GiftGrabLevelItem");
+            GameObject levelPrefab = AssetUtils.GetPrefabView("giftgrab/GiftGrabLevelItem");
             GiftGrabLevelItem.GiftGrabLevelItemModel itemModel;
 
             for (int i = 0; i < giftGrabStatus.stage_reward_sequence.Count; i++)
             {
-                GiftGrabLevelItem giftGrabLevelItem = AssetUtils.AddViewByPrefab(perLevel, levelContainer).GetComponent<GiftGrabLevelItem>();
+                GiftGrabLevelItem giftGrabLevelItem = AssetUtils.AddViewByPrefab(levelPrefab, levelContainer).GetComponent<GiftGrabLevelItem>();
 
                 itemModel = new GiftGrabLevelItem.GiftGrabLevelItemModel();
 
@@ -396,9 +396,9 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
                                     MonoSingleton<AppUnityBridge>.Instance.onStartGameLevel(Singleton<TrackCenter>.Instance.gameDay() + "_gift_grab_" + CurOpenStage);
 
                                     //把容器转换一下
-                                    Dictionary<GiftGrabBoxItem.GiftGrabBoxType, GiftGrabBoxItem> tem = CurBoxContainer;
+                                    Dictionary<GiftGrabBoxItem.GiftGrabBoxType, GiftGrabBoxItem> exitedBoxes = CurBoxContainer;
                                     CurBoxContainer = NextBoxContainer;
-                                    NextBoxContainer = tem;
+                                    NextBoxContainer = exitedBoxes;
 
                                     // On the last stage there is no following stage, so no next
                                     // set is prepared. Calling RandomBoxContainerStyle with
@@ -419,10 +419,10 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
 
                                     if (UIGuideWindow.CheckNeedShowGuide(UIGuideWindow.GuideStep.GiftGrabJackpot))
                                     {
-                                        var ugw = UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Guide, new ShowWindowData
+                                        UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Guide, new ShowWindowData
                                         {
                                             contextData = new DataGuideStep { GuideStep = UIGuideWindow.GuideStep.GiftGrabJackpot }
-                                        }) as UIGuideWindow;
+                                        });
 
 
                                     }
@@ -613,10 +613,10 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
                 .Append(_allobjects["RewardList"].transform.DOLocalMoveX(-161f - grid.cellWidth * (grid.GetChildList().Count + 1 - 5), 0.2f))
                 .AppendCallback(delegate
                 {
-                    Vector2 tem = _allobjects["RewardList"].GetComponent<UIPanel>().clipOffset;
-                    tem.x = 170f + grid.cellWidth * (grid.GetChildList().Count - 5);
+                    Vector2 clipOffset = _allobjects["RewardList"].GetComponent<UIPanel>().clipOffset;
+                    clipOffset.x = 170f + grid.cellWidth * (grid.GetChildList().Count - 5);
 
-                    _allobjects["RewardList"].GetComponent<UIPanel>().clipOffset = tem;
+                    _allobjects["RewardList"].GetComponent<UIPanel>().clipOffset = clipOffset;
                 });
             }
 
@@ -627,7 +627,7 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
 
             // Waits 0.25 seconds so the grid can reposition the new reward item before its world
             // position is used as the fly target.
-            StartCoroutine(DelayNextFixedUpdateAction(delegate
+            StartCoroutine(DelayQuarterSecondAction(delegate
             {
                 //动画
                 SumUserReward(grabBoxItem.ItemInfo.RewardInfo);
@@ -653,7 +653,7 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
 
                     if (UIGuideWindow.CheckNeedShowGuide(UIGuideWindow.GuideStep.GiftGrabGetReward))
                     {
-                        StartCoroutine(DelayNextFixedUpdateAction(delegate
+                        StartCoroutine(DelayQuarterSecondAction(delegate
                         {
                             UIGuideWindow giftGrabGuideWindow = UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Guide, new ShowWindowData
                             {
@@ -825,10 +825,9 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
     #endregion
 
     /// <summary>
-    /// Despite the name, this waits a fixed 0.25 seconds, not one FixedUpdate. A null callback is
-    /// skipped.
+    /// Waits a fixed 0.25 seconds, then runs the callback. A null callback is skipped.
     /// </summary>
-    IEnumerator DelayNextFixedUpdateAction(Action callback)
+    IEnumerator DelayQuarterSecondAction(Action callback)
     {
         yield return new WaitForSeconds(0.25f);
 
