@@ -78,8 +78,8 @@ public class StartControllerMoneyUser : MonoBehaviour {
         }
 
         //start game
-        var loadingView    = Instantiate(AdventurePrefab, RootView);
-        var adventureView  = loadingView.GetComponent<AdventureViewMoneyUser>();
+        var adventure      = Instantiate(AdventurePrefab, RootView);
+        var adventureView  = adventure.GetComponent<AdventureViewMoneyUser>();
         adventureView.GameInfo = GameInfo;
         adventureView.onReward = (gameReward) => {
             // Keeps the count in step with the reward so a later failure dims the right heart.

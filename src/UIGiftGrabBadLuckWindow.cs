@@ -153,13 +153,13 @@ public class UIGiftGrabBadLuckWindow : UIWindowBase
 		{
 			if(UIGuideWindow.CheckNeedShowGuide(UIGuideWindow.GuideStep.GiftGrabGiveUp))
 			{
-				var win = UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Guide, new ShowWindowData()
+				UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Guide, new ShowWindowData()
 				{
 					contextData = new DataGuideStep()
 					{
 						GuideStep = UIGuideWindow.GuideStep.GiftGrabGiveUp,
 					}
-				}) as UIGuideWindow;
+				});
 			}
 		});
 	}
@@ -246,8 +246,8 @@ public class UIGiftGrabBadLuckWindow : UIWindowBase
 		TrackCenter.Instance.OnGiftGrabClick("BadLuck", "give_up");
 		// Giving up first asks for confirmation in the lose-reward window; the claim runs only if
 		// that window's give-up is pressed.
-		var Win = UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_GiftGrabLoseReward) as UIGiftGrabLoseRewardWindow;
-		Win.OnGiveUpClick = delegate
+		var loseRewardWindow = UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_GiftGrabLoseReward) as UIGiftGrabLoseRewardWindow;
+		loseRewardWindow.OnGiveUpClick = delegate
 		{
 			AppUnityBridge.Instance.onFailGameLevel(TrackCenter.Instance.gameDay() + "_gift_grab_" + GiftGrabOpenBoxManager.Instance.CurOpenStage);
 			this.ShowNetworkLoading();

@@ -27,7 +27,7 @@ public class UIGiftGrabStartGrabWindow : UIWindowBase
         this.starNum.text = string.Format("{0}/{1}", GameManager.getInstance().DailyBonusStars, GameManager.getInstance().MaxStarCount);
         // Float division, so with 12 of 30 stars the bar fills 0.4; a MaxStarCount of 0 gives a
         // non-finite fill.
-        this.progress.fillAmount = (float)GameManager.getInstance().DailyBonusStars / (float)GameManager.getInstance().MaxStarCount;
+        this.progress.fillAmount = (float)GameManager.getInstance().DailyBonusStars / GameManager.getInstance().MaxStarCount;
         this.GfitGrabTip.text = string.Format(TipWord, GameManager.getInstance().MaxStarCount);
     }
 

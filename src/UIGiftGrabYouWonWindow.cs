@@ -228,41 +228,41 @@ public class UIGiftGrabYouWonWindow : UIFrameWork.UIWindowBase
     private void showRewardCoins(string rewardType,int rewardCounts, bool isEnd = false, System.Action doWhenFinish = null)
     {
         Vector3 rewardPos;
-        string url;
+        string prefabPath;
         int counts;
         // Any type other than "coin" uses the heart prefab. For hearts, one sprite is spawned per
         // heart won, so a reward of 3 spawns 3.
         if (rewardType == "coin") {
-            url = "Prefabs/RewardCoins";
+            prefabPath = "Prefabs/RewardCoins";
             rewardPos = coinAnimPos;
             counts = 7;
         }
         else
         {
-            url = "Prefabs/RewardHeart";
+            prefabPath = "Prefabs/RewardHeart";
             rewardPos = heartAnimPos;
             counts = rewardCounts;
         }
 
         for (int i = 0; i < counts; i++)
         {
-            GameObject Rewards = Instantiate(Resources.Load<GameObject>(url), _allobjects["RewardContainer"].transform);
-            Rewards.GetComponent<UISprite>().depth = 100;
+            GameObject rewardIcon = Instantiate(Resources.Load<GameObject>(prefabPath), _allobjects["RewardContainer"].transform);
+            rewardIcon.GetComponent<UISprite>().depth = 100;
 
             // Each sprite bursts to a random point within ±150 of the container, waits 0.2s, then
             // flies 1s to the balance bar. With a start delay of up to 0.6s, the last one lands by
             // about 2.6s.
-            Vector3 boomPair = new Vector3(UnityEngine.Random.Range(-150f, 150f), UnityEngine.Random.Range(-150f, 150f), 0f);
+            Vector3 burstPos = new Vector3(UnityEngine.Random.Range(-150f, 150f), UnityEngine.Random.Range(-150f, 150f), 0f);
 
             StartCoroutine(DelayAction(UnityEngine.Random.Range(0.1f, 0.6f), () =>
             {
                 DOTween.Sequence()
-                        .Append(Rewards.transform.DOLocalMove(boomPair, 0.8f))
+                        .Append(rewardIcon.transform.DOLocalMove(burstPos, 0.8f))
                         .AppendInterval(0.2f)
-                        .Append(Rewards.transform.DOLocalMove(rewardPos, 1f))
+                        .Append(rewardIcon.transform.DOLocalMove(rewardPos, 1f))
                         .AppendCallback(() =>
                         {
-                            NGUITools.DestroyImmediate(Rewards);
+                            NGUITools.DestroyImmediate(rewardIcon);
                         });
             }));
         }
