@@ -169,19 +169,18 @@ namespace GiftCore.General
 		public void _OnUnityEvent(string param)
 		{
 			JsonData jsonData = JsonMapper.ToObject(param);
-			string text = jsonData["event_id"].ToString();
-			string text2 = jsonData["event_key"].ToString();
-			string text3 = jsonData["event_value"].ToString();
-			Debug.Log("FBEventID:" + text + ",key:" + text2 + ",value:" + text3);
-			string text4 = text;
+			string eventId = jsonData["event_id"].ToString();
+			string key = jsonData["event_key"].ToString();
+			string value = jsonData["event_value"].ToString();
+			Debug.Log("FBEventID:" + eventId + ",key:" + key + ",value:" + value);
 			// Passing null logs the event without a value to sum, so only the single key/value
 			// parameter is recorded.
 			float? valueToSum = null;
-			Facebook.Unity.FB.LogAppEvent(text4, valueToSum, new Dictionary<string, object>
+			Facebook.Unity.FB.LogAppEvent(eventId, valueToSum, new Dictionary<string, object>
 			{
 				{
-					text2,
-					text3
+					key,
+					value
 				}
 			});
 		}
