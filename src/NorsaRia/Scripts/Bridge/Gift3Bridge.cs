@@ -31,15 +31,13 @@ namespace NorsaRia.Scripts.Bridge
         public GameCenterData GetGameCenterData()
         {
             // An empty or null reply from the host is returned as null rather than parsed.
-            string str = _platformHelper.Call<string>("getGameCenterData");
-            if (string.IsNullOrEmpty(str))
+            string json = _platformHelper.Call<string>("getGameCenterData");
+            if (string.IsNullOrEmpty(json))
             {
                 return null;
             }
 
-            GameCenterData data = JsonMapper.ToObject<GameCenterData>(str);
-
-            return data;
+            return JsonMapper.ToObject<GameCenterData>(json);
         }
 
         /// <summary>
@@ -52,16 +50,16 @@ namespace NorsaRia.Scripts.Bridge
             if (playGameRequest.game_id.Equals("LuckySpinStar"))
             {
                 data = JsonUtils.LoadJsonFromFile<GameReward>(JsonUtils.EndSpin);
-                string[] array = "0,20,50,100,200,400,0,20,50,100,200,400".Split(',');
+                string[] rewards = "0,20,50,100,200,400,0,20,50,100,200,400".Split(',');
                 // Random.Range with ints excludes the upper bound, so only indexes 0 to 4 are
                 // picked: 0, 20, 50, 100 or 200.
-                data.reward = int.Parse(array[Random.Range(0, 5)]);
+                data.reward = int.Parse(rewards[Random.Range(0, 5)]);
             }
             else if (playGameRequest.game_id.Equals("SlotsStar"))
             {
                 data = JsonUtils.LoadJsonFromFile<GameReward>(JsonUtils.EndSlot);
-                string[] array = "0,50,100,150,200,250,400".Split(',');
-                data.reward = int.Parse(array[Random.Range(0, 6)]);
+                string[] rewards = "0,50,100,150,200,250,400".Split(',');
+                data.reward = int.Parse(rewards[Random.Range(0, 6)]);
                 // Whatever the draw, the slots reward always ends as 0.
                 data.reward = 0;
             }
@@ -105,7 +103,7 @@ namespace NorsaRia.Scripts.Bridge
             _platformHelper.CallNative("getCode", getCodeRequest, callback);
         }
 
-        private void wrapEditorCallback(Callback callback, object loadJsonFromFile)
+        private void wrapEditorCallback(Callback callback, object result)
         {
             if (callback != null)
             {
@@ -115,7 +113,7 @@ namespace NorsaRia.Scripts.Bridge
                 {
                     PlatformResponse platformResponse = new PlatformResponse
                     {
-                        data = JsonUtility.ToJson(loadJsonFromFile),
+                        data = JsonUtility.ToJson(result),
                         meta = new Meta(),
                     };
                     callback(platformResponse);
