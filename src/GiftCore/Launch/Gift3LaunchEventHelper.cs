@@ -166,8 +166,8 @@ namespace GiftCore.Launch
 			}
 			// If DidStartLaunch was never called, startLaunchTime is DateTime.MinValue and the
 			// elapsed time comes out huge.
-			TimeSpan arg = DateTime.UtcNow - this.startLaunchTime;
-			this.EventLogger("did_login_success", "time_since_launch", Convert.ToString(arg));
+			TimeSpan elapsed = DateTime.UtcNow - this.startLaunchTime;
+			this.EventLogger("did_login_success", "time_since_launch", Convert.ToString(elapsed));
 		}
 
 		public void LogReloginDidSuccess()
@@ -176,8 +176,8 @@ namespace GiftCore.Launch
 			{
 				return;
 			}
-			TimeSpan arg = DateTime.UtcNow - this.startLaunchTime;
-			this.EventLogger("did_relogin_success", "time_since_launch", Convert.ToString(arg));
+			TimeSpan elapsed = DateTime.UtcNow - this.startLaunchTime;
+			this.EventLogger("did_relogin_success", "time_since_launch", Convert.ToString(elapsed));
 		}
 	}
 }
