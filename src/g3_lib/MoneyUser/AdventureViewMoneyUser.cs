@@ -56,14 +56,14 @@ namespace g3_lib.MoneyUser
 				}
 				void InitShootView() {
 						_shootView= BSKUtil.WindowUtil.ShowThreeDWindow("ShootView");
-						AdventureShootController spvc = _shootView.AddComponent<AdventureShootController>();
-						if (spvc)
+						AdventureShootController shootController = _shootView.AddComponent<AdventureShootController>();
+						if (shootController)
 						{
-								spvc.name = "AdventureShootController";
-								spvc.InitView();
-								spvc.ScorePluseTxt = GameObject.Find("TextPlusScore").GetComponent<Text>();
-								spvc.BallPluseTxt = GameObject.Find("TextPlusBall").GetComponent<Text>();
-								spvc.PlusTxt = GameObject.Find("TextPlus");
+								shootController.name = "AdventureShootController";
+								shootController.InitView();
+								shootController.ScorePluseTxt = GameObject.Find("TextPlusScore").GetComponent<Text>();
+								shootController.BallPluseTxt = GameObject.Find("TextPlusBall").GetComponent<Text>();
+								shootController.PlusTxt = GameObject.Find("TextPlus");
 						}
 				}
 				// Update is called once per frame
@@ -98,7 +98,7 @@ namespace g3_lib.MoneyUser
 							if (onReward != null) {
 								onReward (gameReward);
 							}
-						}, (GiftUnityNetwork.NetworkError fail) => {
+						}, (GiftUnityNetwork.NetworkError error) => {
 							Singleton<NotificationController>.Instance.SendNotification (NotificationId.AdventureAnulusClose, new object[] {  });
 							Close ();
 							if (onFail != null) {
