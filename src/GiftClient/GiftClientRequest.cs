@@ -32,8 +32,8 @@ namespace GiftClient
             {
                 NetworkError error = null;
                 TOutput output = default(TOutput);
-                string text = request.downloadHandler.text;
-                if (request.isNetworkError || string.IsNullOrEmpty(text))
+                string body = request.downloadHandler.text;
+                if (request.isNetworkError || string.IsNullOrEmpty(body))
                 {
                     error = new NetworkError { code = request.isNetworkError ? NO_ANSWER : (int)request.responseCode, message = request.error };
                 }
@@ -41,7 +41,7 @@ namespace GiftClient
                 {
                     try
                     {
-                        JsonData answer = JsonMapper.ToObject(text);
+                        JsonData answer = JsonMapper.ToObject(body);
                         int code = (int)answer["meta"]["code"];
                         if (code != 0)
                         {
