@@ -97,17 +97,17 @@ public class GiftAccountBridge : BaseBridge<GiftAccountBridge>
 	{
 		// Notification ids 1000–1002 must match what the listeners of NotificationController
 		// subscribe to.
-		Singleton<NotificationController>.Instance.SendNotification(1002u, new object[0]);
+		Singleton<NotificationController>.Instance.SendNotification(GiftAppLaunchControl.TRY_LOGIN_AGAIN, new object[0]);
 	}
 
 	public void _OnLoadingAdsShowingCompleted()
 	{
-		Singleton<NotificationController>.Instance.SendNotification(1000u, new object[0]);
+		Singleton<NotificationController>.Instance.SendNotification(GiftAppLaunchControl.LOADING_ADS_COMPLETED, new object[0]);
 	}
 
 	public void _OnFinishStartSpin()
 	{
-		Singleton<NotificationController>.Instance.SendNotification(1001u, new object[0]);
+		Singleton<NotificationController>.Instance.SendNotification(GiftAppLaunchControl.FINISH_STARTER_SPIN, new object[0]);
 	}
 
 	public void DeleteUser()

@@ -21,9 +21,9 @@ public class GiftAppLaunchControl : MonoSingleton<GiftAppLaunchControl>
 {
     public const string GIFT_SCENE = "G3";
     private const string DEBUG_USER_TYPE = "debug_user_type";
-    private const uint LOADING_ADS_COMPLETED = 1000u;
-    private const uint FINISH_STARTER_SPIN = 1001u;
-    private const uint TRY_LOGIN_AGAIN = 1002u;
+    public const uint LOADING_ADS_COMPLETED = 1000u;
+    public const uint FINISH_STARTER_SPIN = 1001u;
+    public const uint TRY_LOGIN_AGAIN = 1002u;
 
     private bool _loggedIn;
     private GameObject _starterSpin;

@@ -21,8 +21,8 @@ namespace View.Window
     /// </summary>
     public abstract class UIBaseGameWindow : UIWindowBase
     {
-        private const uint NotifyIdGuideBarShow = 28003u;
-        private const uint NotifyIdCloseGame = 28005u;
+        public const uint NotifyIdGuideBarShow = 28003u;
+        public const uint NotifyIdCloseGame = 28005u;
 
         [HideInInspector]
         public CommonBars CommonBars;

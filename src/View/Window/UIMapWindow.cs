@@ -66,9 +66,9 @@ namespace View.Window
             // 监听引导事件
             Singleton<NotificationController>.Instance.AddNotificationListener(28001, HideGuide);
             // The three guide notifications all just close a showing guide.
-            Singleton<NotificationController>.Instance.AddNotificationListener(28003, HideGuide);
+            Singleton<NotificationController>.Instance.AddNotificationListener(UIBaseGameWindow.NotifyIdGuideBarShow, HideGuide);
             Singleton<NotificationController>.Instance.AddNotificationListener(28002, HideGuide);
-            Singleton<NotificationController>.Instance.AddNotificationListener(28005, GameReward);
+            Singleton<NotificationController>.Instance.AddNotificationListener(UIBaseGameWindow.NotifyIdCloseGame, GameReward);
             Singleton<NotificationController>.Instance.AddNotificationListener(28027,OnGameClick);
         }
 
@@ -76,9 +76,9 @@ namespace View.Window
         {
             //移除监听
             Singleton<NotificationController>.Instance.RemoveEventListener(28001, HideGuide);
-            Singleton<NotificationController>.Instance.RemoveEventListener(28003, HideGuide);
+            Singleton<NotificationController>.Instance.RemoveEventListener(UIBaseGameWindow.NotifyIdGuideBarShow, HideGuide);
             Singleton<NotificationController>.Instance.RemoveEventListener(28002, HideGuide);
-            Singleton<NotificationController>.Instance.RemoveEventListener(28005, GameReward);
+            Singleton<NotificationController>.Instance.RemoveEventListener(UIBaseGameWindow.NotifyIdCloseGame, GameReward);
             Singleton<NotificationController>.Instance.RemoveEventListener(28027, OnGameClick);
         }
 

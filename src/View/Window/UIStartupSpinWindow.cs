@@ -58,10 +58,10 @@ namespace View.Window
                         doWhenWindowClosed = () =>
                         {
                             isPlaying = false;
-                            // Notification 1001 goes out 0.3 s after the reward window closes.
+                            // FINISH_STARTER_SPIN goes out 0.3 s after the reward window closes.
                             StartCoroutine(DelayAction(0.3f, () =>
                             {
-                                Singleton<NotificationController>.Instance.SendNotification(1001u);
+                                Singleton<NotificationController>.Instance.SendNotification(GiftAppLaunchControl.FINISH_STARTER_SPIN);
                             }));
                         }
                     }
