@@ -396,9 +396,9 @@ public class GiftGrabOpenBoxManager : MonoSingleton<GiftGrabOpenBoxManager>
                                     MonoSingleton<AppUnityBridge>.Instance.onStartGameLevel(Singleton<TrackCenter>.Instance.gameDay() + "_gift_grab_" + CurOpenStage);
 
                                     //把容器转换一下
-                                    Dictionary<GiftGrabBoxItem.GiftGrabBoxType, GiftGrabBoxItem> exitedBoxes = CurBoxContainer;
+                                    Dictionary<GiftGrabBoxItem.GiftGrabBoxType, GiftGrabBoxItem> previousBoxes = CurBoxContainer;
                                     CurBoxContainer = NextBoxContainer;
-                                    NextBoxContainer = exitedBoxes;
+                                    NextBoxContainer = previousBoxes;
 
                                     // On the last stage there is no following stage, so no next
                                     // set is prepared. Calling RandomBoxContainerStyle with

@@ -139,9 +139,9 @@ namespace View.Window
             // The bars are created once per window instance; later ShowWindow calls reuse them.
             if (null == CommonBars)
             {
-                var commonBar = Instantiate(CommonBarPrefab, transform);
-                commonBar.GetComponent<UIPanel>().depth = 4;
-                CommonBars = commonBar.GetComponent<CommonBars>();
+                var commonBars = Instantiate(CommonBarPrefab, transform);
+                commonBars.GetComponent<UIPanel>().depth = 4;
+                CommonBars = commonBars.GetComponent<CommonBars>();
                 CommonBars.BackButton.doWhenButtonClick = OnBackButtonClicked;
             }
 
